@@ -1,0 +1,133 @@
+namespace IxteNex
+{
+    public partial class App : Application
+    {
+        public const string appURL = "https://snowops.example/appdata.aspx?token=YOUR_URL_TOKEN";
+        public const string apiKey = "YOUR_API_KEY";
+        public static bool IsUserLoggedIn { get; set; }
+        public static string UserPhone { get; set; }
+        public static string OperatorUnique { get; set; }
+        public static string UserVersion { get; set; }
+        public static string ForemanAccessPassword { get; set; }
+
+
+        public App()
+        {
+            InitializeComponent();
+
+            // Pulls the persisted sign-in state into the static fields once at startup; later
+            // pages read the static copies, not Preferences.
+            IsUserLoggedIn = IsUserLoggedInSave;
+            UserPhone = UserPhoneSave;
+            OperatorUnique = OperatorUniqueSave;
+            ForemanAccessPassword = ForemanAccessPasswordSave;
+
+
+            // Set in code on every launch, never read from storage.
+            UserVersion = "3.7";
+
+            // The stored flag alone decides the first page; each page is wrapped in a
+            // NavigationPage so PushAsync works.
+            if (IsUserLoggedIn == false)
+            {
+                MainPage = new NavigationPage(new LoginPage());
+            }
+            else
+            {
+                MainPage = new NavigationPage(new MainPage());
+            }
+        }
+
+
+        /// <summary>
+        /// Missing keys read back as "0", and the Remove methods write "0" rather than deleting, so
+        /// "0" means "not set".
+        /// </summary>
+        public static string OperatorUniqueSave
+        {
+            get
+            {
+                return Preferences.Default.Get<string>("OperatorUniqueSave", "0");
+            }
+            set
+            {
+                Preferences.Default.Set<string>("OperatorUniqueSave", value);
+            }
+        }
+        public static void RemoveOperatorUniqueSave()
+        {
+            Preferences.Default.Set<string>("OperatorUniqueSave", "0");
+        }
+
+
+        public static string UserPhoneSave
+        {
+            get
+            {
+                return Preferences.Default.Get<string>("UserPhoneSave", "0");
+            }
+            set
+            {
+                Preferences.Default.Set<string>("UserPhoneSave", value);
+            }
+        }
+        public static void RemoveUserPhone()
+        {
+            Preferences.Default.Set<string>("UserPhoneSave", "0");
+        }
+
+
+
+
+
+
+
+        public static bool IsUserLoggedInSave
+        {
+            get
+            {
+                return Preferences.Default.Get<bool>("IsUserLoggedInSave", false);
+            }
+            set
+            {
+                Preferences.Default.Set<bool>("IsUserLoggedInSave", value);
+            }
+        }
+        public static void RemoveUserLoggedInSave()
+        {
+            Preferences.Default.Set<bool>("IsUserLoggedInSave", false);
+        }
+
+
+        public static string ForemanAccessPasswordSave
+        {
+            get
+            {
+                return Preferences.Default.Get<string>("ForemanAccessPasswordSave", "0");
+            }
+            set
+            {
+                Preferences.Default.Set<string>("ForemanAccessPasswordSave", value);
+            }
+        }
+        public static void RemoveForemanAccessPassword()
+        {
+            Preferences.Default.Set<string>("ForemanAccessPasswordSave", "0");
+        }
+
+
+
+
+        protected override void OnStart()
+        {
+        }
+
+        protected override void OnSleep()
+        {
+        }
+
+        protected override void OnResume()
+        {
+        }
+    }
+}

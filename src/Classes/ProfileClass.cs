@@ -1,0 +1,41 @@
+using System.Net.Http;
+
+namespace IxteNex.Classes
+{
+    class ProfileClass
+    {
+        public string Name { get; set; }
+        public string Address { get; set; }
+        public string City { get; set; }
+        public string State { get; set; }
+        public string Zip { get; set; }
+        public DateTime Birthdate { get; set; }
+        public string AirportID { get; set; }
+        public string DriversID { get; set; }
+        public string PrimaryPhone { get; set; }
+        public string SecondaryPhone { get; set; }
+        public string EmergencyContact { get; set; }
+        public string EmergencyContactNumber { get; set; }
+        public string CompanyName { get; set; }
+        public string Reference { get; set; }
+        public bool HaveCDL { get; set; }
+        public string Email { get; set; }
+
+        public static async Task<ProfileClass> GetProfile()
+        {
+            var request = new HttpRequestMessage();
+            request.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.Method = HttpMethod.Get;
+            request.Headers.Add("Type", "GetProfileInfo");
+            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Phone", App.UserPhone);
+            string userphone = App.UserPhone;
+            HttpClient client = new HttpClient();
+            HttpResponseMessage response = await client.SendAsync(request);
+            HttpContent content = response.Content;
+            string json = response.Content.ReadAsStringAsync().Result;
+            var profileData = Newtonsoft.Json.JsonConvert.DeserializeObject<List<ProfileClass>>(await content.ReadAsStringAsync());
+            return profileData[0];
+        }
+    }
+}

@@ -1,0 +1,182 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Xaml;
+using System.Net.Http;
+using Microsoft.Maui;
+using System.Text.Json;
+using Newtonsoft.Json;
+using IxteNex.Classes;
+using System;
+using System.Net.Http.Headers;
+
+namespace IxteNex;
+
+[XamlCompilation(XamlCompilationOptions.Compile)]
+public partial class TimeBucketsPage : ContentPage
+{
+	public TimeBucketsPage()
+	{
+
+		// GetBuckets also runs InitializeComponent, so the page's controls, BucketsListView
+		// included, exist only after the bucket list has loaded.
+		GetBuckets();
+	}
+
+    private void AssignTestData()
+    {
+        TimeBucketsClass J1 = new TimeBucketsClass();
+        J1.PK = "1";
+
+        TimeBucketsClass J2 = new TimeBucketsClass();
+        J2.PK = "2";
+
+        TimeBucketsClass J3 = new TimeBucketsClass();
+        J3.PK = "3";
+
+        List<TimeBucketsClass> ideas = new List<TimeBucketsClass>();
+
+
+        ideas.Add(J1);
+        ideas.Add(J2);
+        ideas.Add(J3);
+        // Assigning ListView its itemssource.
+        BindingContext = ideas;
+
+    }
+
+    /// <summary>
+    /// Loads every bucket, then makes one extra request per bucket for its count, so load time
+    /// grows with the number of buckets.
+    /// </summary>
+    private async Task<List<TimeBucketsClass>> GetBuckets()
+    {
+        var request = new HttpRequestMessage();
+        request.RequestUri = new Uri("https://snowapp.example/appdata.aspx?ijnytv12=<access-token>");
+        request.Method = HttpMethod.Get;
+        request.Headers.Add("Type", "GetBuckets");
+        request.Headers.Add("Key", "<api-key>");
+        HttpClient httpClient = new HttpClient();
+
+        var response = await httpClient.SendAsync(request);
+        var answer2 = await response.Content.ReadAsStringAsync();
+        List<TimeBucketsClass> ideas = JsonConvert.DeserializeObject<List<TimeBucketsClass>>(answer2);
+        foreach (var idea in ideas)
+        {
+           // Max arrives as a string in the JSON, so Convert.ToInt32 throws if it is not a whole
+           // number.
+           int Mycalc = Convert.ToInt32(idea.Max);
+            int Calc;
+            // If the count request fails, the reply is "?", and Convert.ToInt32 on the next line
+            // throws a FormatException.
+            var answer3 = await GetBucketCount(idea.PK);
+            // The server reply is taken as the number of spots in use. For example, Max "10" and a
+            // reply of "3" give Open "7".
+            Calc = Mycalc - Convert.ToInt32(answer3);
+            idea.Open = Calc.ToString();
+        }
+        var stringResult = response.Content.ReadAsStringAsync().Result;
+
+        // The ListView binds its ItemsSource to the BindingContext itself, so the context must be
+        // the list before the XAML loads.
+        BindingContext = ideas;
+        InitializeComponent();
+
+        return ideas;
+
+    }
+
+    /// <summary>
+    /// Returns the raw response body on success and "?" on any non-success status.
+    /// </summary>
+    private async Task<string> GetBucketCount(string BucketPK)
+    {
+        var request = new HttpRequestMessage();
+        request.RequestUri = new Uri("https://snowapp.example/appdata.aspx?ijnytv12=<access-token>");
+        request.Method = HttpMethod.Get;
+        request.Headers.Add("Type", "GetBucketOpenSpots");
+        request.Headers.Add("Key", "<api-key>");
+        request.Headers.Add("BucketPK", BucketPK);
+        HttpClient httpClient = new HttpClient();
+
+        var response = await httpClient.SendAsync(request);
+        var answer = await response.Content.ReadAsStringAsync();
+        var stringResult = response.Content.ReadAsStringAsync().Result;
+
+        if (response.IsSuccessStatusCode)
+        {
+            return answer;
+        }
+            else
+        {
+            return "?";
+        }
+
+    }
+
+    private async void AssignBucket(string BucketPk )
+    {
+        var request = new HttpRequestMessage();
+        request.RequestUri = new Uri("https://snowapp.example/appdata.aspx?ijnytv12=<access-token>");
+        request.Method = HttpMethod.Post;
+        request.Headers.Add("Type", "AssignToBucket");
+        request.Headers.Add("Key", "<api-key>");
+        // App.OperatorUnique identifies the worker being assigned.
+        request.Headers.Add("ID", App.OperatorUnique);
+        request.Headers.Add("BucketPK", BucketPk);
+        HttpClient httpClient = new HttpClient();
+
+        var response = await httpClient.SendAsync(request);
+        var stringResult = response.Content.ReadAsStringAsync().Result;
+
+        if (response.IsSuccessStatusCode)
+        {
+
+          await DisplayAlert("Bucket Assigned!", "You have been assigned to this bucket", "Ok");
+            await this.Navigation.PopToRootAsync();
+
+        } else
+        {
+
+           await DisplayAlert("Error", "You have not been assigned to a bucket. Please try again.", "OK");
+
+        }
+    }
+
+    void MyTimeBucketsButtonClicked(System.Object sender, System.EventArgs e)
+    {
+        string Title = "My Time Buckets";
+        var nextPage = new MyTimeBucketsPage() { Title = Title };
+        this.Navigation.PushAsync(nextPage);
+ 
+    }
+
+
+    private async void BucketListView_ItemTapped(object sender, EventArgs e)
+    {
+        TimeBucketsClass BucketSelected = (TimeBucketsClass)BucketsListView.SelectedItem;
+        if (await DisplayAlert("Bucket Selected", "Start Time: " + BucketSelected.Starttime + " ...... Are you sure you want to be assigned this time bucket?", "Yes", "No"))
+        {
+            var BucketOpenSpots = await GetBucketCount(BucketSelected.PK);
+           
+            // Compares strings exactly: the bucket counts as full only when the count reply is the
+            // same text as Max.
+            if (BucketOpenSpots == BucketSelected.Max)
+            {
+                await DisplayAlert("Bucket Full", "The bucket you have selected is full. You have not been added to it. Please check back to see if spaces free up.", "Ok");
+            }
+            else if (DateTime.Now >= Convert.ToDateTime(BucketSelected.Starttime))
+            {
+                await DisplayAlert("Bucket Expired", "The bucket you have selected has expired. You cannot be added to a bucket later than the start time. You have NOT been added to the bucket.", "Ok");
+            }
+            else
+            {
+                // Not awaited. AssignBucket shows its own result alert and returns to the root
+                // page on success.
+                AssignBucket(BucketSelected.PK);
+            }
+        }
+
+    }
+    }

@@ -1,0 +1,113 @@
+using Newtonsoft.Json;
+using System.Net.Http.Headers;
+
+namespace IxteNex;
+
+public partial class UploadDocumentsPage : ContentPage
+{
+    /// <summary>
+    /// Set only after a capture has been copied to the cache; the send handler reads the photo from
+    /// here.
+    /// </summary>
+    public FileResult photoCopy;
+	public UploadDocumentsPage()
+	{
+        InitializeComponent();
+    }
+    private async void TakePhotoButton(object sender, EventArgs e) // Handles taking a picture 
+    {
+        if (MediaPicker.Default.IsCaptureSupported)
+        {
+            FileResult photo = await MediaPicker.Default.CapturePhotoAsync();
+
+            if (photo != null)
+            {
+                // save the file into local storage
+                string localFilePath = Path.Combine(FileSystem.CacheDirectory, photo.FileName);
+
+                using Stream sourceStream = await photo.OpenReadAsync();
+                using FileStream localFileStream = File.OpenWrite(localFilePath);
+
+                // The cached copy exists only so the Image control can show the photo from a file
+                // path.
+                await sourceStream.CopyToAsync(localFileStream);
+
+                //Display the image in your XAML
+                FilePhoto.Source = ImageSource.FromFile(localFilePath);
+                photoCopy = photo;
+            }
+        }
+    }
+    private async void UpdatePhotoButtonClicked(object sender, EventArgs e)
+    {
+        // Checks the displayed image, not photoCopy, so clearing FilePhoto.Source is what blocks
+        // sending again.
+        if (FilePhoto.Source == null)
+        {
+            await DisplayAlert("Error", "Please take a picture before sending", "Ok");
+            return;
+        }
+
+        // First call disables Send; the call at the end turns it back on, so both must run as a
+        // pair.
+        ToggleActivityIndicator();
+
+        var ms = new MemoryStream();
+        if (photoCopy != null)
+        {
+            (await photoCopy.OpenReadAsync()).CopyTo(ms);
+        }
+
+
+        // Create the http request message 
+        HttpRequestMessage httpRequestMessage = new HttpRequestMessage();
+        httpRequestMessage.RequestUri = new Uri("https://fieldcrew.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+        httpRequestMessage.Method = HttpMethod.Post;
+        // A byte array serializes as one base64 JSON string, and the body holds that quoted string
+        // alone.
+        var json = JsonConvert.SerializeObject(ms.ToArray());
+        httpRequestMessage.Content = new StringContent(json);
+
+        // Settings Variables
+        httpRequestMessage.Headers.Add("Type", "UpdateDocuments");
+        httpRequestMessage.Headers.Add("Key", "YOUR_API_KEY");
+        httpRequestMessage.Headers.Add("operatorID", App.OperatorUnique);
+        HttpClient httpClient = new HttpClient();
+        var response = await httpClient.SendAsync(httpRequestMessage);
+        string result = response.Content.ReadAsStringAsync().Result;
+
+        // Reply format is "status~message", e.g. "Ok~Saved" shows "Saved"; a reply with no "~"
+        // throws on index 1.
+        if (result.Split("~")[0] == "Ok")
+        {
+            await DisplayAlert("Success!", result.Split("~")[1], "Ok");
+            FilePhoto.Source = null;
+            // After a successful send the page leaves, so the indicator toggle below runs on a
+            // page no longer shown.
+            await Navigation.PopToRootAsync();
+        }
+        else
+        {
+            await DisplayAlert("Error", result.Split("~")[1], "OK");
+        }
+        ToggleActivityIndicator();
+    }
+    void ToggleActivityIndicator() // Turn on/off activity indicator and disable the send button while sending the picture 
+    {
+        if (SubmitButton.IsEnabled == true)
+        {
+            SubmitButton.IsEnabled = false;
+            ActivityIndicator.IsEnabled = true;
+            ActivityIndicator.IsRunning = true;
+            ActivityIndicator.IsVisible = true;
+        }
+        else
+        {
+            SubmitButton.IsEnabled = true;
+            ActivityIndicator.IsEnabled = false;
+            ActivityIndicator.IsRunning = false;
+            ActivityIndicator.IsVisible = false;
+        }
+    }
+
+}
