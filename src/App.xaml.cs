@@ -1,9 +1,12 @@
+using IxteNex.Classes;
+
 namespace IxteNex
 {
     public partial class App : Application
     {
         public const string appURL = "https://snowops.example/appdata.aspx?token=YOUR_URL_TOKEN";
         public const string apiKey = "YOUR_API_KEY";
+        public const string AppName = "SnowHub CALLELOR";
         public static bool IsUserLoggedIn { get; set; }
         public static string UserPhone { get; set; }
         public static string OperatorUnique { get; set; }
@@ -13,6 +16,13 @@ namespace IxteNex
 
         public App()
         {
+            // Registered before InitializeComponent so a crash while building the first page is
+            // still logged.
+            AppDomain.CurrentDomain.UnhandledException += OnUnhandledException;
+
+            // Only fires when a faulted task with an unread exception is finalized, so the log can
+            // arrive well after the failure.
+            TaskScheduler.UnobservedTaskException += OnUnobservedTaskException;
             InitializeComponent();
 
             // Pulls the persisted sign-in state into the static fields once at startup; later
@@ -36,6 +46,7 @@ namespace IxteNex
             {
                 MainPage = new NavigationPage(new MainPage());
             }
+            OnAppStart();
         }
 
 
@@ -117,10 +128,6 @@ namespace IxteNex
 
 
 
-
-        protected override void OnStart()
-        {
-        }
 
         protected override void OnSleep()
         {

@@ -20,7 +20,7 @@ public partial class EditBirthdatePage : ContentPage
 		request.Headers.Add("Type", "UpdateBirthdate");
 		request.Headers.Add("Key", "YOUR_API_KEY");
 		request.Headers.Add("Phone", App.UserPhone);
-		request.Headers.Add("Birthdate", BirthdatePicker.Date.ToShortDateString());
+		request.Headers.Add("Birthdate", BirthdatePicker.Date.Value.ToShortDateString());
 
 		HttpClient client = new HttpClient();
 		HttpResponseMessage response = await client.SendAsync(request);

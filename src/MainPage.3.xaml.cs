@@ -7,6 +7,18 @@ namespace IxteNex;
 
 public partial class MainPage : ContentPage
 {
+    Label TitleLabel, OPSLabel, LevelLabel, PayRateLabel, SchLabel, NoTrainingLabel, VersionLabel;
+    Label DayTimeLabel, TimeFromNowLabel, EventLengthLabel, TypeLabel, EquipmentLabel, UnitLabel, ImageLabel;
+    Label ShiftDateLabel, ShiftTimesLabel, CountdownLabel, AcceptedShiftTitleLabel;
+    Button ExitSchedulingButton, ClockInButton, ClockOutButton, YesButton, NoButton, SendReasonButton, SingleShift, DoubleShift;
+    Button AcceptShiftButton, DenyShiftButton, SendDenyButton, ShiftConfirmedButton;
+    StackLayout OriginalStackLayout, SchedulingStartStackLayout, SchedulingCancelStackLayout, SchedulingShiftTypeStackLayout;
+    StackLayout SchedulingWaitingStackLayout, SchedulingFoundStackLayout, SchedulingCountdownStackLayout, SchedulingNewShiftStackLayout, SchedulingAcceptedLayout;
+    RadioButton ObligationsRB, OutOfTownRB, SickRB, DeleteMeRB, OtherRB, CannotRunRB, CannotHoursRB;
+    Entry OtherEntry;
+    ActivityIndicator SendReasonActInd, ShiftActivityIndicator, EquipPictureActivityIndicator;
+    Image EquipmentPicture;
+
     /// <summary>
     /// Builds every screen in code; all panels start hidden, caller toggles IsVisible.
     /// </summary>

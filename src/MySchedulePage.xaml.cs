@@ -68,7 +68,7 @@ public partial class MySchedulePage : ContentPage
         // Only whole hours count: minutes are ignored, so 09:45 to 17:15 gives 17 - 9 = 8 rather
         // than 7.5. The other three handlers repeat this calculation so that the total stays
         // current whichever picker changes.
-        totalTime = TimePickerEnd.Time.Hours - TimePickerStart.Time.Hours;
+        totalTime = TimePickerEnd.Time.Value.Hours - TimePickerStart.Time.Value.Hours;
         if (DayPickerStart.SelectedItem == "Today" && DayPickerEnd.SelectedItem == "Tomorrow")
         {
             // A start of today and an end of tomorrow crosses midnight, so 24 is added. For
@@ -92,7 +92,7 @@ public partial class MySchedulePage : ContentPage
             endDate = DateTime.Now.AddDays(1).ToShortDateString();
         }
         EndLabel.Text = endDate + " " + TimePickerEnd.Time.ToString();
-        totalTime = TimePickerEnd.Time.Hours - TimePickerStart.Time.Hours;
+        totalTime = TimePickerEnd.Time.Value.Hours - TimePickerStart.Time.Value.Hours;
         if (DayPickerStart.SelectedItem == "Today" && DayPickerEnd.SelectedItem == "Tomorrow")
         {
             totalTime += 24;
@@ -103,7 +103,7 @@ public partial class MySchedulePage : ContentPage
     private void TimePickerStart_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
     {
         StartLabel.Text = startDate + " " + TimePickerStart.Time.ToString();
-        totalTime = TimePickerEnd.Time.Hours - TimePickerStart.Time.Hours;
+        totalTime = TimePickerEnd.Time.Value.Hours - TimePickerStart.Time.Value.Hours;
         if (DayPickerStart.SelectedItem == "Today" && DayPickerEnd.SelectedItem == "Tomorrow")
         {
             totalTime += 24;
@@ -114,7 +114,7 @@ public partial class MySchedulePage : ContentPage
     private void TimePickerEnd_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
     {
         EndLabel.Text = endDate + " " + TimePickerEnd.Time.ToString();
-        totalTime = TimePickerEnd.Time.Hours - TimePickerStart.Time.Hours;
+        totalTime = TimePickerEnd.Time.Value.Hours - TimePickerStart.Time.Value.Hours;
         if (DayPickerStart.SelectedItem == "Today" && DayPickerEnd.SelectedItem == "Tomorrow")
         {
             totalTime += 24;

@@ -1,5 +1,4 @@
 using IxteNex.Classes;
-using IxteNex.Models;
 using Microsoft.Maui.Controls;
 using System;
 

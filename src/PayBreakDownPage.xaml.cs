@@ -1,4 +1,3 @@
-using IxteNex.Scripts;
 using IxteNex.Classes;
 using Newtonsoft.Json;
 

@@ -1,4 +1,3 @@
-using Android.Content;
 using IxteNex.Classes;
 using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Networking;

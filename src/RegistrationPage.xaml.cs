@@ -177,7 +177,7 @@ public partial class RegistrationPage : ContentPage
             State = StatePicker.SelectedItem.ToString(),
             Zip = ZipEntry.Text,
             //note that the string is being converted to a short date string which eliminates the time information
-            Birthdate = BirthdatePicker.Date.ToShortDateString(),
+            Birthdate = BirthdatePicker.Date.Value.ToShortDateString(),
             DriversID = DriversIDEntry.Text,
             PrimaryPhone = phoneNum,
             SecondaryPhone = "",

@@ -89,7 +89,7 @@ public partial class ReportIncidentPage : ContentPage
         httpRequest.Headers.Add("Key", "YOUR_API_KEY");
         httpRequest.Headers.Add("foremanID", App.OperatorUnique);
         httpRequest.Headers.Add("operatorID", communicationID);
-        httpRequest.Headers.Add("incidentDateTime", IncidentDatePicker.Date.ToShortDateString());
+        httpRequest.Headers.Add("incidentDateTime", IncidentDatePicker.Date.Value.ToShortDateString());
         httpRequest.Headers.Add("location", LocationEntry.Text);
         httpRequest.Headers.Add("equipmentMakeModel", EquipmentEntry.Text);
         httpRequest.Headers.Add("descriptionPreparer", incidentdescription);

@@ -109,7 +109,7 @@ public partial class UpdateInfoPage : ContentPage
                 City = CityEntry.Text,
                 State = StateEntry.Text,
                 Zip = ZipEntry.Text,
-                Birthdate = BirthdatePicker.Date.ToShortDateString(),
+                Birthdate = BirthdatePicker.Date.Value.ToShortDateString(),
                 AirportID = AirportIDEntry.Text,
                 DriversID = DriversIDEntry.Text,
                 PrimaryPhone = PrimaryPhoneEntry.Text,

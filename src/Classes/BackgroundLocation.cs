@@ -1,7 +1,6 @@
 using Microsoft.Maui.Devices.Sensors;
 using System.Net.Http.Headers;
 using CommunityToolkit.Mvvm.Messaging;
-using IxteNex.Message;
 
 namespace IxteNex.Classes
 {

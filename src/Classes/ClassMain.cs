@@ -6,6 +6,7 @@ using System.Net.Http.Headers;
 using System.Text;
 using Microsoft.Maui.Storage;
 using Microsoft.Maui.ApplicationModel;
+using Microsoft.Maui.Networking;
 
 namespace IxteNex.Classes;
 
@@ -52,5 +53,49 @@ public class ClassMain
         HttpResponseMessage response = await httpClient.SendAsync(request);
 
         return (response.Content).ReadAsStringAsync().Result;
+    }
+
+    /// <summary>
+    /// Appends one line "time~source~operator~message" to error.log in the app's data folder, so
+    /// a crash is kept after the process ends.
+    /// </summary>
+    public static async Task LogError(string source, string operatorUnique, string message)
+    {
+        string line = DateTime.Now.ToString("MM/dd/yyyy hh:mm:ss tt") + "~" + source + "~" + operatorUnique + "~" + message + Environment.NewLine;
+        await File.AppendAllTextAsync(Path.Combine(FileSystem.AppDataDirectory, "error.log"), line);
+    }
+
+    /// <summary>
+    /// Deletes files in the cache folder, such as photos copied there before upload, that were
+    /// last written more than seven days ago.
+    /// </summary>
+    public static async Task DeleteOldCacheFiles()
+    {
+        await Task.Run(() =>
+        {
+            foreach (string file in Directory.GetFiles(FileSystem.CacheDirectory))
+            {
+                if (File.GetLastWriteTime(file) < DateTime.Now.AddDays(-7))
+                {
+                    File.Delete(file);
+                }
+            }
+        });
+    }
+
+    /// <summary>
+    /// Tells the operator when the phone loses its internet connection, since every page needs the
+    /// server.
+    /// </summary>
+    public static Task StartConnectionWatcher()
+    {
+        Connectivity.Current.ConnectivityChanged += async (sender, e) =>
+        {
+            if (e.NetworkAccess != NetworkAccess.Internet && Application.Current?.MainPage != null)
+            {
+                await Application.Current.MainPage.DisplayAlert("No Connection", "Please check your data/wifi connection and try again", "Ok");
+            }
+        };
+        return Task.CompletedTask;
     }
 }

@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 
 namespace IxteNex.Classes
 {
-    public class RegQuestionClass
+    public partial class RegQuestionClass
     {
         public static async Task<List<RegQuestionClass>> GetThreeRandomQuestions(string phoneNumber)
         {
@@ -95,14 +95,5 @@ namespace IxteNex.Classes
                 return "failed~Testing Failed";
             }
         }
-
-        #region Properties
-        public int QuestionPK { get; set; }
-        public string Question { get; set; }
-        public string CorrectAnswer { get; set; }
-        public string WrongAnswer1 { get; set; }
-        public string WrongAnswer2 { get; set; }
-        public string WrongAnswer3 { get; set; }
-        #endregion
     }
 }

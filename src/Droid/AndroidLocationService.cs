@@ -2,16 +2,11 @@ using System;
 using System.Threading;
 using Android.App;
 using Android.Content;
-using Android.Graphics;
 using Android.OS;
 using Android.Runtime;
-using Android.Util;
-using Android.Views;
-using Android.Widget;
 
 
 using AndroidX.Core.App;
-using AndroidX.Core.Content;
 using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.Messaging;
 using IxteNex.Classes;
