@@ -4,8 +4,8 @@ namespace IxteNex
 {
     public partial class App : Application
     {
-        public const string appURL = "https://snowops.example/appdata.aspx?token=YOUR_URL_TOKEN";
-        public const string apiKey = "YOUR_API_KEY";
+        public static readonly string appURL = Functions.URL;
+        public static readonly string apiKey = Functions.Key;
         public const string AppName = "SnowHub CALLELOR";
         public static bool IsUserLoggedIn { get; set; }
         public static string UserPhone { get; set; }

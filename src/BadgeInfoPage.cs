@@ -149,14 +149,14 @@ public partial class BadgeInfoPage : ContentPage
 
         HttpRequestMessage request = new HttpRequestMessage();
 
-        request.RequestUri = new Uri("https://appserver.example/appdata.aspx?ijnytv12=ACCESS_TOKEN_PLACEHOLDER");
+        request.RequestUri = new Uri(Classes.Functions.URL);
         request.Method = HttpMethod.Post;
         // The operator is sent in an "operatorID" header here, while the two GET requests name it
         // "id". Keep each name as the server's request type expects it.
         string json = JsonConvert.SerializeObject(ms.ToArray());
         request.Content = new StringContent(json);
         request.Headers.Add("Type", "SendBadgePicture");
-        request.Headers.Add("Key", "API_KEY_PLACEHOLDER");
+        request.Headers.Add("Key", Classes.Functions.Key);
         request.Headers.Add("operatorID", App.OperatorUnique);
 
         HttpClient httpClient = new HttpClient();
@@ -169,10 +169,10 @@ public partial class BadgeInfoPage : ContentPage
     private async Task<string> PickUpAppRequest()
     {
         HttpRequestMessage request = new HttpRequestMessage();
-        request.RequestUri = new Uri("https://appserver.example/appdata.aspx?ijnytv12=ACCESS_TOKEN_PLACEHOLDER");
+        request.RequestUri = new Uri(Classes.Functions.URL);
         request.Method = HttpMethod.Get;
         request.Headers.Add("Type", "PickUpAppRequest");
-        request.Headers.Add("Key", "API_KEY_PLACEHOLDER");
+        request.Headers.Add("Key", Classes.Functions.Key);
         request.Headers.Add("id", App.OperatorUnique);
 
         HttpClient httpClient = new HttpClient();
@@ -185,10 +185,10 @@ public partial class BadgeInfoPage : ContentPage
     private async Task<string> CheckBadgeRequest()
     {
         HttpRequestMessage request = new HttpRequestMessage();
-        request.RequestUri = new Uri("https://appserver.example/appdata.aspx?ijnytv12=ACCESS_TOKEN_PLACEHOLDER");
+        request.RequestUri = new Uri(Classes.Functions.URL);
         request.Method = HttpMethod.Get;
         request.Headers.Add("Type", "CheckBadgeRequest");
-        request.Headers.Add("Key", "API_KEY_PLACEHOLDER");
+        request.Headers.Add("Key", Classes.Functions.Key);
         request.Headers.Add("id", App.OperatorUnique);
 
         HttpClient httpClient = new HttpClient();

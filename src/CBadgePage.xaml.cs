@@ -56,10 +56,10 @@ public partial class CBadgePage : ContentPage
     private async void CBadgeReturn_Clicked(object sender, EventArgs e)
     {
         HttpRequestMessage request = new HttpRequestMessage();
-        request.RequestUri = new Uri("https://badges.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+        request.RequestUri = new Uri(Classes.Functions.URL);
         request.Method = HttpMethod.Get;
         request.Headers.Add("Type", "ReturnBadge");
-        request.Headers.Add("Key", "YOUR_API_KEY");
+        request.Headers.Add("Key", Classes.Functions.Key);
         // App.OperatorUnique identifies the worker; every call sends it in the ID header.
         request.Headers.Add("ID", App.OperatorUnique);
         HttpClient client = new HttpClient();
@@ -77,10 +77,10 @@ public partial class CBadgePage : ContentPage
     private async Task<string> GetCBadgeRequest()
     {
         HttpRequestMessage request = new HttpRequestMessage();
-        request.RequestUri = new Uri("https://badges.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+        request.RequestUri = new Uri(Classes.Functions.URL);
         request.Method = HttpMethod.Get;
         request.Headers.Add("Type", "GetCBadge");
-        request.Headers.Add("Key", "YOUR_API_KEY");
+        request.Headers.Add("Key", Classes.Functions.Key);
         request.Headers.Add("ID", App.OperatorUnique);
         HttpClient client = new HttpClient();
         var response = await client.SendAsync(request);
@@ -90,10 +90,10 @@ public partial class CBadgePage : ContentPage
     private async Task<bool> CheckIfHasBadge()
     {
         HttpRequestMessage request = new HttpRequestMessage();
-        request.RequestUri = new Uri("https://badges.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+        request.RequestUri = new Uri(Classes.Functions.URL);
         request.Method = HttpMethod.Get;
         request.Headers.Add("Type", "CheckIfHasBadge");
-        request.Headers.Add("Key", "YOUR_API_KEY");
+        request.Headers.Add("Key", Classes.Functions.Key);
         request.Headers.Add("ID", App.OperatorUnique);
         HttpClient client = new HttpClient();
         var response = await client.SendAsync(request);

@@ -366,10 +366,10 @@ public partial class ClockInPage : ContentPage
 	private async void SendClockInRequest(string latlong)
 	{
 		HttpRequestMessage request = new HttpRequestMessage();
-		request.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+		request.RequestUri = new Uri(Functions.URL);
 		request.Method = HttpMethod.Post;
 		request.Headers.Add("Type", "RequestClockIn");
-		request.Headers.Add("Key", "YOUR_API_KEY");
+		request.Headers.Add("Key", Functions.Key);
 		request.Headers.Add("ID", App.OperatorUnique);
 		request.Headers.Add("Location", latlong);
 
@@ -439,10 +439,10 @@ public partial class ClockInPage : ContentPage
     public async Task<bool> GetIsClockedIn()
     {
         HttpRequestMessage request = new HttpRequestMessage();
-        request.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+        request.RequestUri = new Uri(Functions.URL);
         request.Method = HttpMethod.Get;
         request.Headers.Add("Type", "IsClockedIn");
-        request.Headers.Add("Key", "YOUR_API_KEY");
+        request.Headers.Add("Key", Functions.Key);
         request.Headers.Add("ID", App.OperatorUnique);
 
         HttpClient client = new HttpClient();

@@ -29,11 +29,11 @@ public partial class ClockOutPage : ContentPage
     async void SendClockOutRequest(string latlong)
     {
         HttpRequestMessage msg = new HttpRequestMessage();
-        msg.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+        msg.RequestUri = new Uri(Classes.Functions.URL);
         msg.Method = HttpMethod.Post;
 
         msg.Headers.Add("Type", "RequestClockOut");
-        msg.Headers.Add("Key", "YOUR_API_KEY");
+        msg.Headers.Add("Key", Classes.Functions.Key);
         msg.Headers.Add("ID", App.OperatorUnique);
         msg.Headers.Add("Location", latlong);
 

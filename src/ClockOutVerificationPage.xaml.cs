@@ -28,11 +28,11 @@ public partial class ClockOutVerificationPage : ContentPage
     public async Task<Color> GetClockOutColor()
     {
         HttpRequestMessage msg = new HttpRequestMessage();
-        msg.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+        msg.RequestUri = new Uri(Classes.Functions.URL);
         msg.Method = HttpMethod.Get;
 
         msg.Headers.Add("Type", "GetClockOutColor");
-        msg.Headers.Add("Key", "YOUR_API_KEY");
+        msg.Headers.Add("Key", Classes.Functions.Key);
 
         HttpClient client = new HttpClient();
         var response = await client.SendAsync(msg);
@@ -59,12 +59,12 @@ public partial class ClockOutVerificationPage : ContentPage
     public async Task<bool> IsClockedOut()
     {
         HttpRequestMessage msg = new HttpRequestMessage();
-        msg.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+        msg.RequestUri = new Uri(Classes.Functions.URL);
         msg.Method = HttpMethod.Get;
 
         // The server answers whether the worker is clocked in, so the result is inverted.
         msg.Headers.Add("Type", "IsClockedIn");
-        msg.Headers.Add("Key", "YOUR_API_KEY");
+        msg.Headers.Add("Key", Classes.Functions.Key);
         msg.Headers.Add("ID", App.OperatorUnique);
 
         HttpClient client = new HttpClient();

@@ -70,10 +70,10 @@ public partial class CrewLocationsPage : ContentPage
     public async Task<List<CrewClass>> SetCrewList(string areaPK)
     {
         HttpRequestMessage requestMessage = new HttpRequestMessage();
-        requestMessage.RequestUri = new Uri("https://snowcrew.example/appdata.aspx?ijnytv12=YOUR_ACCESS_CODE");
+        requestMessage.RequestUri = new Uri(Functions.URL);
         requestMessage.Method = HttpMethod.Get;
         requestMessage.Headers.Add("Type", "GetCrewInfo");
-        requestMessage.Headers.Add("Key", "YOUR_API_KEY");
+        requestMessage.Headers.Add("Key", Functions.Key);
         requestMessage.Headers.Add("areaPK", areaPK);
         HttpClient client = new HttpClient();
         HttpResponseMessage responseMessage = await client.SendAsync(requestMessage);

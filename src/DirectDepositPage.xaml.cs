@@ -45,10 +45,10 @@ public partial class DirectDepositPage : ContentPage
     async void SendData()
     {
         HttpRequestMessage request = new HttpRequestMessage();
-        request.RequestUri = new Uri("https://snowservice.example/appdata.aspx?ijnytv12=QUERY_TOKEN_PLACEHOLDER");
+        request.RequestUri = new Uri(Classes.Functions.URL);
         request.Method = HttpMethod.Post;
         request.Headers.Add("Type", "UpdateDirectDeposit");
-        request.Headers.Add("Key", "API_KEY_PLACEHOLDER");
+        request.Headers.Add("Key", Classes.Functions.Key);
         request.Headers.Add("userID", App.OperatorUnique);
         request.Headers.Add("BankName", BankNameEntry.Text);
         request.Headers.Add("RoutingNumber", RoutingNumberEntry.Text);

@@ -15,10 +15,10 @@ public partial class EditBirthdatePage : ContentPage
 	async void UpdateBirthdateButtonClicked(System.Object sender, System.EventArgs e)
 	{
 		var request = new HttpRequestMessage();
-		request.RequestUri = new Uri("https://snowservice.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+		request.RequestUri = new Uri(Classes.Functions.URL);
 		request.Method = HttpMethod.Post;
 		request.Headers.Add("Type", "UpdateBirthdate");
-		request.Headers.Add("Key", "YOUR_API_KEY");
+		request.Headers.Add("Key", Classes.Functions.Key);
 		request.Headers.Add("Phone", App.UserPhone);
 		request.Headers.Add("Birthdate", BirthdatePicker.Date.Value.ToShortDateString());
 

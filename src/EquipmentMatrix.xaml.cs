@@ -193,10 +193,10 @@ public partial class EquipmentMatrix : ContentPage
     public static async Task<string> GetEquipMatrixLabels(string id)
     {
         HttpRequestMessage message = new HttpRequestMessage();
-        message.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+        message.RequestUri = new Uri(Functions.URL);
         message.Method = HttpMethod.Get;
         message.Headers.Add("Type", "GetEquipMatrixLabels");
-        message.Headers.Add("Key", "YOUR_API_KEY");
+        message.Headers.Add("Key", Functions.Key);
         message.Headers.Add("id", id);
         HttpClient client = new HttpClient();
         return await (await client.SendAsync(message)).Content.ReadAsStringAsync();

@@ -27,11 +27,11 @@ public partial class ExperiencePage : ContentPage
         try
         {
             HttpRequestMessage request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowservice.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
 
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetExperience");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("userID", App.OperatorUnique);
             var phone = App.UserPhone;
 
@@ -111,11 +111,11 @@ public partial class ExperiencePage : ContentPage
         try
         {
             HttpRequestMessage request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowservice.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
 
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "HasCDL");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("userID", App.OperatorUnique);
 
             var client = new HttpClient();
@@ -186,11 +186,11 @@ public partial class ExperiencePage : ContentPage
         try
         {
             HttpRequestMessage request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowservice.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
 
             request.Method = HttpMethod.Post;
             request.Headers.Add("Type", "UpdateTrucking");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("userID", App.OperatorUnique);
             // bool.ToString() sends "True" or "False" with a capital first letter.
             request.Headers.Add("isCert", isCert.ToString());
@@ -244,11 +244,11 @@ public partial class ExperiencePage : ContentPage
         try
         {
             HttpRequestMessage request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowservice.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
 
             request.Method = HttpMethod.Post;
             request.Headers.Add("Type", "UpdateBroom");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("userID", App.OperatorUnique);
             request.Headers.Add("isCert", isCert.ToString());
 
@@ -298,11 +298,11 @@ public partial class ExperiencePage : ContentPage
         try
         {
             HttpRequestMessage request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowservice.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
 
             request.Method = HttpMethod.Post;
             request.Headers.Add("Type", "UpdateLoaderPlow");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("userID", App.OperatorUnique);
             request.Headers.Add("isCert", isCert.ToString());
 
@@ -349,13 +349,13 @@ public partial class ExperiencePage : ContentPage
         try
         {
             HttpRequestMessage request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowservice.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
 
             request.Method = HttpMethod.Post;
             // "UpdateLoadingLoader" is the server action for the Loading Loader row, separate from
             // UpdateLoaderPlow for Loader With Plow.
             request.Headers.Add("Type", "UpdateLoadingLoader");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("userID", App.OperatorUnique);
             request.Headers.Add("isCert", isCert.ToString());
 
@@ -402,11 +402,11 @@ public partial class ExperiencePage : ContentPage
         try
         {
             HttpRequestMessage request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowservice.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
 
             request.Method = HttpMethod.Post;
             request.Headers.Add("Type", "UpdateSnowblower");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("userID", App.OperatorUnique);
             request.Headers.Add("isCert", isCert.ToString());
 
@@ -453,11 +453,11 @@ public partial class ExperiencePage : ContentPage
         try
         {
             HttpRequestMessage request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowservice.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
 
             request.Method = HttpMethod.Post;
             request.Headers.Add("Type", "UpdateDozer");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("userID", App.OperatorUnique);
             request.Headers.Add("isCert", isCert.ToString());
 
@@ -504,11 +504,11 @@ public partial class ExperiencePage : ContentPage
         try
         {
             HttpRequestMessage request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowservice.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
 
             request.Method = HttpMethod.Post;
             request.Headers.Add("Type", "UpdateChemTruck");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("userID", App.OperatorUnique);
             request.Headers.Add("isCert", isCert.ToString());
 

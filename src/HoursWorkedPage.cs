@@ -21,12 +21,12 @@ public partial class HoursWorkedPage : ContentPage
 
         var httpRequestMessage = new HttpRequestMessage()
         {
-            RequestUri = new Uri("https://crew-data.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN"),
+            RequestUri = new Uri(Functions.URL),
             Method = HttpMethod.Get,
         };
 
         httpRequestMessage.Headers.Add("Type", "GetHours");
-        httpRequestMessage.Headers.Add("Key", "YOUR_API_KEY");
+        httpRequestMessage.Headers.Add("Key", Functions.Key);
         httpRequestMessage.Headers.Add("ID", App.OperatorUnique);
 
         var httpClient = new HttpClient();
@@ -47,12 +47,12 @@ public partial class HoursWorkedPage : ContentPage
     {
         var httpRequestMessage = new HttpRequestMessage()
         {
-            RequestUri = new Uri("https://crew-data.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN"),
+            RequestUri = new Uri(Functions.URL),
             Method = HttpMethod.Get,
         };
 
         httpRequestMessage.Headers.Add("Type", "GetClockInOutInfo");
-        httpRequestMessage.Headers.Add("Key", "YOUR_API_KEY");
+        httpRequestMessage.Headers.Add("Key", Functions.Key);
         httpRequestMessage.Headers.Add("ID", App.OperatorUnique);
 
         var httpClient = new HttpClient();
@@ -168,13 +168,13 @@ public partial class HoursWorkedPage : ContentPage
     {
         var httpRequestMessage = new HttpRequestMessage()
         {
-            RequestUri = new Uri("https://crew-data.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN"),
+            RequestUri = new Uri(Functions.URL),
             Method = HttpMethod.Get,
         };
 
         // This header value must match what the service expects, spelling included.
         httpRequestMessage.Headers.Add("Type", "GetConfrimedCalls");
-        httpRequestMessage.Headers.Add("Key", "YOUR_API_KEY");
+        httpRequestMessage.Headers.Add("Key", Functions.Key);
         httpRequestMessage.Headers.Add("ID", App.OperatorUnique);
 
         var httpClient = new HttpClient();
@@ -189,12 +189,12 @@ public partial class HoursWorkedPage : ContentPage
     {
         var httpRequestMessage = new HttpRequestMessage()
         {
-            RequestUri = new Uri("https://crew-data.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN"),
+            RequestUri = new Uri(Functions.URL),
             Method = HttpMethod.Get,
         };
 
         httpRequestMessage.Headers.Add("Type", "GetCancelledCalls");
-        httpRequestMessage.Headers.Add("Key", "YOUR_API_KEY");
+        httpRequestMessage.Headers.Add("Key", Functions.Key);
         httpRequestMessage.Headers.Add("ID", App.OperatorUnique);
 
         var httpClient = new HttpClient();

@@ -64,10 +64,10 @@ public partial class LeaveTimePage : ContentPage
 	private async void SendInfo(string leaveDate) //SendInfo sends to appdata.aspx, a set of message headers containing the requested info
 	{
 		HttpRequestMessage request = new HttpRequestMessage();
-		request.RequestUri = new Uri("https://snowapp.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+		request.RequestUri = new Uri(Classes.Functions.URL);
 		request.Method = HttpMethod.Post;
 		request.Headers.Add("Type", "LeaveTime");
-		request.Headers.Add("Key", "YOUR_API_KEY");
+		request.Headers.Add("Key", Classes.Functions.Key);
 		request.Headers.Add("userID", App.OperatorUnique);
 		request.Headers.Add("theLeaveTime", leaveDate);
 

@@ -114,10 +114,10 @@ public partial class LoginPage : ContentPage
         try
         {
             HttpRequestMessage newRequest = new HttpRequestMessage();
-            newRequest.RequestUri = new Uri("https://snowapp.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            newRequest.RequestUri = new Uri(Functions.URL);
             newRequest.Method = HttpMethod.Get;
             newRequest.Headers.Add("Type", "IsOperator");
-            newRequest.Headers.Add("Key", "YOUR_API_KEY");
+            newRequest.Headers.Add("Key", Functions.Key);
             newRequest.Headers.Add("Phone", Phone);
 
             HttpClient sharedClient = new();
@@ -153,10 +153,10 @@ public partial class LoginPage : ContentPage
         try
         {
             HttpRequestMessage newRequest = new HttpRequestMessage();
-            newRequest.RequestUri = new Uri("https://snowapp.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            newRequest.RequestUri = new Uri(Functions.URL);
             newRequest.Method = HttpMethod.Get;
             newRequest.Headers.Add("Type", "SendPasscode");
-            newRequest.Headers.Add("Key", "YOUR_API_KEY");
+            newRequest.Headers.Add("Key", Functions.Key);
             newRequest.Headers.Add("Phone", Phone);
 
             HttpClient sharedClient = new();
@@ -193,10 +193,10 @@ public partial class LoginPage : ContentPage
         try
         {
             HttpRequestMessage newRequest = new HttpRequestMessage();
-            newRequest.RequestUri = new Uri("https://snowapp.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            newRequest.RequestUri = new Uri(Functions.URL);
             newRequest.Method = HttpMethod.Get;
             newRequest.Headers.Add("Type", "GetOperatorID");
-            newRequest.Headers.Add("Key", "YOUR_API_KEY");
+            newRequest.Headers.Add("Key", Functions.Key);
             newRequest.Headers.Add("Phone", App.UserPhone);
 
             HttpClient sharedClient = new();
@@ -231,10 +231,10 @@ public partial class LoginPage : ContentPage
         try
         {
             HttpRequestMessage newRequest = new HttpRequestMessage();
-            newRequest.RequestUri = new Uri("https://snowapp.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            newRequest.RequestUri = new Uri(Functions.URL);
             newRequest.Method = HttpMethod.Get;
             newRequest.Headers.Add("Type", "Auth");
-            newRequest.Headers.Add("Key", "YOUR_API_KEY");
+            newRequest.Headers.Add("Key", Functions.Key);
             newRequest.Headers.Add("Phone", phone);
             newRequest.Headers.Add("Password", pass);
 
@@ -270,10 +270,10 @@ public partial class LoginPage : ContentPage
         try
         {
             HttpRequestMessage newRequest = new HttpRequestMessage();
-            newRequest.RequestUri = new Uri("https://snowapp.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            newRequest.RequestUri = new Uri(Functions.URL);
             newRequest.Method = HttpMethod.Get;
             newRequest.Headers.Add("Type", "IsDriver");
-            newRequest.Headers.Add("Key", "YOUR_API_KEY");
+            newRequest.Headers.Add("Key", Functions.Key);
             newRequest.Headers.Add("Phone", Phone);
 
             HttpClient sharedClient = new();

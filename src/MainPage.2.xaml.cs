@@ -233,11 +233,11 @@ public partial class MainPage : ContentPage
         {
             // Accepted Types: AppVersionAuth
             HttpRequestMessage request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowhub.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;
             // add headers here
             request.Headers.Add("Type", "AppVersionAuth");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("AppVersion", userVersion);
             request.Headers.Add("Phone", App.UserPhone);
             HttpClient client = new HttpClient();
@@ -269,11 +269,11 @@ public partial class MainPage : ContentPage
     private async void CheckRenewalMonth()
     {
         HttpRequestMessage request = new HttpRequestMessage();
-        request.RequestUri = new Uri("https://snowhub.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+        request.RequestUri = new Uri(Functions.URL);
         request.Method = HttpMethod.Get;
         // add headers here
         request.Headers.Add("Type", "GetBadgeRenewalMonth");
-        request.Headers.Add("Key", "YOUR_API_KEY");
+        request.Headers.Add("Key", Functions.Key);
         request.Headers.Add("ID", App.OperatorUnique);
 
         HttpClient client = new HttpClient();
@@ -451,11 +451,11 @@ public partial class MainPage : ContentPage
     private async Task<String> SendSchedulingReason(String reason, String operatorID)
     {
         HttpRequestMessage request = new HttpRequestMessage();
-        request.RequestUri = new Uri("https://snowhub.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+        request.RequestUri = new Uri(Functions.URL);
         request.Method = HttpMethod.Post;
         // add headers here
         request.Headers.Add("Type", "SendSchedulingReason");
-        request.Headers.Add("Key", "YOUR_API_KEY");
+        request.Headers.Add("Key", Functions.Key);
 
         request.Headers.Add("operatorID", operatorID);
         request.Headers.Add("reason", reason);

@@ -126,11 +126,11 @@ public partial class MySchedulePage : ContentPage
     {
         //Our POST request setup
         HttpRequestMessage request = new HttpRequestMessage();
-        request.RequestUri = new Uri("https://snowapp.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+        request.RequestUri = new Uri(Classes.Functions.URL);
         request.Method = HttpMethod.Post;
         //Our defined security headers for server authentication
         request.Headers.Add("Type", "SubmitTimes");
-        request.Headers.Add("Key", "YOUR_API_KEY");
+        request.Headers.Add("Key", Classes.Functions.Key);
         request.Headers.Add("userID", App.OperatorUnique);
         // The times travel as request headers in the device's short-date format, not in the body.
         request.Headers.Add("startTime", startDate + " " + TimePickerStart.Time.ToString());

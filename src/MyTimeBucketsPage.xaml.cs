@@ -39,10 +39,10 @@ public partial class MyTimeBucketsPage : ContentPage
     private async Task<List<TimeBucketsClass>> GetAssignedBuckets()
     {
         HttpRequestMessage sendRequest = new HttpRequestMessage();
-        sendRequest.RequestUri = new Uri("https://snowservice.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN"); // Url including which page
+        sendRequest.RequestUri = new Uri(Functions.URL); // Url including which page
         sendRequest.Method = HttpMethod.Get;
         sendRequest.Headers.Add("Type", "GetAssignedBuckets");
-        sendRequest.Headers.Add("Key", "YOUR_API_KEY");
+        sendRequest.Headers.Add("Key", Functions.Key);
         // The server is told which operator's buckets to return through this header.
         sendRequest.Headers.Add("ID", App.OperatorUnique);
         HttpClient httpClient = new();
@@ -64,10 +64,10 @@ public partial class MyTimeBucketsPage : ContentPage
         try
         {
             HttpRequestMessage sendRequest = new HttpRequestMessage();
-            sendRequest.RequestUri = new Uri("https://snowservice.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN"); // Url including which page
+            sendRequest.RequestUri = new Uri(Functions.URL); // Url including which page
             sendRequest.Method = HttpMethod.Get;
             sendRequest.Headers.Add("Type", "DeleteAssignedBucket");
-            sendRequest.Headers.Add("Key", "YOUR_API_KEY");
+            sendRequest.Headers.Add("Key", Functions.Key);
             sendRequest.Headers.Add("ID", App.OperatorUnique);
             // The bucket to remove is identified only by its PK, sent as a header on a GET
             // request.

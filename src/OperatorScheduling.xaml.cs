@@ -462,10 +462,10 @@ public partial class OperatorScheduling : ContentPage
     public async Task<List<CrewClass>> GetLocationNamesList()
     {
       var request = new HttpRequestMessage();
-      request.RequestUri = new Uri("https://fieldservice.example/appdata.aspx?ijnytv12=QUERY_TOKEN_PLACEHOLDER");
+      request.RequestUri = new Uri(Functions.URL);
       request.Method = HttpMethod.Get;
       request.Headers.Add("Type", "GetLocationNamesList");
-      request.Headers.Add("Key", "API_KEY_PLACEHOLDER");
+      request.Headers.Add("Key", Functions.Key);
       var client = new HttpClient();
 
       var response = await client.SendAsync(request);

@@ -217,11 +217,11 @@ public partial class OperatorSchedulingPage1 : ContentPage
     {
 
         var request = new HttpRequestMessage();
-        request.RequestUri = new Uri("https://schedule-data.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+        request.RequestUri = new Uri(Functions.URL);
         request.Method = HttpMethod.Get;
 
         request.Headers.Add("Type", "AllowScheduleButtons");
-        request.Headers.Add("Key", "YOUR_API_KEY");
+        request.Headers.Add("Key", Functions.Key);
 
         HttpClient client = new HttpClient();
 

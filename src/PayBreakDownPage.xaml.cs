@@ -18,10 +18,10 @@ public partial class PayBreakDownPage : ContentPage
             // service; 08:30 to 12:15 gives 03:45:00.
             TimeSpan duration = DateTime.Parse(exitTime).Subtract(DateTime.Parse(enterTime));
             HttpRequestMessage request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://payroll-service.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetPayInfo");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("PK", pk);
             HttpClient httpClient = new HttpClient();
 

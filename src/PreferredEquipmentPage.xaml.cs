@@ -35,11 +35,11 @@ public partial class PreferredEquipmentPage : ContentPage
         try
         {
             HttpRequestMessage Myhttprequest = new HttpRequestMessage();
-            Myhttprequest.RequestUri = new Uri("https://snowapp.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            Myhttprequest.RequestUri = new Uri(Functions.URL);
             Myhttprequest.Method = HttpMethod.Get;
 
             Myhttprequest.Headers.Add("Type", "GetPreferredInfo");
-            Myhttprequest.Headers.Add("Key", "YOUR_API_KEY");
+            Myhttprequest.Headers.Add("Key", Functions.Key);
             Myhttprequest.Headers.Add("ID", App.OperatorUnique);
 
             HttpClient httpClient = new HttpClient();
@@ -132,11 +132,11 @@ public partial class PreferredEquipmentPage : ContentPage
     private async void GetOnFirstCall()
     {
         HttpRequestMessage Myhttprequest = new HttpRequestMessage();
-        Myhttprequest.RequestUri = new Uri("https://snowapp.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+        Myhttprequest.RequestUri = new Uri(Functions.URL);
         Myhttprequest.Method = HttpMethod.Get;
 
         Myhttprequest.Headers.Add("Type", "GetOnFirstCall");
-        Myhttprequest.Headers.Add("Key", "YOUR_API_KEY");
+        Myhttprequest.Headers.Add("Key", Functions.Key);
         Myhttprequest.Headers.Add("ID", App.OperatorUnique);
 
         HttpClient httpClient = new HttpClient();
@@ -161,11 +161,11 @@ public partial class PreferredEquipmentPage : ContentPage
     public async void GetIsClockedIn()
     {
         HttpRequestMessage Myhttprequest = new HttpRequestMessage();
-        Myhttprequest.RequestUri = new Uri("https://snowapp.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+        Myhttprequest.RequestUri = new Uri(Functions.URL);
         Myhttprequest.Method = HttpMethod.Get;
 
         Myhttprequest.Headers.Add("Type", "IsClockedIn");
-        Myhttprequest.Headers.Add("Key", "YOUR_API_KEY");
+        Myhttprequest.Headers.Add("Key", Functions.Key);
         Myhttprequest.Headers.Add("ID", App.OperatorUnique);
 
         HttpClient httpClient = new HttpClient();
@@ -194,11 +194,11 @@ public partial class PreferredEquipmentPage : ContentPage
     public async void GetInfo()
     {
         HttpRequestMessage Myhttprequest = new HttpRequestMessage();
-        Myhttprequest.RequestUri = new Uri("https://snowapp.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+        Myhttprequest.RequestUri = new Uri(Functions.URL);
         Myhttprequest.Method = HttpMethod.Get;
 
         Myhttprequest.Headers.Add("Type", "GetCrew");
-        Myhttprequest.Headers.Add("Key", "YOUR_API_KEY");
+        Myhttprequest.Headers.Add("Key", Functions.Key);
         Myhttprequest.Headers.Add("ID", App.OperatorUnique);
 
         HttpClient httpClient = new HttpClient();

@@ -56,10 +56,10 @@ public partial class ProfilePage : ContentPage
 	private async void EditDDClicked(object sender, EventArgs e)
 	{
 		HttpRequestMessage request = new HttpRequestMessage();
-		request.RequestUri = new Uri("https://fleet-portal.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+		request.RequestUri = new Uri(Functions.URL);
 		request.Method = HttpMethod.Post;
 		request.Headers.Add("Type", "AllowDD");
-		request.Headers.Add("Key", "YOUR_API_KEY");
+		request.Headers.Add("Key", Functions.Key);
 		HttpClient client = new HttpClient();
 		HttpResponseMessage response = await client.SendAsync(request);
 		string content = response.Content.ReadAsStringAsync().Result;
@@ -91,10 +91,10 @@ public partial class ProfilePage : ContentPage
 		if (result != null && result != "")
 		{
 			HttpRequestMessage request = new HttpRequestMessage();
-			request.RequestUri = new Uri("https://fleet-portal.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+			request.RequestUri = new Uri(Functions.URL);
 			request.Method = HttpMethod.Post;
 			request.Headers.Add("Type", "UpdateName");
-			request.Headers.Add("Key", "YOUR_API_KEY");
+			request.Headers.Add("Key", Functions.Key);
 			request.Headers.Add("Phone", App.UserPhone);
 			request.Headers.Add("Name", result);
 			HttpClient client = new HttpClient();
@@ -117,10 +117,10 @@ public partial class ProfilePage : ContentPage
 		if (result != null && result != "")
 		{
 			HttpRequestMessage request = new HttpRequestMessage();
-			request.RequestUri = new Uri("https://fleet-portal.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+			request.RequestUri = new Uri(Functions.URL);
 			request.Method = HttpMethod.Post;
 			request.Headers.Add("Type", "UpdateAddress");
-			request.Headers.Add("Key", "YOUR_API_KEY");
+			request.Headers.Add("Key", Functions.Key);
 			request.Headers.Add("Phone", App.UserPhone);
 			request.Headers.Add("Address", result);
 			HttpClient client = new HttpClient();
@@ -143,10 +143,10 @@ public partial class ProfilePage : ContentPage
 		if (result != null && result != "")
 		{
 			HttpRequestMessage request = new HttpRequestMessage();
-			request.RequestUri = new Uri("https://fleet-portal.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+			request.RequestUri = new Uri(Functions.URL);
 			request.Method = HttpMethod.Post;
 			request.Headers.Add("Type", "UpdateCity");
-			request.Headers.Add("Key", "YOUR_API_KEY");
+			request.Headers.Add("Key", Functions.Key);
 			request.Headers.Add("Phone", App.UserPhone);
 			request.Headers.Add("City", result);
 			HttpClient client = new HttpClient();
@@ -169,10 +169,10 @@ public partial class ProfilePage : ContentPage
 		if (result != null && result != "")
 		{
 			HttpRequestMessage request = new HttpRequestMessage();
-			request.RequestUri = new Uri("https://fleet-portal.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+			request.RequestUri = new Uri(Functions.URL);
 			request.Method = HttpMethod.Post;
 			request.Headers.Add("Type", "UpdateState");
-			request.Headers.Add("Key", "YOUR_API_KEY");
+			request.Headers.Add("Key", Functions.Key);
 			request.Headers.Add("Phone", App.UserPhone);
 			request.Headers.Add("State", result);
 			HttpClient client = new HttpClient();
@@ -195,10 +195,10 @@ public partial class ProfilePage : ContentPage
 		if (result != null && result != "")
 		{
 			HttpRequestMessage request = new HttpRequestMessage();
-			request.RequestUri = new Uri("https://fleet-portal.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+			request.RequestUri = new Uri(Functions.URL);
 			request.Method = HttpMethod.Post;
 			request.Headers.Add("Type", "UpdateZip");
-			request.Headers.Add("Key", "YOUR_API_KEY");
+			request.Headers.Add("Key", Functions.Key);
 			request.Headers.Add("Phone", App.UserPhone);
 			request.Headers.Add("Zip", result);
 			HttpClient client = new HttpClient();
@@ -225,10 +225,10 @@ public partial class ProfilePage : ContentPage
 		if (result != null && result != "")
 		{
 			HttpRequestMessage request = new HttpRequestMessage();
-			request.RequestUri = new Uri("https://fleet-portal.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+			request.RequestUri = new Uri(Functions.URL);
 			request.Method = HttpMethod.Post;
 			request.Headers.Add("Type", "UpdateAirportID");
-			request.Headers.Add("Key", "YOUR_API_KEY");
+			request.Headers.Add("Key", Functions.Key);
 			request.Headers.Add("Phone", App.UserPhone);
 			request.Headers.Add("AirportID", result);
 			HttpClient client = new HttpClient();
@@ -251,10 +251,10 @@ public partial class ProfilePage : ContentPage
 		if (result != null && result != "")
 		{
 			HttpRequestMessage request = new HttpRequestMessage();
-			request.RequestUri = new Uri("https://fleet-portal.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+			request.RequestUri = new Uri(Functions.URL);
 			request.Method = HttpMethod.Post;
 			request.Headers.Add("Type", "UpdateDriversID");
-			request.Headers.Add("Key", "YOUR_API_KEY");
+			request.Headers.Add("Key", Functions.Key);
 			request.Headers.Add("Phone", App.UserPhone);
 			request.Headers.Add("DriversID", result);
 			HttpClient client = new HttpClient();
@@ -281,10 +281,10 @@ public partial class ProfilePage : ContentPage
 		if (result != null && result != "")
 		{
 			HttpRequestMessage request = new HttpRequestMessage();
-			request.RequestUri = new Uri("https://fleet-portal.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+			request.RequestUri = new Uri(Functions.URL);
 			request.Method = HttpMethod.Post;
 			request.Headers.Add("Type", "UpdatePrimaryPhone");
-			request.Headers.Add("Key", "YOUR_API_KEY");
+			request.Headers.Add("Key", Functions.Key);
 			request.Headers.Add("PrimaryPhone", result);
 			request.Headers.Add("ID", App.OperatorUnique);
 			HttpClient client = new HttpClient();
@@ -335,10 +335,10 @@ public partial class ProfilePage : ContentPage
 		try
 		{
 			HttpRequestMessage request = new HttpRequestMessage();
-			request.RequestUri = new Uri("https://fleet-portal.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+			request.RequestUri = new Uri(Functions.URL);
 			request.Method = HttpMethod.Post;
 			request.Headers.Add("Type", "UpdateCDL");
-			request.Headers.Add("Key", "YOUR_API_KEY");
+			request.Headers.Add("Key", Functions.Key);
 			request.Headers.Add("Phone", App.UserPhone);
 			request.Headers.Add("HaveCDL", haveCDL.ToString());
 			HttpClient client = new HttpClient();
@@ -359,10 +359,10 @@ public partial class ProfilePage : ContentPage
 		if (result != null && result != "")
 		{
 			HttpRequestMessage request = new HttpRequestMessage();
-			request.RequestUri = new Uri("https://fleet-portal.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+			request.RequestUri = new Uri(Functions.URL);
 			request.Method = HttpMethod.Post;
 			request.Headers.Add("Type", "UpdateSS");
-			request.Headers.Add("Key", "YOUR_API_KEY");
+			request.Headers.Add("Key", Functions.Key);
 			request.Headers.Add("userID", App.OperatorUnique);
 			request.Headers.Add("SS", result);
 			HttpClient client = new HttpClient();
@@ -385,10 +385,10 @@ public partial class ProfilePage : ContentPage
 		if (result != null && result != "")
 		{
 			HttpRequestMessage request = new HttpRequestMessage();
-			request.RequestUri = new Uri("https://fleet-portal.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+			request.RequestUri = new Uri(Functions.URL);
 			request.Method = HttpMethod.Post;
 			request.Headers.Add("Type", "UpdateEmgContact");
-			request.Headers.Add("Key", "YOUR_API_KEY");
+			request.Headers.Add("Key", Functions.Key);
 			request.Headers.Add("Phone", App.UserPhone);
 			request.Headers.Add("EmgContact", result);
 			HttpClient client = new HttpClient();
@@ -411,10 +411,10 @@ public partial class ProfilePage : ContentPage
 		if (result != null && result != "")
 		{
 			HttpRequestMessage request = new HttpRequestMessage();
-			request.RequestUri = new Uri("https://fleet-portal.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+			request.RequestUri = new Uri(Functions.URL);
 			request.Method = HttpMethod.Post;
 			request.Headers.Add("Type", "UpdateEmgContactPhone");
-			request.Headers.Add("Key", "YOUR_API_KEY");
+			request.Headers.Add("Key", Functions.Key);
 			request.Headers.Add("Phone", App.UserPhone);
 			request.Headers.Add("EmgContactPhone", result);
 			HttpClient client = new HttpClient();
@@ -437,10 +437,10 @@ public partial class ProfilePage : ContentPage
 		if (result != null && result != "")
 		{
 			HttpRequestMessage request = new HttpRequestMessage();
-			request.RequestUri = new Uri("https://fleet-portal.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+			request.RequestUri = new Uri(Functions.URL);
 			request.Method = HttpMethod.Post;
 			request.Headers.Add("Type", "UpdateEmail");
-			request.Headers.Add("Key", "YOUR_API_KEY");
+			request.Headers.Add("Key", Functions.Key);
 			request.Headers.Add("Phone", App.UserPhone);
 			request.Headers.Add("EmailAddr", result);
 			HttpClient client = new HttpClient();

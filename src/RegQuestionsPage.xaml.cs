@@ -216,11 +216,11 @@ public partial class RegQuestionsPage : ContentPage
         try
         {
             HttpRequestMessage req = new HttpRequestMessage();
-            req.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            req.RequestUri = new Uri(Functions.URL);
             req.Method = HttpMethod.Get;
 
             req.Headers.Add("Type", "GetOperatorID");
-            req.Headers.Add("Key", "YOUR_API_KEY");
+            req.Headers.Add("Key", Functions.Key);
             req.Headers.Add("Phone", App.UserPhone);
 
             var client = new HttpClient();

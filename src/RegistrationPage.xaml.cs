@@ -166,7 +166,7 @@ public partial class RegistrationPage : ContentPage
         //Create JSON to send to function    
         HttpRequestMessage httpMessage = new HttpRequestMessage();
 
-        httpMessage.RequestUri = new Uri("https://registration.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+        httpMessage.RequestUri = new Uri(Functions.URL);
         httpMessage.Method = HttpMethod.Post;
         
         var registrationData = new RegistrationClass
@@ -195,7 +195,7 @@ public partial class RegistrationPage : ContentPage
         
         httpMessage.Content = new StringContent(str);
         httpMessage.Headers.Add("Type", "SendRegistration");
-        httpMessage.Headers.Add("Key", "YOUR_API_KEY");
+        httpMessage.Headers.Add("Key", Functions.Key);
 
         HttpClient httpClient = new HttpClient(); 
         

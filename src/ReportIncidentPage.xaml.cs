@@ -83,10 +83,10 @@ public partial class ReportIncidentPage : ContentPage
 
         var httpRequest = new HttpRequestMessage();
 
-        httpRequest.RequestUri = new Uri("https://incidents.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+        httpRequest.RequestUri = new Uri(Functions.URL);
         httpRequest.Method = HttpMethod.Post;
         httpRequest.Headers.Add("Type", "InsertIncident");
-        httpRequest.Headers.Add("Key", "YOUR_API_KEY");
+        httpRequest.Headers.Add("Key", Functions.Key);
         httpRequest.Headers.Add("foremanID", App.OperatorUnique);
         httpRequest.Headers.Add("operatorID", communicationID);
         httpRequest.Headers.Add("incidentDateTime", IncidentDatePicker.Date.Value.ToShortDateString());

@@ -27,10 +27,10 @@ public partial class RequestTrainingPage : ContentPage
             var desc = ClassMain.RemoveSpecialCharacters(DescEntry.Text);
 
             HttpRequestMessage request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowapp.example/appdata.aspx?ijnytv12=YOUR_QUERY_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "RequestTraining");
-            request.Headers.Add("Key", "YOUR_APP_DATA_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("id", App.OperatorUnique);
             request.Headers.Add("desc", desc);
 

@@ -53,10 +53,10 @@ public partial class TimeBucketsPage : ContentPage
     private async Task<List<TimeBucketsClass>> GetBuckets()
     {
         var request = new HttpRequestMessage();
-        request.RequestUri = new Uri("https://snowapp.example/appdata.aspx?ijnytv12=<access-token>");
+        request.RequestUri = new Uri(Functions.URL);
         request.Method = HttpMethod.Get;
         request.Headers.Add("Type", "GetBuckets");
-        request.Headers.Add("Key", "<api-key>");
+        request.Headers.Add("Key", Functions.Key);
         HttpClient httpClient = new HttpClient();
 
         var response = await httpClient.SendAsync(request);
@@ -93,10 +93,10 @@ public partial class TimeBucketsPage : ContentPage
     private async Task<string> GetBucketCount(string BucketPK)
     {
         var request = new HttpRequestMessage();
-        request.RequestUri = new Uri("https://snowapp.example/appdata.aspx?ijnytv12=<access-token>");
+        request.RequestUri = new Uri(Functions.URL);
         request.Method = HttpMethod.Get;
         request.Headers.Add("Type", "GetBucketOpenSpots");
-        request.Headers.Add("Key", "<api-key>");
+        request.Headers.Add("Key", Functions.Key);
         request.Headers.Add("BucketPK", BucketPK);
         HttpClient httpClient = new HttpClient();
 
@@ -118,10 +118,10 @@ public partial class TimeBucketsPage : ContentPage
     private async void AssignBucket(string BucketPk )
     {
         var request = new HttpRequestMessage();
-        request.RequestUri = new Uri("https://snowapp.example/appdata.aspx?ijnytv12=<access-token>");
+        request.RequestUri = new Uri(Functions.URL);
         request.Method = HttpMethod.Post;
         request.Headers.Add("Type", "AssignToBucket");
-        request.Headers.Add("Key", "<api-key>");
+        request.Headers.Add("Key", Functions.Key);
         // App.OperatorUnique identifies the worker being assigned.
         request.Headers.Add("ID", App.OperatorUnique);
         request.Headers.Add("BucketPK", BucketPk);

@@ -106,10 +106,10 @@ public partial class TruckSwapPage : ContentPage
     {
         HttpRequestMessage request = new HttpRequestMessage();
         // The server tells request kinds apart by the Type header, not by the URL.
-        request.RequestUri = new Uri("https://fieldcrew.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+        request.RequestUri = new Uri(Classes.Functions.URL);
         request.Method = HttpMethod.Get;
         request.Headers.Add("Type", "GetSwapCode");
-        request.Headers.Add("Key", "YOUR_API_KEY");
+        request.Headers.Add("Key", Classes.Functions.Key);
         // The clocking-out driver is identified by the ReturnID header, while SendSwapTruck sends
         // the same value as RecID.
         request.Headers.Add("ReturnID", App.OperatorUnique);
@@ -122,10 +122,10 @@ public partial class TruckSwapPage : ContentPage
     async Task<string> SendSwapTruck(string swapCode)
     {
         HttpRequestMessage request = new HttpRequestMessage();
-        request.RequestUri = new Uri("https://fieldcrew.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+        request.RequestUri = new Uri(Classes.Functions.URL);
         request.Method = HttpMethod.Post;
         request.Headers.Add("Type", "SwapTruck");
-        request.Headers.Add("Key", "YOUR_API_KEY");
+        request.Headers.Add("Key", Classes.Functions.Key);
         request.Headers.Add("RecID", App.OperatorUnique);
         request.Headers.Add("SwapCode", swapCode);
 

@@ -35,10 +35,10 @@ public partial class UpdateCompanyPage : ContentPage
         if (CompanyPicker.SelectedIndex != 0)
         {
             HttpRequestMessage request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://fieldcrew.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Classes.Functions.URL);
             request.Method = HttpMethod.Post;
             request.Headers.Add("Type", "UpdateCompany");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Classes.Functions.Key);
             request.Headers.Add("Phone", App.UserPhone);
             request.Headers.Add("Company", CompanyPicker.SelectedItem.ToString());
             HttpClient client = new HttpClient();

@@ -61,7 +61,7 @@ public partial class UpdateDriverPhotoIDPage : ContentPage
 
 
         HttpRequestMessage message = new HttpRequestMessage();
-        message.RequestUri = new Uri("https://snow-ops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_CODE");
+        message.RequestUri = new Uri(Functions.URL);
         message.Method = HttpMethod.Post;
 
         RegistrationClass r = new RegistrationClass()
@@ -77,7 +77,7 @@ public partial class UpdateDriverPhotoIDPage : ContentPage
         // The server reads the action from the Type header. The operator ID is sent both here and
         // as Name in the body.
         message.Headers.Add("Type", "UpdateDriversPhoto");
-        message.Headers.Add("Key", "YOUR_API_KEY");
+        message.Headers.Add("Key", Functions.Key);
         message.Headers.Add("ID", App.OperatorUnique);
 
         HttpClient client = new HttpClient();

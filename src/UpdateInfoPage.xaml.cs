@@ -99,7 +99,7 @@ public partial class UpdateInfoPage : ContentPage
             ToggleActivityIndicator();
 
             var request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://app-backend.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Post;
 
             var info = new UpdateInfoClass()
@@ -127,8 +127,8 @@ public partial class UpdateInfoPage : ContentPage
 
             request.Content = new StringContent(json);
             request.Headers.Add("Type", "UpdateProfile");
-            request.Headers.Add("Key", "YOUR_API_KEY");
-            request.Headers.Add("Phone", "https://app-backend.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.Headers.Add("Key", Functions.Key);
+            request.Headers.Add("Phone", App.UserPhone);
 
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);

@@ -61,7 +61,7 @@ public partial class UploadDocumentsPage : ContentPage
 
         // Create the http request message 
         HttpRequestMessage httpRequestMessage = new HttpRequestMessage();
-        httpRequestMessage.RequestUri = new Uri("https://fieldcrew.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+        httpRequestMessage.RequestUri = new Uri(Classes.Functions.URL);
         httpRequestMessage.Method = HttpMethod.Post;
         // A byte array serializes as one base64 JSON string, and the body holds that quoted string
         // alone.
@@ -70,7 +70,7 @@ public partial class UploadDocumentsPage : ContentPage
 
         // Settings Variables
         httpRequestMessage.Headers.Add("Type", "UpdateDocuments");
-        httpRequestMessage.Headers.Add("Key", "YOUR_API_KEY");
+        httpRequestMessage.Headers.Add("Key", Classes.Functions.Key);
         httpRequestMessage.Headers.Add("operatorID", App.OperatorUnique);
         HttpClient httpClient = new HttpClient();
         var response = await httpClient.SendAsync(httpRequestMessage);

@@ -52,10 +52,10 @@ namespace IxteNex
         private async void VehicleReturn_Clicked(object sender, EventArgs e)
         {
             HttpRequestMessage request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://vehicle-portal.example/appdata.aspx?ijnytv12=YOUR_QUERY_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "ReturnVehicle");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("userID", App.OperatorUnique);
 
             var client = new HttpClient();
@@ -75,10 +75,10 @@ namespace IxteNex
         private async Task<String> GetVehicleRequest()
         {
             HttpRequestMessage request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://vehicle-portal.example/appdata.aspx?ijnytv12=YOUR_QUERY_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetVehicleRequest");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("userID", App.OperatorUnique);
 
             var client = new HttpClient();
@@ -90,10 +90,10 @@ namespace IxteNex
         private async Task<Boolean> CheckIfHasVehicle()
         {
             HttpRequestMessage request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://vehicle-portal.example/appdata.aspx?ijnytv12=YOUR_QUERY_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "CheckIfHasVehicle");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("ID", App.OperatorUnique);
             // Send HTTP Get
             var client = new HttpClient();

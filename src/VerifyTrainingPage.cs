@@ -23,10 +23,10 @@ public partial class VerifyTrainingPage
             {
                 String desc = ClassMain.RemoveSpecialCharacters(DescEntry.Text);
                 HttpRequestMessage request = new HttpRequestMessage();
-                request.RequestUri = new Uri("https://vehicle-portal.example/appdata.aspx?ijnytv12=YOUR_QUERY_TOKEN");
+                request.RequestUri = new Uri(Functions.URL);
                 request.Method = HttpMethod.Get;
                 request.Headers.Add("Type", "VerifyTraining");
-                request.Headers.Add("Key", "YOUR_API_KEY");
+                request.Headers.Add("Key", Functions.Key);
                 request.Headers.Add("id", App.OperatorUnique);
                 request.Headers.Add("trainingCode", CodeEntry.Text);
                 request.Headers.Add("desc", desc);

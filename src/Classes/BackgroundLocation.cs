@@ -124,10 +124,10 @@ namespace IxteNex.Classes
             var httpClient = new HttpClient();
             var request = new HttpRequestMessage();
             request.RequestUri =
-            new Uri("https://fleetops.example/appdata.aspx?ijnytv12=ACCESS_TOKEN_PLACEHOLDER");
+            new Uri(Functions.URL);
             request.Method = HttpMethod.Post;
             request.Headers.Add("Type", "SendLocation");
-            request.Headers.Add("Key", "API_KEY_PLACEHOLDER");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("operatorID", App.OperatorUnique);
             // Order is latitude, longitude, speed, timestamp; the server splits on '~' by
             // position.

@@ -21,14 +21,14 @@ namespace IxteNex.Classes
         /// </summary>
         public static async Task<List<ChemClass>> GetChemTypes(string operatorID, string matterType, string crew)
         {
-            string requestUrl = "https://fleetops.example/appdata.aspx?ijnytv12=ACCESS_TOKEN_PLACEHOLDER";
+            string requestUrl = Functions.URL;
             var httpClient = new HttpClient();
             var request = new HttpRequestMessage();
             request.RequestUri =
             new Uri(requestUrl);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetChemTypes");
-            request.Headers.Add("Key", "API_KEY_PLACEHOLDER");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("operatorID", operatorID);
             request.Headers.Add("matterType", matterType);
             request.Headers.Add("crew", crew);
@@ -61,14 +61,14 @@ namespace IxteNex.Classes
         /// </summary>
         public static async Task<string> AddChemEntry(string amountUsed, string crew, string areaApplied, string operatorID, string chemPrice)
         {            
-            string requestUrl = "https://fleetops.example/appdata.aspx?ijnytv12=ACCESS_TOKEN_PLACEHOLDER";
+            string requestUrl = Functions.URL;
             var httpClient = new HttpClient();
             var request = new HttpRequestMessage();
             request.RequestUri =
             new Uri(requestUrl);
             request.Method = HttpMethod.Post;
             request.Headers.Add("Type", "AddChemEntry");
-            request.Headers.Add("Key", "API_KEY_PLACEHOLDER");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("operatorID", operatorID);
             request.Headers.Add("amountUsed", amountUsed);
             request.Headers.Add("crew", crew);

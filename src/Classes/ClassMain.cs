@@ -41,14 +41,14 @@ public class ClassMain
     /// </summary>
     public static async Task<string> GetAppName()
     {
-        string requestUrl = "https://fleetops.example/appdata.aspx?ijnytv12=ACCESS_TOKEN_PLACEHOLDER";
+        string requestUrl = Functions.URL;
         var httpClient = new HttpClient();
         var request = new HttpRequestMessage();        
         request.RequestUri =
         new Uri(requestUrl);
         request.Method = HttpMethod.Get;
         request.Headers.Add("Type", "GetAppName");
-        request.Headers.Add("Key", "API_KEY_PLACEHOLDER");
+        request.Headers.Add("Key", Functions.Key);
         request.Headers.Add("ID", App.OperatorUnique);        
         HttpResponseMessage response = await httpClient.SendAsync(request);
 

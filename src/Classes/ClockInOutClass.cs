@@ -15,14 +15,14 @@ namespace IxteNex.Classes
         /// </summary>
         public static async Task<string> DistanceFromCALLELOR(string userLatLong)
         {
-            string requestUrl = "https://fleetops.example/appdata.aspx?ijnytv12=ACCESS_TOKEN_PLACEHOLDER";            
+            string requestUrl = Functions.URL;            
             var httpClient = new HttpClient();
             var request = new HttpRequestMessage();                        
             request.RequestUri =
             new Uri(requestUrl);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "DistanceFromCALLELOR");
-            request.Headers.Add("Key", "API_KEY_PLACEHOLDER");            
+            request.Headers.Add("Key", Functions.Key);            
             request.Headers.Add("userLatLong", userLatLong);
             HttpResponseMessage response = await httpClient.SendAsync(request);
             var content = response.Content;

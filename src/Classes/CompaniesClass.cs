@@ -7,14 +7,14 @@ public class CompaniesClass
     /// </summary>
     public static async Task<List<string>> GetCompanies()
     {
-        string requestUrl = "https://fleetops.example/appdata.aspx?ijnytv12=ACCESS_TOKEN_PLACEHOLDER";
+        string requestUrl = Functions.URL;
         var httpClient = new HttpClient();
         var request = new HttpRequestMessage();        
         request.RequestUri =
         new Uri(requestUrl);
         request.Method = HttpMethod.Get;
         request.Headers.Add("Type", "GetCompanies");
-        request.Headers.Add("Key", "API_KEY_PLACEHOLDER");
+        request.Headers.Add("Key", Functions.Key);
         HttpResponseMessage response = await httpClient.SendAsync(request);               
         var data = JsonConvert.DeserializeObject<List<string>>(await response.Content.ReadAsStringAsync());
         return data;

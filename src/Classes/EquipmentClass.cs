@@ -25,14 +25,14 @@ namespace IxteNex.Classes
         /// </summary>
         public static async Task<List<EquipmentClass>> GetEquipmentListByLocation(string locationID)
         {   
-            string requestUrl = "https://fleetops.example/appdata.aspx?ijnytv12=ACCESS_TOKEN_PLACEHOLDER";
+            string requestUrl = Functions.URL;
             var httpClient = new HttpClient();
             var request = new HttpRequestMessage();
             request.RequestUri =
             new Uri(requestUrl);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetEquipmentListByLocation");
-            request.Headers.Add("Key", "API_KEY_PLACEHOLDER");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("locationID", locationID);
             HttpResponseMessage response = await httpClient.SendAsync(request);
             
@@ -42,14 +42,14 @@ namespace IxteNex.Classes
         }
         public static async Task<List<EquipmentClass>> GetEquipmentListByType(string equipType)
         {            
-            string requestUrl = "https://fleetops.example/appdata.aspx?ijnytv12=ACCESS_TOKEN_PLACEHOLDER";
+            string requestUrl = Functions.URL;
             var httpClient = new HttpClient();
             var request = new HttpRequestMessage();
             request.RequestUri =
             new Uri(requestUrl);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetEquipmentListByType");
-            request.Headers.Add("Key", "API_KEY_PLACEHOLDER");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("equipType", equipType);
             HttpResponseMessage response = await httpClient.SendAsync(request);
             var data = JsonConvert.DeserializeObject<List<EquipmentClass>>(await response.Content.ReadAsStringAsync());
@@ -57,14 +57,14 @@ namespace IxteNex.Classes
         }
         public static async Task<List<EquipmentClass>> GetEquipmentListByClassification(string classification)
         {            
-            string requestUrl = "https://fleetops.example/appdata.aspx?ijnytv12=ACCESS_TOKEN_PLACEHOLDER";
+            string requestUrl = Functions.URL;
             var httpClient = new HttpClient();
             var request = new HttpRequestMessage();
             request.RequestUri =
             new Uri(requestUrl);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetEquipmentListByClassification");
-            request.Headers.Add("Key", "API_KEY_PLACEHOLDER");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("classification", classification);
             HttpResponseMessage response = await httpClient.SendAsync(request);
             var data = JsonConvert.DeserializeObject<List<EquipmentClass>>(await response.Content.ReadAsStringAsync());
@@ -72,14 +72,14 @@ namespace IxteNex.Classes
         }
         public static async Task<List<EquipmentClass>> GetEquipmentSchedule(string barcode)
         {
-            string requestUrl = "https://fleetops.example/appdata.aspx?ijnytv12=ACCESS_TOKEN_PLACEHOLDER";
+            string requestUrl = Functions.URL;
             var httpClient = new HttpClient();
             var request = new HttpRequestMessage();
             request.RequestUri =
             new Uri(requestUrl);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetEquipmentSchedule");
-            request.Headers.Add("Key", "API_KEY_PLACEHOLDER");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("barcode", barcode);
             HttpResponseMessage response = await httpClient.SendAsync(request);
             var data = JsonConvert.DeserializeObject<List<EquipmentClass>>(await response.Content.ReadAsStringAsync());
@@ -87,28 +87,28 @@ namespace IxteNex.Classes
         }
         public static async Task<List<EquipmentClass>> GetCompleteEquipmentSchedule()
         {                        
-            string requestUrl = "https://fleetops.example/appdata.aspx?ijnytv12=ACCESS_TOKEN_PLACEHOLDER";
+            string requestUrl = Functions.URL;
             var httpClient = new HttpClient();
             var request = new HttpRequestMessage();
             request.RequestUri =
             new Uri(requestUrl);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetCompleteEquipmentSchedule");
-            request.Headers.Add("Key", "API_KEY_PLACEHOLDER");            
+            request.Headers.Add("Key", Functions.Key);            
             HttpResponseMessage response = await httpClient.SendAsync(request);
             var data = JsonConvert.DeserializeObject<List<EquipmentClass>>(await response.Content.ReadAsStringAsync());
             return data;
         }
         public static async Task<List<EquipmentClass>> GetUserEquipmentSchedule(string userID)
         {
-            string requestUrl = "https://fleetops.example/appdata.aspx?ijnytv12=ACCESS_TOKEN_PLACEHOLDER";
+            string requestUrl = Functions.URL;
             var httpClient = new HttpClient();
             var request = new HttpRequestMessage();
             request.RequestUri =
             new Uri(requestUrl);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetUserEquipmentSchedule");
-            request.Headers.Add("Key", "API_KEY_PLACEHOLDER");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("userID", userID);
             HttpResponseMessage response = await httpClient.SendAsync(request);
             var data = JsonConvert.DeserializeObject<List<EquipmentClass>>(await response.Content.ReadAsStringAsync());
@@ -121,14 +121,14 @@ namespace IxteNex.Classes
         public static async Task<string> SetEquipmentSchedule(string barcode, DateTime time, string operatorID)
         {            
             string timeStr = time.ToString("MM/dd/yyyy hhtt");
-            string requestUrl = "https://fleetops.example/appdata.aspx?ijnytv12=ACCESS_TOKEN_PLACEHOLDER";
+            string requestUrl = Functions.URL;
             var httpClient = new HttpClient();
             var request = new HttpRequestMessage();
             request.RequestUri =
             new Uri(requestUrl);
             request.Method = HttpMethod.Post;
             request.Headers.Add("Type", "SetEquipmentSchedule");
-            request.Headers.Add("Key", "API_KEY_PLACEHOLDER");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("ID", operatorID);
             request.Headers.Add("barcode", barcode);
             request.Headers.Add("time", timeStr);
@@ -142,14 +142,14 @@ namespace IxteNex.Classes
         public static async Task<string> RemoveTime(string barcode, DateTime time, string operatorID)
         {            
             string timeStr = time.ToString("MM/dd/yyyy hhtt");
-            string requestUrl = "https://fleetops.example/appdata.aspx?ijnytv12=ACCESS_TOKEN_PLACEHOLDER";
+            string requestUrl = Functions.URL;
             var httpClient = new HttpClient();
             var request = new HttpRequestMessage();
             request.RequestUri =
             new Uri(requestUrl);
             request.Method = HttpMethod.Post;
             request.Headers.Add("Type", "RemoveTime");
-            request.Headers.Add("Key", "API_KEY_PLACEHOLDER");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("ID", operatorID);
             request.Headers.Add("barcode", barcode);
             request.Headers.Add("time", timeStr);
@@ -161,42 +161,42 @@ namespace IxteNex.Classes
         /// </summary>
         public static async Task<string> GetEquipmentAvailability(string equipType)
         {            
-            string requestUrl = "https://fleetops.example/appdata.aspx?ijnytv12=ACCESS_TOKEN_PLACEHOLDER";
+            string requestUrl = Functions.URL;
             var httpClient = new HttpClient();
             var request = new HttpRequestMessage();
             request.RequestUri =
             new Uri(requestUrl);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetEquipmentAvailability");
-            request.Headers.Add("Key", "API_KEY_PLACEHOLDER");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("equipType", equipType);
             HttpResponseMessage response = await httpClient.SendAsync(request);            
             return await response.Content.ReadAsStringAsync();
         }
         public static async Task<string> GetEquipmentAvailabilityClassification(string classification)
         {
-            string requestUrl = "https://fleetops.example/appdata.aspx?ijnytv12=ACCESS_TOKEN_PLACEHOLDER";
+            string requestUrl = Functions.URL;
             var httpClient = new HttpClient();
             var request = new HttpRequestMessage();
             request.RequestUri =
             new Uri(requestUrl);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetEquipmentAvailabilityClassification");
-            request.Headers.Add("Key", "API_KEY_PLACEHOLDER");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("classification", classification);
             HttpResponseMessage response = await httpClient.SendAsync(request);
             return await response.Content.ReadAsStringAsync();
         }        
         public static async Task<List<EquipmentClass>> GetPreferredOperatorInfo(string userID)
         {            
-            string requestUrl = "https://fleetops.example/appdata.aspx?ijnytv12=ACCESS_TOKEN_PLACEHOLDER";
+            string requestUrl = Functions.URL;
             var httpClient = new HttpClient();
             var request = new HttpRequestMessage();
             request.RequestUri =
             new Uri(requestUrl);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetPreferredOperatorInfo");
-            request.Headers.Add("Key", "API_KEY_PLACEHOLDER");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("userID", userID);
             HttpResponseMessage response = await httpClient.SendAsync(request);
             var data = JsonConvert.DeserializeObject<List<EquipmentClass>>(await response.Content.ReadAsStringAsync());            
@@ -204,41 +204,41 @@ namespace IxteNex.Classes
         }        
         public static async Task<string> IsEnrollmentOpen()
         {            
-            string requestUrl = "https://fleetops.example/appdata.aspx?ijnytv12=ACCESS_TOKEN_PLACEHOLDER";
+            string requestUrl = Functions.URL;
             var httpClient = new HttpClient();
             var request = new HttpRequestMessage();
             request.RequestUri =
             new Uri(requestUrl);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "IsEnrollmentOpen");
-            request.Headers.Add("Key", "API_KEY_PLACEHOLDER");
+            request.Headers.Add("Key", Functions.Key);
             HttpResponseMessage response = await httpClient.SendAsync(request);
             return await response.Content.ReadAsStringAsync();
         }
         public static async Task<List<CrewClass>> GetLocationNamesList()
         {
-            string requestUrl = "https://fleetops.example/appdata.aspx?ijnytv12=ACCESS_TOKEN_PLACEHOLDER";            
+            string requestUrl = Functions.URL;            
             var httpClient = new HttpClient();
             var request = new HttpRequestMessage();
             request.RequestUri =
             new Uri(requestUrl);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetLocationNamesList");
-            request.Headers.Add("Key", "API_KEY_PLACEHOLDER");
+            request.Headers.Add("Key", Functions.Key);
             HttpResponseMessage response = await httpClient.SendAsync(request);
             var data = JsonConvert.DeserializeObject<List<CrewClass>>(await response.Content.ReadAsStringAsync());            
             return data;
         }
         public static async Task<List<string>> GetEquipmentTypes()
         {
-            string requestUrl = "https://fleetops.example/appdata.aspx?ijnytv12=ACCESS_TOKEN_PLACEHOLDER";
+            string requestUrl = Functions.URL;
             var httpClient = new HttpClient();
             var request = new HttpRequestMessage();
             request.RequestUri =
             new Uri(requestUrl);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetEquipmentTypes");
-            request.Headers.Add("Key", "API_KEY_PLACEHOLDER");
+            request.Headers.Add("Key", Functions.Key);
             HttpResponseMessage response = await httpClient.SendAsync(request);
             var data = JsonConvert.DeserializeObject<List<string>>(await response.Content.ReadAsStringAsync());
             return data;
@@ -248,14 +248,14 @@ namespace IxteNex.Classes
         /// </summary>
         public static async Task<byte[]> GetEquipmentPic(string barcode)
         {
-            string requestUrl = "https://fleetops.example/appdata.aspx?ijnytv12=ACCESS_TOKEN_PLACEHOLDER";
+            string requestUrl = Functions.URL;
             var httpClient = new HttpClient();
             var request = new HttpRequestMessage();
             request.RequestUri =
             new Uri(requestUrl);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetEquipmentPic");
-            request.Headers.Add("Key", "API_KEY_PLACEHOLDER");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("equipmentID", barcode);
             HttpResponseMessage response = await httpClient.SendAsync(request);            
             var data = JsonConvert.DeserializeObject<byte[]>(await response.Content.ReadAsStringAsync());
@@ -267,14 +267,14 @@ namespace IxteNex.Classes
         /// </summary>
         public static async Task<string> LikeEquipment(string barcode, string operatorID, bool isFavorite)
         {
-            string requestUrl = "https://fleetops.example/appdata.aspx?ijnytv12=ACCESS_TOKEN_PLACEHOLDER";
+            string requestUrl = Functions.URL;
             var httpClient = new HttpClient();
             var request = new HttpRequestMessage();
             request.RequestUri =
             new Uri(requestUrl);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "LikeEquipment");
-            request.Headers.Add("Key", "API_KEY_PLACEHOLDER");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("barcode", barcode);
             request.Headers.Add("operatorID", operatorID);
             // bool.ToString gives "True"/"False" with a capital letter, which the server must
@@ -289,14 +289,14 @@ namespace IxteNex.Classes
         /// </summary>
         public static async Task<List<EquipmentClass>> WhoIsScheduled(string userID)
         {
-            string requestUrl = "https://fleetops.example/appdata.aspx?ijnytv12=ACCESS_TOKEN_PLACEHOLDER";
+            string requestUrl = Functions.URL;
             var httpClient = new HttpClient();
             var request = new HttpRequestMessage();
             request.RequestUri =
             new Uri(requestUrl);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "WhoIsScheduled");
-            request.Headers.Add("Key", "API_KEY_PLACEHOLDER");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("operatorID", userID);
             HttpResponseMessage response = await httpClient.SendAsync(request);
             var data = JsonConvert.DeserializeObject<List<EquipmentClass>>(await response.Content.ReadAsStringAsync());

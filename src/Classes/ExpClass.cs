@@ -26,14 +26,14 @@ namespace IxteNex.Classes
         /// </summary>
         public static async Task<ExpClass> GetExperience()
         {            
-            string requestUrl = "https://fleetops.example/appdata.aspx?ijnytv12=ACCESS_TOKEN_PLACEHOLDER";
+            string requestUrl = Functions.URL;
             var httpClient = new HttpClient();
             var request = new HttpRequestMessage();
             request.RequestUri =
             new Uri(requestUrl);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetExperience");
-            request.Headers.Add("Key", "API_KEY_PLACEHOLDER");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("userID", App.OperatorUnique);
             var thePhone = App.UserPhone;
             HttpResponseMessage response = await httpClient.SendAsync(request);
@@ -50,14 +50,14 @@ namespace IxteNex.Classes
         {
             try
             {
-                var requestUrl = "https://fleetops.example/appdata.aspx?ijnytv12=ACCESS_TOKEN_PLACEHOLDER";
+                var requestUrl = Functions.URL;
                 var httpClient = new HttpClient();
                 var request = new HttpRequestMessage();
                 request.RequestUri =
                 new Uri(requestUrl);
                 request.Method = HttpMethod.Post;
                 request.Headers.Add("Type", "UpdateExpMatrix");
-                request.Headers.Add("Key", "API_KEY_PLACEHOLDER");
+                request.Headers.Add("Key", Functions.Key);
                 request.Headers.Add("userID", App.OperatorUnique);
                 // Sent as "True"/"False" text from bool.ToString.
                 request.Headers.Add("isCert", isCert.ToString());

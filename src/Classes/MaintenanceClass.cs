@@ -7,10 +7,10 @@ namespace IxteNex.Classes
         public static async Task<string> ResquestMaintenanceClockIn(string latlong)
         {
             var request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Post;
             request.Headers.Add("Type", "ResquestMaintenanceClockIn");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("ID", App.OperatorUnique);
             request.Headers.Add("Location", latlong);
             HttpClient client = new HttpClient();
@@ -23,10 +23,10 @@ namespace IxteNex.Classes
         public static async Task<string> ResquestMaintenanceClockOut(string latlong)
         {
             var request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Post;
             request.Headers.Add("Type", "ResquestMaintenanceClockOut");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("ID", App.OperatorUnique);
             request.Headers.Add("Location", latlong);
             HttpClient client = new HttpClient();
@@ -39,10 +39,10 @@ namespace IxteNex.Classes
         public static async Task<bool> IsClockedIntoMaintenance()
         {
             var request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "IsClockedIntoMaintenance");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("ID", App.OperatorUnique);
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
@@ -54,10 +54,10 @@ namespace IxteNex.Classes
         public static async Task<string> AllowMaintenanceClockIn()
         {
             var request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "AllowMaintenanceClockIn");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("ID", App.OperatorUnique);
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);

@@ -12,10 +12,10 @@ namespace IxteNex.Classes
         public static async Task<string> GetOSP(string id)
         {
             var request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetOSP");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("id", id);
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
@@ -27,10 +27,10 @@ namespace IxteNex.Classes
         public static async Task<string> GetIncidentCount(string id)
         {
             var request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetIncidentCount");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("id", id);
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
@@ -42,10 +42,10 @@ namespace IxteNex.Classes
         public static async Task<string> GetTrainingCount(string id)
         {
             var request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetTrainingCount");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("id", id);
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
@@ -57,10 +57,10 @@ namespace IxteNex.Classes
         public static async Task<string> GetEmpPayInfo(string hours)
         {
             var request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetEmpPayInfo");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("hours", hours);
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
@@ -72,10 +72,10 @@ namespace IxteNex.Classes
         public static async Task<string> CheckUserIDSchStatus(string id)
         {
             var request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "CheckUserIDSchStatus");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("id", id);
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
@@ -87,10 +87,10 @@ namespace IxteNex.Classes
         public static async Task<string> GetCCInfo(string id)
         {
             var request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetCCInfo");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("id", id);
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
@@ -102,10 +102,10 @@ namespace IxteNex.Classes
         public static async Task<string> GetForemanInfo(string id)
         {
             var request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetForemanInfo");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("id", id);
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
@@ -117,10 +117,10 @@ namespace IxteNex.Classes
         public static async Task<string> GetSSInfo(string id)
         {
             var request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetSSInfo");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("id", id);
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
@@ -132,10 +132,10 @@ namespace IxteNex.Classes
         public static async Task<List<OperatorClass>> GetAllOperators()
         {
             var request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetAllOperators");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
             HttpContent content = response.Content;
@@ -147,10 +147,10 @@ namespace IxteNex.Classes
         public static async Task<string> GetBusPassInfo()
         {
             var request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetBusPassInfo");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
             HttpContent content = response.Content;
@@ -161,10 +161,10 @@ namespace IxteNex.Classes
         public static async Task<bool> IsOperatorClockedIn()
         {
             var request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "IsClockedIn");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("ID", App.OperatorUnique);
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
@@ -179,10 +179,10 @@ namespace IxteNex.Classes
         public static async Task<bool> IsClockedOut()
         {
             var request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "IsClockedIn");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("ID", App.OperatorUnique);
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
@@ -197,10 +197,10 @@ namespace IxteNex.Classes
         public static async Task<string> GetClockedInEquipmentInfo()
         {
             var request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetClockedInEquipmentInfo");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("ID", App.OperatorUnique);
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
@@ -212,10 +212,10 @@ namespace IxteNex.Classes
         public static async Task<string> GetCallDirectory(string position)
         {
             var request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetCallDirectory");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("position", position);
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
@@ -227,10 +227,10 @@ namespace IxteNex.Classes
         public static async Task<string> GetCurrentCrewID(string operatorID)
         {
             var request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetCurrentCrewID");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("operatorID", operatorID);
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
@@ -242,10 +242,10 @@ namespace IxteNex.Classes
         public static async Task<List<string>> GetAllPayRates()
         {
             var request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetAllPayRates");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
             HttpContent content = response.Content;
@@ -258,10 +258,10 @@ namespace IxteNex.Classes
         public static async Task<List<List<object>>> GetAllPayRatesList()
         {
             var request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetAllPayRatesList");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
             HttpContent content = response.Content;
@@ -274,10 +274,10 @@ namespace IxteNex.Classes
         public static async Task<string> DeleteAccount()
         {
             var request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "DeleteAccount");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("ID", App.OperatorUnique);
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
@@ -289,10 +289,10 @@ namespace IxteNex.Classes
         public static async Task<string> GetW4Link()
         {
             var request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetW4Link");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
             HttpContent content = response.Content;
@@ -303,10 +303,10 @@ namespace IxteNex.Classes
         public static async Task<string> GetWBadgeAppLink()
         {
             var request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetWBadgeAppLink");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
             HttpContent content = response.Content;
@@ -317,10 +317,10 @@ namespace IxteNex.Classes
         public static async Task<string> GetUserStatus(string id)
         {
             var request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetUserStatus");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("id", id);
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
@@ -332,10 +332,10 @@ namespace IxteNex.Classes
         public static async Task<string> GetForemanPassword(string id)
         {
             var request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetForemanPassword");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("ID", id);
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
@@ -347,10 +347,10 @@ namespace IxteNex.Classes
         public static async Task<string> GetHours(string id)
         {
             var request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetHours");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("ID", id);
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
@@ -362,10 +362,10 @@ namespace IxteNex.Classes
         public static async Task<string> GetOperatorStatus(string id)
         {
             var request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetOperatorStatus");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("id", id);
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);

@@ -24,10 +24,10 @@ namespace IxteNex.Classes
         public static async Task<ProfileClass> GetProfile()
         {
             var request = new HttpRequestMessage();
-            request.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+            request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetProfileInfo");
-            request.Headers.Add("Key", "YOUR_API_KEY");
+            request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("Phone", App.UserPhone);
             string userphone = App.UserPhone;
             HttpClient client = new HttpClient();

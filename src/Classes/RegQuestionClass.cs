@@ -13,11 +13,11 @@ namespace IxteNex.Classes
             try
             {
                 HttpRequestMessage req = new HttpRequestMessage();
-                req.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+                req.RequestUri = new Uri(Functions.URL);
                 req.Method = HttpMethod.Get;
 
                 req.Headers.Add("Type", "GetQuestions");
-                req.Headers.Add("Key", "YOUR_API_KEY");
+                req.Headers.Add("Key", Functions.Key);
                 req.Headers.Add("Phone", phoneNumber);
 
                 var client = new HttpClient();
@@ -54,11 +54,11 @@ namespace IxteNex.Classes
             try
             {
                 HttpRequestMessage req = new HttpRequestMessage();
-                req.RequestUri = new Uri("https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN");
+                req.RequestUri = new Uri(Functions.URL);
                 req.Method = HttpMethod.Get;
 
                 req.Headers.Add("Type", "SendQuestionResults");
-                req.Headers.Add("Key", "YOUR_API_KEY");
+                req.Headers.Add("Key", Functions.Key);
                 req.Headers.Add("Phone", phoneNumber);
                 req.Headers.Add("res1", q1Res);
                 req.Headers.Add("res2", q2Res);

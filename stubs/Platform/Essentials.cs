@@ -96,13 +96,15 @@ namespace Microsoft.Maui.ApplicationModel
         public static Task<bool> OpenAsync(Uri uri) => OpenAsync(uri.ToString());
     }
 
+    /// <summary>
+    /// The phone remembers what the user allowed in the preferences file, as Android keeps it
+    /// between starts.
+    /// </summary>
     public static class Permissions
     {
-        static readonly HashSet<Type> granted = new HashSet<Type>();
-
         public static Task<PermissionStatus> CheckStatusAsync<T>() where T : BasePermission, new()
         {
-            return Task.FromResult(granted.Contains(typeof(T)) ? PermissionStatus.Granted : PermissionStatus.Denied);
+            return Task.FromResult(Microsoft.Maui.Storage.Preferences.Default.Get("permission." + typeof(T).Name, false) ? PermissionStatus.Granted : PermissionStatus.Denied);
         }
 
         /// <summary>
@@ -110,7 +112,7 @@ namespace Microsoft.Maui.ApplicationModel
         /// </summary>
         public static Task<PermissionStatus> RequestAsync<T>() where T : BasePermission, new()
         {
-            granted.Add(typeof(T));
+            Microsoft.Maui.Storage.Preferences.Default.Set("permission." + typeof(T).Name, true);
             Console.WriteLine("[permission] " + typeof(T).Name + " allowed");
             return Task.FromResult(PermissionStatus.Granted);
         }

@@ -1,0 +1,156 @@
+// Part of the phone stand-in: reads what the current page shows, as lines of text. Everything a
+// user can act on gets a number: buttons, entries, pickers, switches, check boxes, radio buttons,
+// date and time pickers, lists and views that react to a tap.
+using CommunityToolkit.Maui.Views;
+
+namespace IxteNex.Phone;
+
+sealed class Screen
+{
+    readonly List<Element> numbered;
+
+    public Screen(List<Element> numbered, string text)
+    {
+        this.numbered = numbered;
+        Text = text;
+    }
+
+    public string Text { get; }
+
+    public static TapGestureRecognizer Tappable(Element element) =>
+        (element as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
+
+    public static Screen Read(NavigationPage navigation, Page root)
+    {
+        var lines = new List<string>();
+        var numbered = new List<Element>();
+        Page page = navigation?.CurrentPage ?? root;
+        if (page == null)
+        {
+            return new Screen(numbered, "(no window)");
+        }
+        lines.Add("== " + (page.Title ?? page.GetType().Name) + " ==" + (navigation?.Navigation.NavigationStack.Count > 1 && NavigationPage.GetHasBackButton(page) ? "   (back)" : ""));
+        if (page is ContentPage content)
+        {
+            Walk(content.Content, lines, numbered);
+        }
+        return new Screen(numbered, string.Join("\n", lines));
+    }
+
+    static string Number(Element element, List<Element> numbered)
+    {
+        numbered.Add(element);
+        return "[" + numbered.Count + "] ";
+    }
+
+    static void Walk(Element element, List<string> lines, List<Element> numbered)
+    {
+        if (element == null || element is VisualElement { IsVisible: false })
+        {
+            return;
+        }
+        if (Tappable(element) != null && element is not Button)
+        {
+            lines.Add(Number(element, numbered) + "(tap) " + string.Join(" ", Texts(element)));
+            return;
+        }
+        string mark = element is VisualElement { IsEnabled: false } ? " (disabled)" : "";
+        switch (element)
+        {
+            case Label label when !string.IsNullOrWhiteSpace(label.Text ?? label.FormattedText?.ToString()):
+                lines.Add(label.Text ?? label.FormattedText.ToString());
+                return;
+            case Button button:
+                lines.Add(Number(button, numbered) + "<" + button.Text + ">" + mark);
+                return;
+            case InputView input:
+                lines.Add(Number(input, numbered) + (input is Editor ? "editor: " : "entry: ") + (string.IsNullOrEmpty(input.Text) ? "(" + input.Placeholder + ")" : "\"" + input.Text + "\"") + mark);
+                return;
+            case Picker picker:
+                lines.Add(Number(picker, numbered) + "picker: " + (picker.SelectedIndex >= 0 ? "\"" + picker.Items[picker.SelectedIndex] + "\"" : "(none)") + " of " + string.Join(" | ", picker.Items) + mark);
+                return;
+            case Switch toggle:
+                lines.Add(Number(toggle, numbered) + "switch " + (toggle.IsToggled ? "on" : "off") + mark);
+                return;
+            case CheckBox box:
+                lines.Add(Number(box, numbered) + "checkbox " + (box.IsChecked ? "[x]" : "[ ]") + mark);
+                return;
+            case RadioButton radio:
+                lines.Add(Number(radio, numbered) + (radio.IsChecked ? "(o) " : "( ) ") + radio.Content + mark);
+                return;
+            case DatePicker date:
+                lines.Add(Number(date, numbered) + "date: " + date.Date?.ToString("M/d/yyyy") + mark);
+                return;
+            case TimePicker time:
+                lines.Add(Number(time, numbered) + "time: " + time.Time?.ToString(@"hh\:mm") + mark);
+                return;
+            case Image image when image.Source != null:
+                lines.Add("image: " + (image.Source is FileImageSource file ? file.File : "picture"));
+                return;
+            case ActivityIndicator indicator when indicator.IsRunning:
+                lines.Add("(working...)");
+                return;
+            case MediaElement media:
+                lines.Add("video: " + (media.Source?.ToString() ?? "(none)") + " " + media.CurrentState.ToString().ToLowerInvariant());
+                return;
+            case ListView list:
+                var rows = list.TemplatedItems.Cast<Cell>().Select(cell => string.Join(" ", Texts(cell))).ToList();
+                lines.Add(Number(list, numbered) + "list of " + rows.Count + " rows" + (list.ItemTemplate == null ? "" : ":"));
+                lines.AddRange(rows.Select((row, i) => "    " + (i + 1) + ". " + row));
+                return;
+        }
+        foreach (var child in ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>())
+        {
+            Walk(child, lines, numbered);
+        }
+    }
+
+    /// <summary>
+    /// The visible texts inside an element, in order.
+    /// </summary>
+    static IEnumerable<string> Texts(Element element)
+    {
+        if (element is VisualElement { IsVisible: false })
+        {
+            yield break;
+        }
+        string own = element switch
+        {
+            Label label => label.Text ?? label.FormattedText?.ToString(),
+            TextCell cell => cell.Text,
+            Button button => button.Text,
+            _ => null,
+        };
+        if (!string.IsNullOrWhiteSpace(own))
+        {
+            yield return own.Trim();
+        }
+        IEnumerable<Element> children = element is ViewCell viewCell ? new Element[] { viewCell.View } : ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>();
+        foreach (var text in children.SelectMany(Texts))
+        {
+            yield return text;
+        }
+    }
+
+    /// <summary>
+    /// An element by its number, its x:Name, its text or placeholder, or a part of its text.
+    /// </summary>
+    public Element Find(string target, Func<Element, bool> kind)
+    {
+        var candidates = numbered.Where(kind).ToList();
+        if (int.TryParse(target, out int number))
+        {
+            return number >= 1 && number <= numbered.Count && kind(numbered[number - 1]) ? numbered[number - 1] : null;
+        }
+        string Caption(Element e) => e switch
+        {
+            Button b => b.Text,
+            RadioButton r => r.Content?.ToString(),
+            InputView i => i.Placeholder,
+            _ => string.Join(" ", Texts(e)),
+        };
+        return candidates.FirstOrDefault(e => e.StyleId == target)
+            ?? candidates.FirstOrDefault(e => string.Equals(Caption(e)?.Trim(), target, StringComparison.OrdinalIgnoreCase))
+            ?? candidates.FirstOrDefault(e => Caption(e)?.Contains(target, StringComparison.OrdinalIgnoreCase) == true);
+    }
+}
