@@ -42,6 +42,7 @@ public partial class Server : IDisposable
     readonly string stateFile;
     readonly Dictionary<string, Func<Request, Reply>> types = new Dictionary<string, Func<Request, Reply>>();
     readonly Random random = new Random();
+    readonly object gate = new object();
 
     /// <summary>
     /// A server on a free port of 127.0.0.1. With a state file, it continues from that file and
@@ -67,7 +68,7 @@ public partial class Server : IDisposable
         AddFieldTypes();
     }
 
-    public State State { get; }
+    public State State { get; private set; }
 
     public string Url { get; }
 
@@ -113,7 +114,7 @@ public partial class Server : IDisposable
                 Headers = context.Request.Headers,
                 Body = body,
             };
-            lock (State)
+            lock (gate)
             {
                 reply = Answer(request);
                 if (stateFile != null)
@@ -155,6 +156,18 @@ public partial class Server : IDisposable
         return types.TryGetValue(request["Type"] ?? "", out var answer) ? answer(request) : new Reply(400, "Unknown Type");
     }
 
+    /// <summary>
+    /// Starts again from seed.json.
+    /// </summary>
+    public void Reset()
+    {
+        lock (gate)
+        {
+            State = Seed.Load(Path.Combine(AppContext.BaseDirectory, "seed.json"));
+            swapCodes.Clear();
+        }
+    }
+
     public void Dispose()
     {
         listener.Close();
@@ -177,7 +190,13 @@ public partial class Server : IDisposable
         State.Records.Add(new Record { Kind = kind, OperatorID = operatorID, Time = Now, Values = values.ToDictionary(v => v.Name, v => v.Value) });
     }
 
-    public List<Record> RecordsOf(string kind) { lock (State) { return State.Records.Where(r => r.Kind == kind).ToList(); } }
+    public List<Record> RecordsOf(string kind)
+    {
+        lock (gate)
+        {
+            return State.Records.Where(r => r.Kind == kind).ToList();
+        }
+    }
 
     /// <summary>
     /// The operator's booked hours, earliest first.

@@ -323,6 +323,7 @@ public sealed class Phone : IDisposable
             {
                 system.CallActivityOnDestroy(activity);
             }
+            system.Finish(0, null);
         });
         Ui.Stop();
     }

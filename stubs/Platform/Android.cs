@@ -81,6 +81,15 @@ namespace Android.Content
             return true;
         }
 
+        internal static void StopServices()
+        {
+            foreach (var service in runningServices.Values.ToList())
+            {
+                service.OnDestroy();
+            }
+            runningServices.Clear();
+        }
+
         public object GetSystemService(string name) => name == NotificationService ? new Android.App.NotificationManager() : null;
     }
 }
@@ -141,6 +150,11 @@ namespace Android.App
         public void CallActivityOnRestart(Activity activity) => activity.PerformRestart();
 
         public void CallActivityOnDestroy(Activity activity) => activity.PerformDestroy();
+
+        /// <summary>
+        /// Ends the app's process, which ends its services too.
+        /// </summary>
+        public void Finish(int resultCode, Bundle results) => Context.StopServices();
     }
 
     public enum StartCommandResult { NotSticky, Sticky }

@@ -1,0 +1,114 @@
+using System.Collections.Concurrent;
+using System.Text;
+using IxteNex.Backend;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace AppTests;
+
+/// <summary>
+/// Each test gets a fresh backend state, a fresh phone (empty preferences) and the lines the
+/// phone, its stand-ins and the backend print.
+/// </summary>
+public abstract class PhoneTest : IDisposable
+{
+    static readonly Server backend = StartBackend();
+    static readonly ConcurrentQueue<string> printed = new ConcurrentQueue<string>();
+
+    protected readonly string DataFolder = Directory.CreateTempSubdirectory("ixtenex-test").FullName;
+    protected Phone Phone;
+
+    static Server StartBackend()
+    {
+        Console.SetOut(new LineCatcher());
+        var server = new Server { Print = line => printed.Enqueue(line) };
+        server.Start();
+        Environment.SetEnvironmentVariable("IXTENEX_BACKEND_URL", server.Url);
+        Environment.SetEnvironmentVariable("IXTENEX_BACKEND_KEY", server.Key);
+        return server;
+    }
+
+    protected PhoneTest()
+    {
+        backend.Reset();
+        printed.Clear();
+        Environment.SetEnvironmentVariable("IXTENEX_DATA", DataFolder);
+        Environment.SetEnvironmentVariable("IXTENEX_PREFS", null);
+        Environment.SetEnvironmentVariable("IXTENEX_POSITION", "42.2162,-83.3554");
+        Environment.SetEnvironmentVariable("IXTENEX_PHOTO", Path.Combine(AppContext.BaseDirectory, "camera.png"));
+    }
+
+    protected static State State => backend.State;
+
+    protected static Server Backend => backend;
+
+    /// <summary>
+    /// Everything printed since the test began.
+    /// </summary>
+    protected static string Printed => string.Join("\n", printed);
+
+    protected Phone StartPhone()
+    {
+        Phone?.Dispose();
+        Phone = new Phone(line => printed.Enqueue(line));
+        Phone.Start();
+        return Phone;
+    }
+
+    /// <summary>
+    /// Signs in as a user would: phone number, the texted passcode, then the first alert of the
+    /// home page (the location permission), answered.
+    /// </summary>
+    protected void SignIn(string phoneNumber = "5550101001")
+    {
+        StartPhone();
+        Phone.Type("PhoneNumberLogin", phoneNumber);
+        Phone.Tap("Next");
+        Phone.Answer("Ok");
+        Phone.Type("PasswordLogin", Passcode(phoneNumber));
+        Phone.Tap("Login");
+        Phone.WaitFor(() => Phone.CurrentPage is MainPage, what: "the home page");
+        if (Phone.OpenDialog?.Title == "Location Always On")
+        {
+            Phone.Answer("OK");
+        }
+    }
+
+    protected static string Passcode(string phoneNumber) =>
+        printed.Last(line => line.StartsWith("[text message to " + phoneNumber + "]")).Split(' ').Last();
+
+    protected void WaitForText(string text) => Phone.WaitFor(() => Phone.Text.Contains(text), what: "\"" + text + "\"");
+
+    protected void WaitForDialog(string title) => Phone.WaitFor(() => Phone.OpenDialog?.Title == title, what: "the alert " + title);
+
+    protected void WaitForPage<T>() => Phone.WaitFor(() => Phone.CurrentPage is T, what: typeof(T).Name);
+
+    public void Dispose()
+    {
+        Assert.Empty(Phone?.Crashes ?? new List<Exception>());
+        Phone?.Dispose();
+    }
+
+    sealed class LineCatcher : TextWriter
+    {
+        readonly StringBuilder line = new StringBuilder();
+
+        public override Encoding Encoding => Encoding.UTF8;
+
+        public override void Write(char value)
+        {
+            lock (line)
+            {
+                if (value == '\n')
+                {
+                    printed.Enqueue(line.ToString());
+                    line.Clear();
+                }
+                else
+                {
+                    line.Append(value);
+                }
+            }
+        }
+    }
+}
