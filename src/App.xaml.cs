@@ -135,6 +135,7 @@ namespace IxteNex
 
         protected override void OnResume()
         {
+            MessagingService.NotifyAppResumed();
         }
     }
 }

@@ -39,7 +39,7 @@ public sealed class Dialog
 
 public sealed class Phone : IDisposable
 {
-    static readonly HttpWatch http = new HttpWatch(null);
+    static readonly HttpWatch http = new HttpWatch();
     static readonly Instrumentation system = new Instrumentation();
 
     readonly List<Dialog> dialogs = new List<Dialog>();
@@ -144,9 +144,14 @@ public sealed class Phone : IDisposable
     /// <summary>
     /// Answers the open dialog: one of its buttons, or for a prompt the text to enter.
     /// </summary>
+    /// <summary>
+    /// The open alert, prompt or choice, waiting a moment for one to open.
+    /// </summary>
+    public Dialog Alert() => Soon(() => OpenDialog) ?? throw new PhoneException("No alert is open.");
+
     public void Answer(string answer)
     {
-        Dialog dialog = OpenDialog ?? throw new PhoneException("No alert is open.");
+        Dialog dialog = Alert();
         string result = answer;
         if (dialog.Kind != "prompt" || answer == dialog.Cancel)
         {
@@ -192,7 +197,7 @@ public sealed class Phone : IDisposable
         {
             if (DateTime.UtcNow > end)
             {
-                throw new PhoneException("Timed out waiting for " + what + ".\n" + Render());
+                throw new PhoneException("Timed out waiting for " + what + ".\n" + Render() + "\n" + OpenDialog);
             }
             Thread.Sleep(20);
         }
@@ -208,9 +213,7 @@ public sealed class Phone : IDisposable
     public string Render()
     {
         screen = Ui.Invoke(() => Screen.Read(Navigation, Window?.Page));
-        string text = screen.Text;
-        Dialog dialog = OpenDialog;
-        return dialog == null ? text : text + "\n" + dialog;
+        return screen.Text;
     }
 
     public string Text => Ui.Invoke(() => Screen.Read(Navigation, Window?.Page).Text);
@@ -221,8 +224,25 @@ public sealed class Phone : IDisposable
         {
             throw new PhoneException("Answer the alert first: " + OpenDialog);
         }
-        Render();
-        return screen.Find(target, kind) ?? throw new PhoneException("Nothing on screen matches \"" + target + "\".");
+        return Soon(() =>
+        {
+            Render();
+            return screen.Find(target, kind);
+        }) ?? throw new PhoneException("Nothing on screen matches \"" + target + "\".");
+    }
+
+    /// <summary>
+    /// What the user looks for may take a moment to show up, after an answer from the server.
+    /// </summary>
+    static T Soon<T>(Func<T> look) where T : class
+    {
+        var end = DateTime.UtcNow.AddSeconds(5);
+        T found;
+        while ((found = look()) == null && DateTime.UtcNow < end)
+        {
+            Thread.Sleep(25);
+        }
+        return found;
     }
 
     void Act(string target, Func<Element, bool> kind, Action<Element> action)

@@ -100,46 +100,33 @@ sealed class ContextHandler : IViewHandler
 }
 
 /// <summary>
-/// Counts HttpClient requests from their start to their response, through the diagnostics that
+/// Counts HttpClient requests from their start to their response, through the activities that
 /// HttpClient reports.
 /// </summary>
-sealed class HttpWatch : IObserver<DiagnosticListener>, IObserver<KeyValuePair<string, object>>
+sealed class HttpWatch
 {
     int inFlight;
-    readonly IDisposable subscription;
+    readonly ActivityListener listener;
 
-    public HttpWatch(UiThread ui)
+    public HttpWatch()
     {
-        Ui = ui;
-        subscription = DiagnosticListener.AllListeners.Subscribe(this);
+        listener = new ActivityListener
+        {
+            ShouldListenTo = source => source.Name == "System.Net.Http",
+            Sample = (ref ActivityCreationOptions<ActivityContext> options) => ActivitySamplingResult.PropagationData,
+            ActivityStarted = activity => Changed(+1),
+            ActivityStopped = activity => Changed(-1),
+        };
+        ActivitySource.AddActivityListener(listener);
     }
 
     public UiThread Ui { get; set; }
 
     public int InFlight => Volatile.Read(ref inFlight);
 
-    public void OnNext(DiagnosticListener listener)
+    void Changed(int by)
     {
-        if (listener.Name == "HttpHandlerDiagnosticListener")
-        {
-            listener.Subscribe(this, name => name.StartsWith("System.Net.Http.HttpRequestOut"));
-        }
-    }
-
-    public void OnNext(KeyValuePair<string, object> value)
-    {
-        if (value.Key.EndsWith(".Start"))
-        {
-            Interlocked.Increment(ref inFlight);
-        }
-        else if (value.Key.EndsWith(".Stop"))
-        {
-            Interlocked.Decrement(ref inFlight);
-        }
+        Interlocked.Add(ref inFlight, by);
         Ui?.Touch();
     }
-
-    public void OnCompleted() { }
-
-    public void OnError(Exception error) { }
 }

@@ -57,11 +57,21 @@ public sealed class UiThread : SynchronizationContext, IDispatcher
 
     public override SynchronizationContext CreateCopy() => this;
 
+    /// <summary>
+    /// Work that comes after the phone was switched off is dropped, as with an ended process.
+    /// </summary>
     void Enqueue(Action action)
     {
         Interlocked.Increment(ref pending);
         Touch();
-        queue.Add(action);
+        try
+        {
+            queue.Add(action);
+        }
+        catch (InvalidOperationException) when (queue.IsAddingCompleted)
+        {
+            Interlocked.Decrement(ref pending);
+        }
     }
 
     /// <summary>
