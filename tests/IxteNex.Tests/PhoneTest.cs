@@ -57,7 +57,7 @@ public abstract class PhoneTest : IDisposable
 
     /// <summary>
     /// Signs in as a user would: phone number, the texted passcode, then the first alert of the
-    /// home page (the location permission), answered.
+    /// home page, the location permission (asked once on a phone with fresh data), answered.
     /// </summary>
     protected void SignIn(string phoneNumber = "5550101001")
     {
@@ -67,19 +67,14 @@ public abstract class PhoneTest : IDisposable
         Phone.Answer("Ok");
         Phone.Type("PasswordLogin", Passcode(phoneNumber));
         Phone.Tap("Login");
-        Phone.WaitFor(() => Phone.CurrentPage is MainPage, what: "the home page");
-        if (Phone.OpenDialog?.Title == "Location Always On")
-        {
-            Phone.Answer("OK");
-        }
+        Assert.Equal("Location Always On", Phone.Alert().Title);
+        Phone.Answer("OK");
     }
 
     protected static string Passcode(string phoneNumber) =>
         printed.Last(line => line.StartsWith("[text message to " + phoneNumber + "]")).Split(' ').Last();
 
     protected void WaitForText(string text) => Phone.WaitFor(() => Phone.Text.Contains(text), what: "\"" + text + "\"");
-
-    protected void WaitForDialog(string title) => Phone.WaitFor(() => Phone.OpenDialog?.Title == title, what: "the alert " + title);
 
     protected void WaitForPage<T>() => Phone.WaitFor(() => Phone.CurrentPage is T, what: typeof(T).Name);
 
