@@ -386,6 +386,7 @@ public partial class ClockInPage : ContentPage
 			// successful reply is just shown to the operator.
 			if (result == "Success")
 			{
+				await BackgroundLocation.StartBackgroundLocation();
                 await Navigation.PushAsync(new PreferredEquipmentPage() { Title = "Equipment Status" });
             }
 		}

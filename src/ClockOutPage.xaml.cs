@@ -45,6 +45,7 @@ public partial class ClockOutPage : ContentPage
         // as an error.
         if (responseBody.Split("~")[0] == "1")
         {
+            await Classes.BackgroundLocation.StopBackgroundLocation();
             await DisplayAlert("Clock Out Request", responseBody.Split("~")[1], "Ok");
             await this.Navigation.PopAsync();
         }

@@ -56,8 +56,9 @@ public partial class LeaveTimePage : ContentPage
 
 		string leaveDate;
 		// The time is recomputed from the current clock at submit, so it can differ from the label
-		// shown; default ToString() uses the device culture format.
-		leaveDate = DateTime.Now.AddHours(Convert.ToDouble(LeaveTimePicker.SelectedItem.ToString().Split(" ")[0])).ToString();
+		// shown. The pattern is spelled out because the culture's own puts a non-ASCII space before
+		// AM/PM, which a request header cannot carry.
+		leaveDate = DateTime.Now.AddHours(Convert.ToDouble(LeaveTimePicker.SelectedItem.ToString().Split(" ")[0])).ToString("M/d/yyyy h:mm:ss tt");
 		SendInfo(leaveDate);
 	}
 

@@ -141,7 +141,7 @@ public partial class MainPage : ContentPage
             ColumnDefinitions = { StarColumn() },
             RowDefinitions =
             {
-                StarRow(2), StarRow(2), StarRow(2), StarRow(2), StarRow(2), StarRow(2), StarRow(2), StarRow(2),
+                StarRow(2), StarRow(2), StarRow(2), StarRow(2), StarRow(2), StarRow(2), StarRow(2), StarRow(2), StarRow(2),
                 StarRow(1), StarRow(1), StarRow(1), StarRow(1), StarRow(1), StarRow(1), StarRow(1), StarRow(1)
             }
         };
@@ -168,11 +168,20 @@ public partial class MainPage : ContentPage
         infoButtonsStack.Children.Add(MenuButton("📛 Badging", BadgingInfoButtonClicked, 127, grayButtonColor));
         menuGrid.Children.Add(infoButtonsStack);
 
+        var toolButtonsStack = Place(new StackLayout
+        {
+            Orientation = StackOrientation.Horizontal,
+            HorizontalOptions = LayoutOptions.Center,
+            Spacing = 3
+        }, 8);
+        toolButtonsStack.Children.Add(MenuButton("🕓 Leave Time", LeaveTimeButtonClicked, 82, grayButtonColor));
+        menuGrid.Children.Add(toolButtonsStack);
+
         var opsStack = Place(new StackLayout
         {
             Orientation = StackOrientation.Horizontal,
             HorizontalOptions = LayoutOptions.Center
-        }, 8);
+        }, 9);
         opsStack.Children.Add(new Label { Text = "Operator Safety Percentage: ", TextColor = Colors.Black });
         OPSLabel = new Label { TextColor = Colors.Blue };
         opsStack.Children.Add(OPSLabel);
@@ -182,7 +191,7 @@ public partial class MainPage : ContentPage
         {
             Orientation = StackOrientation.Horizontal,
             HorizontalOptions = LayoutOptions.Center
-        }, 9);
+        }, 10);
         levelStack.Children.Add(new Label { Text = "Experience Level: ", TextColor = Colors.Black });
         LevelLabel = new Label { TextColor = Colors.Blue };
         levelStack.Children.Add(LevelLabel);
@@ -193,7 +202,7 @@ public partial class MainPage : ContentPage
             Orientation = StackOrientation.Horizontal,
             HorizontalOptions = LayoutOptions.Center,
             IsVisible = false
-        }, 10);
+        }, 11);
         payRateStack.Children.Add(new Label { Text = "Pay Rate: ", TextColor = Colors.Black });
         PayRateLabel = new Label { TextColor = Colors.Blue };
         payRateStack.Children.Add(PayRateLabel);
@@ -204,7 +213,7 @@ public partial class MainPage : ContentPage
             TextColor = Colors.Green,
             IsVisible = false,
             HorizontalOptions = LayoutOptions.Center
-        }, 11);
+        }, 12);
         menuGrid.Children.Add(SchLabel);
         NoTrainingLabel = Place(new Label
         {
@@ -212,7 +221,7 @@ public partial class MainPage : ContentPage
             IsVisible = false,
             Text = "You currently have no training events. You cannot schedule without any training events. Please request training through the app.",
             HorizontalOptions = LayoutOptions.Center
-        }, 12);
+        }, 13);
         menuGrid.Children.Add(NoTrainingLabel);
         VersionLabel = Place(new Label
         {
@@ -221,7 +230,7 @@ public partial class MainPage : ContentPage
             FontSize = LabelSize(NamedSize.Micro),
             TextColor = Colors.Black,
             IsVisible = true
-        }, 13);
+        }, 14);
         menuGrid.Children.Add(VersionLabel);
         OriginalStackLayout.Children.Add(menuGrid);
         pageStack.Children.Add(OriginalStackLayout);

@@ -30,7 +30,7 @@ public partial class VerifyTrainingPage
                 request.Headers.Add("id", App.OperatorUnique);
                 request.Headers.Add("trainingCode", CodeEntry.Text);
                 request.Headers.Add("desc", desc);
-                request.Headers.Add("eventDate", EventDatePicker.Date.ToString());
+                request.Headers.Add("eventDate", EventDatePicker.Date.Value.ToString("M/d/yyyy h:mm:ss tt"));
 
                 var client = new HttpClient();
 

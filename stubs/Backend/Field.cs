@@ -82,11 +82,11 @@ public partial class Server
             {
                 return "Failed~That training code is not valid. Please ask your supervisor for the code.";
             }
-            if (!DateTime.TryParse(r["eventDate"], out DateTime date) || date > Now)
+            if (!DateTime.TryParse(r["eventDate"], Us, DateTimeStyles.None, out DateTime date) || date > Now)
             {
                 return "Failed~The training date cannot be in the future.";
             }
-            op.Trainings.Add(date.ToString("M/d/yyyy", CultureInfo.InvariantCulture) + " " + r["desc"]);
+            op.Trainings.Add(date.ToString("M/d/yyyy", Us) + " " + r["desc"]);
             return "Ok~Your training was verified and added to your record.";
         };
         types["GetVideos"] = r => Json(State.Videos.Where(v => v.ClockIn == (r["clockInVideo"] == "True")).Select(VideoRow));
@@ -94,7 +94,7 @@ public partial class Server
         types["GetCrewInfo"] = r => Json(State.Operators.Where(o => o.ClockedIn && Unit(o.ClockIns.Last().Barcode)?.CrewPK == r["areaPK"]).Select(o =>
         {
             ClockIn clockIn = o.ClockIns.Last();
-            return new { OperatorName = o.Name, HoursWorked = (Now - clockIn.In).TotalHours.ToString("0.0", CultureInfo.InvariantCulture), MachineBarcode = clockIn.Barcode, Unit(clockIn.Barcode).MakeModel, EmployeePhone = o.Phone };
+            return new { OperatorName = o.Name, HoursWorked = (Now - clockIn.In).TotalHours.ToString("0.0", Us), MachineBarcode = clockIn.Barcode, Unit(clockIn.Barcode).MakeModel, EmployeePhone = o.Phone };
         }));
         types["WhoIsScheduled"] = r => Json(State.Slots.Where(s => s.UserID != "None" && s.Time.AddHours(1) > Now).OrderBy(s => s.Time).Select(s =>
         {
@@ -109,11 +109,11 @@ public partial class Server
             {
                 return "Error~Only a foreman can report an incident.";
             }
-            if (Op(r["operatorID"]) == null || !DateTime.TryParse(r["incidentDateTime"], out DateTime date) || string.IsNullOrWhiteSpace(r["descriptionPreparer"]))
+            if (Op(r["operatorID"]) == null || !DateTime.TryParse(r["incidentDateTime"], Us, DateTimeStyles.None, out DateTime date) || string.IsNullOrWhiteSpace(r["descriptionPreparer"]))
             {
                 return "Error~The report is missing the operator, the date or the description.";
             }
-            Keep("Incident", r["operatorID"], ("Foreman", foreman.OperatorID), ("Date", date.ToString("d", CultureInfo.InvariantCulture)), ("Location", r["location"]), ("Equipment", r["equipmentMakeModel"]), ("Description", r["descriptionPreparer"]));
+            Keep("Incident", r["operatorID"], ("Foreman", foreman.OperatorID), ("Date", date.ToString("d", Us)), ("Location", r["location"]), ("Equipment", r["equipmentMakeModel"]), ("Description", r["descriptionPreparer"]));
             return "Ok~The incident was recorded.";
         };
         types["GetCurrentCrewID"] = r =>
@@ -124,7 +124,7 @@ public partial class Server
         types["GetChemTypes"] = r => Json(State.Chems.Where(c => c.CrewPK == r["crew"] && c.MatterType == r["matterType"]).Select(c => new { c.ChemType, c.PayRateAmount, c.MatterType }));
         types["AddChemEntry"] = r =>
         {
-            if (Op(r["operatorID"]) == null || !double.TryParse(r["amountUsed"], NumberStyles.Float, CultureInfo.InvariantCulture, out double amount) || amount < 0)
+            if (Op(r["operatorID"]) == null || !double.TryParse(r["amountUsed"], NumberStyles.Float, Us, out double amount) || amount < 0)
             {
                 return "Fail~The amount must be a number.";
             }
@@ -183,7 +183,7 @@ public partial class Server
     /// </summary>
     object[] ScheduledAt(string timeString, string crewPK)
     {
-        if (!DateTime.TryParseExact(timeString, "yyyy/MM/dd htt", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime hour))
+        if (!DateTime.TryParseExact(timeString, "yyyy/MM/dd htt", Us, DateTimeStyles.None, out DateTime hour))
         {
             return Array.Empty<object>();
         }
@@ -193,7 +193,7 @@ public partial class Server
             s.Barcode,
             Unit(s.Barcode).MakeModel,
             StartTime = s.Time,
-            StartTimeStr = s.Time.ToString("h tt", CultureInfo.InvariantCulture),
+            StartTimeStr = s.Time.ToString("h tt", Us),
             OperatorName = Op(s.UserID)?.Name,
         }).ToArray();
     }
@@ -230,7 +230,7 @@ public partial class Server
             return Json(slots.Select(s => new
             {
                 workerId = Op(s.UserID)?.Name, jobNumber = s.PK, operationTypeId = Unit(s.Barcode).EquipmentType, skillNum = Level(HoursWorked(Op(s.UserID))).ToString(),
-                productionRate = "1", crewNumber = Crew(s), startTime = s.Time.ToString("h tt", CultureInfo.InvariantCulture), endTime = s.Time.AddHours(1).ToString("h tt", CultureInfo.InvariantCulture),
+                productionRate = "1", crewNumber = Crew(s), startTime = s.Time.ToString("h tt", Us), endTime = s.Time.AddHours(1).ToString("h tt", Us),
                 timestamp = Now.ToString("o"),
             }));
         }

@@ -34,7 +34,7 @@ public partial class Server
         Field("UpdateEmgContactPhone", "EmgContactPhone", (op, v) => op.EmergencyContactNumber = v);
         Field("UpdateEmail", "EmailAddr", (op, v) => op.Email = v);
         Field("UpdateCDL", "HaveCDL", (op, v) => op.HaveCDL = v == "True");
-        Field("UpdateBirthdate", "Birthdate", (op, v) => op.Birthdate = DateTime.Parse(v), v => DateTime.TryParse(v, out _));
+        Field("UpdateBirthdate", "Birthdate", (op, v) => op.Birthdate = DateTime.Parse(v, Us), v => DateTime.TryParse(v, Us, DateTimeStyles.None, out _));
         Field("UpdateCompany", "Company", (op, v) => op.CompanyName = v, State.Companies.Contains);
         types["UpdatePrimaryPhone"] = r =>
         {
@@ -93,7 +93,7 @@ public partial class Server
         {
             Operator op = ByPhone(r["Phone"]);
             var form = JsonConvert.DeserializeObject<Dictionary<string, string>>(r.Body ?? "{}");
-            if (op == null || form == null || !DateTime.TryParse(form.GetValueOrDefault("Birthdate"), out DateTime birthdate))
+            if (op == null || form == null || !DateTime.TryParse(form.GetValueOrDefault("Birthdate"), Us, DateTimeStyles.None, out DateTime birthdate))
             {
                 return new Reply(400, "The profile could not be read");
             }
@@ -115,8 +115,8 @@ public partial class Server
         {
             c.PK,
             TheDate = c.In.Date,
-            EnterTime = c.In.ToString("h:mm tt", CultureInfo.InvariantCulture),
-            ExitTime = c.Out.Value.ToString("h:mm tt", CultureInfo.InvariantCulture),
+            EnterTime = c.In.ToString("h:mm tt", Us),
+            ExitTime = c.Out.Value.ToString("h:mm tt", Us),
             Equipment = c.Barcode + " " + Unit(c.Barcode)?.MakeModel,
         }));
         types["GetAllPayRatesList"] = r => Json(State.PayRates.Select(p => new object[] { p.Level, p.Hours, p.Rate }));
@@ -176,10 +176,10 @@ public partial class Server
         {
             new
             {
-                RT = rt.ToString("0.00"), OT = ot.ToString("0.00"), DT = dt.ToString("0.00"),
-                PayRate = rate.ToString("0.00"), SundaySurgeRate = (rate * 1.5).ToString("0.00"), HolidayRate = (rate * 2).ToString("0.00"),
-                Kicker = kicker.ToString("0.00"), LineTotal = total.ToString("0.00"),
-                Notes = "Level " + RateFor(HoursWorked(op)).Level + " rate*Kicker of $" + kicker.ToString("0.00") + " for every hour",
+                RT = rt.ToString("0.00", Us), OT = ot.ToString("0.00", Us), DT = dt.ToString("0.00", Us),
+                PayRate = rate.ToString("0.00", Us), SundaySurgeRate = (rate * 1.5).ToString("0.00", Us), HolidayRate = (rate * 2).ToString("0.00", Us),
+                Kicker = kicker.ToString("0.00", Us), LineTotal = total.ToString("0.00", Us),
+                Notes = "Level " + RateFor(HoursWorked(op)).Level + " rate*Kicker of $" + kicker.ToString("0.00", Us) + " for every hour",
             },
         };
     }

@@ -9,8 +9,8 @@ public partial class Server
 {
     void AddSchedulingTypes()
     {
-        types["GetScheduleStartTime"] = r => State.Event.Start.ToString(CultureInfo.InvariantCulture);
-        types["GetScheduleEndTime"] = r => State.Event.End.ToString(CultureInfo.InvariantCulture);
+        types["GetScheduleStartTime"] = r => State.Event.Start.ToString(Us);
+        types["GetScheduleEndTime"] = r => State.Event.End.ToString(Us);
         types["ReserveShift"] = r =>
         {
             Operator op = Op(r["operatorID"]);
@@ -91,7 +91,7 @@ public partial class Server
         }));
         types["SetEquipmentSchedule"] = r =>
         {
-            if (Op(r["ID"]) == null || !DateTime.TryParseExact(r["time"], "MM/dd/yyyy hhtt", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime time))
+            if (Op(r["ID"]) == null || !DateTime.TryParseExact(r["time"], "MM/dd/yyyy hhtt", Us, DateTimeStyles.None, out DateTime time))
             {
                 return "That hour could not be read.";
             }
@@ -117,7 +117,7 @@ public partial class Server
         };
         types["RemoveTime"] = r =>
         {
-            bool read = DateTime.TryParseExact(r["time"], "MM/dd/yyyy hhtt", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime time);
+            bool read = DateTime.TryParseExact(r["time"], "MM/dd/yyyy hhtt", Us, DateTimeStyles.None, out DateTime time);
             Slot slot = State.Slots.FirstOrDefault(s => read && s.Barcode == r["barcode"] && s.Time == time && s.UserID == r["ID"]);
             if (slot == null)
             {
@@ -152,14 +152,14 @@ public partial class Server
         };
         types["SubmitTimes"] = r =>
         {
-            if (Op(r["userID"]) == null || !DateTime.TryParse(r["startTime"], out DateTime start) || !DateTime.TryParse(r["endTime"], out DateTime end) || end <= start)
+            if (Op(r["userID"]) == null || !DateTime.TryParse(r["startTime"], Us, DateTimeStyles.None, out DateTime start) || !DateTime.TryParse(r["endTime"], Us, DateTimeStyles.None, out DateTime end) || end <= start)
             {
                 return "Error~The times could not be read.";
             }
             Keep("Availability", r["userID"], ("Start", start.ToString("o")), ("End", end.ToString("o")));
             return "Ok";
         };
-        types["GetBuckets"] = r => Json(State.Buckets.Select(b => new { b.PK, Starttime = b.Start.ToString("M/d/yyyy h:mm tt", CultureInfo.InvariantCulture), Max = b.Max.ToString() }));
+        types["GetBuckets"] = r => Json(State.Buckets.Select(b => new { b.PK, Starttime = b.Start.ToString("M/d/yyyy h:mm tt", Us), Max = b.Max.ToString() }));
         types["GetBucketOpenSpots"] = r => State.Buckets.FirstOrDefault(b => b.PK == r["BucketPK"]) is Bucket bucket ? bucket.Members.Count.ToString() : new Reply(404, "Unknown bucket");
         types["AssignToBucket"] = r =>
         {
@@ -174,7 +174,7 @@ public partial class Server
             }
             return "Ok";
         };
-        types["GetAssignedBuckets"] = r => Json(State.Buckets.Where(b => b.Members.Contains(r["ID"])).Select(b => new { b.PK, Starttime = b.Start.ToString("M/d/yyyy h:mm tt", CultureInfo.InvariantCulture) }));
+        types["GetAssignedBuckets"] = r => Json(State.Buckets.Where(b => b.Members.Contains(r["ID"])).Select(b => new { b.PK, Starttime = b.Start.ToString("M/d/yyyy h:mm tt", Us) }));
         types["DeleteAssignedBucket"] = r => State.Buckets.FirstOrDefault(b => b.PK == r["BucketPK"])?.Members.Remove(r["ID"]) == true ? "Ok" : new Reply(404, "You are not in that bucket.");
     }
 
@@ -219,7 +219,7 @@ public partial class Server
         DateTime? start = null;
         if (r["startDateTime"] != "any")
         {
-            if (!DateTime.TryParse(r["startDateTime"], CultureInfo.GetCultureInfo("en-US"), DateTimeStyles.None, out DateTime wanted))
+            if (!DateTime.TryParse(r["startDateTime"], Us, DateTimeStyles.None, out DateTime wanted))
             {
                 return new List<string> { "The start time could not be read." };
             }
@@ -233,7 +233,7 @@ public partial class Server
                 var run = hours.GetRange(i, length);
                 if ((start == null || run[0].Time == start) && run.All(s => s.UserID == "None" && !State.Slots.Any(mine => mine.UserID == op.OperatorID && mine.Time == s.Time)))
                 {
-                    string from = run[0].Time.ToString("M/d/yyyy h tt", CultureInfo.InvariantCulture), to = run.Last().Time.AddHours(1).ToString("M/d/yyyy h tt", CultureInfo.InvariantCulture);
+                    string from = run[0].Time.ToString("M/d/yyyy h tt", Us), to = run.Last().Time.AddHours(1).ToString("M/d/yyyy h tt", Us);
                     return run.Select(s => unit.Barcode + "~" + unit.EquipmentType + "~" + s.PK + "~" + from + "~" + to).ToList();
                 }
             }

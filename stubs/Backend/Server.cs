@@ -4,6 +4,7 @@
 // The operation comes in the Type header and must carry the right Key. It also stands in for the
 // text-message service: SendPasscode prints the passcode it would text.
 using System.Collections.Specialized;
+using System.Globalization;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -172,6 +173,11 @@ public partial class Server : IDisposable
     {
         listener.Close();
     }
+
+    /// <summary>
+    /// The phones and the office are set to US English; dates and times are read and written so.
+    /// </summary>
+    static readonly CultureInfo Us = CultureInfo.GetCultureInfo("en-US");
 
     static string Json(object value) => JsonConvert.SerializeObject(value);
 

@@ -1,4 +1,5 @@
 // Part of the backend stand-in: sign-in, registration, the quiz and the home page's figures.
+using System.Globalization;
 using Newtonsoft.Json;
 
 namespace IxteNex.Backend;
@@ -72,7 +73,7 @@ public partial class Server
             {
                 return "Unknown company " + Field("CompanyName") + ".";
             }
-            if (!DateTime.TryParse(Field("Birthdate"), out DateTime birthdate))
+            if (!DateTime.TryParse(Field("Birthdate"), Us, DateTimeStyles.None, out DateTime birthdate))
             {
                 return "The birthdate is not a date.";
             }
@@ -157,7 +158,7 @@ public partial class Server
         types["GetEmpPayInfo"] = r =>
         {
             PayRate rate = RateFor(double.TryParse(r["hours"], out double hours) ? hours : 0);
-            return rate.Level + "~" + rate.Rate.ToString("0.00");
+            return rate.Level + "~" + rate.Rate.ToString("0.00", Us);
         };
         types["GetOperatorStatus"] = r =>
         {

@@ -54,7 +54,7 @@ public partial class Server
             op.ClockedIn = false;
             op.ClockIns.Last().Out = Now;
             Keep("ClockOutLocation", op.OperatorID, ("Location", r["Location"]));
-            return "1~You were clocked out at " + Now.ToString("h:mm tt", CultureInfo.InvariantCulture) + ".";
+            return "1~You were clocked out at " + Now.ToString("h:mm tt", Us) + ".";
         };
         types["GetClockOutColor"] = r => new[] { "Red", "Green", "Yellow" }[Now.DayOfYear % 3];
         types["SendLocation"] = r =>
@@ -69,7 +69,7 @@ public partial class Server
         };
         types["LeaveTime"] = r =>
         {
-            if (Op(r["userID"]) == null || !DateTime.TryParse(r["theLeaveTime"], out DateTime leave) || leave < Now)
+            if (Op(r["userID"]) == null || !DateTime.TryParse(r["theLeaveTime"], Us, DateTimeStyles.None, out DateTime leave) || leave < Now)
             {
                 return "Error";
             }
@@ -129,7 +129,7 @@ public partial class Server
     double DistanceToYard(string latLong)
     {
         string[] parts = (latLong ?? "").Split(',');
-        if (parts.Length != 2 || !double.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out double lat) || !double.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out double lon) || (lat == 0 && lon == 0))
+        if (parts.Length != 2 || !double.TryParse(parts[0], NumberStyles.Float, Us, out double lat) || !double.TryParse(parts[1], NumberStyles.Float, Us, out double lon) || (lat == 0 && lon == 0))
         {
             return double.NaN;
         }

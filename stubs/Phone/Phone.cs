@@ -248,6 +248,10 @@ public sealed class Phone : IDisposable
     void Act(string target, Func<Element, bool> kind, Action<Element> action)
     {
         Element element = Find(target, kind);
+        if (element is VisualElement { IsEnabled: false })
+        {
+            throw new PhoneException("[" + target + "] is disabled.");
+        }
         Ui.Invoke(() => action(element));
         Settle();
     }
@@ -256,8 +260,6 @@ public sealed class Phone : IDisposable
     {
         switch (e)
         {
-            case Button button when !button.IsEnabled:
-                throw new PhoneException("\"" + button.Text + "\" is disabled.");
             case Button button:
                 button.SendClicked();
                 break;

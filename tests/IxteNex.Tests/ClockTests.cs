@@ -1,0 +1,177 @@
+using IxteNex.Backend;
+
+namespace AppTests;
+
+public class ClockTests : PhoneTest
+{
+    static Operator Op(string id) => State.Operators.Single(o => o.OperatorID == id);
+
+    /// <summary>
+    /// From the home page through the safety video, its question and the checklist.
+    /// </summary>
+    void ReachTheChecklist()
+    {
+        SignIn();
+        Phone.Tap("Request Clock In");
+        Video video = State.Videos.Single(v => v.ClockIn);
+        WaitForText(video.Question);
+        Phone.Tap(video.WrongAnswers[0]);
+        Assert.Equal("Wrong!", Phone.Alert().Title);
+        Phone.Answer("Ok");
+        Phone.Tap(video.CorrectAnswer);
+        Assert.Equal("Correct!", Phone.Alert().Title);
+        Phone.Answer("Ok");
+        WaitForText("Your Start Time Will Be: ");
+        foreach (string box in new[] { "ScehduledTimeCheckBox", "EquipmentCheckBox", "LocationCheckBox", "BusCheckBox" })
+        {
+            Phone.Tap(box);
+        }
+    }
+
+    void ClockIn()
+    {
+        ReachTheChecklist();
+        Phone.Tap("Send Clock In Request");
+        Phone.Answer("Yes");
+        Assert.Equal("Success", Phone.Alert().Message);
+        Phone.Answer("Ok");
+        WaitForPage<PreferredEquipmentPage>();
+    }
+
+    [Fact]
+    public void ClocksInAfterTheVideoItsQuestionAndTheChecklist()
+    {
+        ClockIn();
+
+        Assert.True(Op("1001").ClockedIn);
+        WaitForText("Currently Clocked In ✅");
+        Assert.Contains("[android] service AndroidLocationService created", Printed);
+        Phone.Back();
+        Phone.Back();
+        WaitForText("<⏰ Request Clock Out>");
+    }
+
+    [Fact]
+    public void FarFromTheYardTheClockInButtonStaysOff()
+    {
+        Environment.SetEnvironmentVariable("IXTENEX_POSITION", "42.3300,-83.0400");
+
+        ReachTheChecklist();
+
+        Assert.Contains("m away", Phone.Text);
+        Assert.Contains("<🕕 Send Clock In Request> (disabled)", Phone.Text);
+    }
+
+    [Fact]
+    public void WhileClockedInThePhoneSendsItsPositionEveryMinute()
+    {
+        ClockIn();
+
+        Phone.WaitFor(() => Backend.RecordsOf("Location").Any(r => r.OperatorID == "1001"), 75000, "a stored position");
+        var position = Backend.RecordsOf("Location").First();
+        Assert.Equal("42.2162", position.Values["Latitude"]);
+
+        Phone.Back();
+        Phone.Back();
+        Phone.Tap("Request Clock Out");
+        Phone.Tap("Send Clock Out Request");
+        Phone.Answer("Yes");
+        Phone.Answer("Ok");
+        Assert.Contains("[android] service AndroidLocationService destroyed", Printed);
+    }
+
+    [Fact]
+    public void ClocksOutAndChecksTheClockOutStatus()
+    {
+        SignIn("5550101003");
+        Phone.Tap("Request Clock Out");
+        Phone.Tap("Check Clock Out Status");
+        WaitForText("You Are Clocked In!");
+        Phone.Back();
+
+        Phone.Tap("Send Clock Out Request");
+        Phone.Answer("Yes");
+        Assert.StartsWith("You were clocked out at", Phone.Alert().Message);
+        Phone.Answer("Ok");
+
+        WaitForText("<⏰ Request Clock In>");
+        Assert.False(Op("1003").ClockedIn);
+    }
+
+    [Fact]
+    public void YourEquipmentShowsTheUnitCrewAndBusAndKeepsTheHeart()
+    {
+        SignIn();
+        Phone.Tap("Your Equipment");
+        WaitForText("B-101 Oshkosh HT Broom");
+        Assert.Contains("North Ramp", Phone.Text);
+        Assert.Contains("Bus 4", Phone.Text);
+        Assert.Contains("Currently Clocked Out ❌", Phone.Text);
+
+        Phone.Tap("🤍");
+        Phone.Back();
+        Phone.Tap("Your Equipment");
+
+        WaitForText("❤\uFE0F");
+        Assert.Contains("B-101", Op("1001").LikedEquipment);
+    }
+
+    [Fact]
+    public void TheBusPassIsShownOnlyWhenClockedIn()
+    {
+        SignIn("5550101003");
+        Phone.Tap("Bus Pass");
+        WaitForText("T-401 Mack Granite Plow Truck");
+        Assert.Contains("Dana Cruz", Phone.Text);
+        Phone.Back();
+
+        Op("1003").ClockedIn = false;
+        Phone.Tap("Bus Pass");
+        Assert.Equal("Clocked Out", Phone.Alert().Title);
+        Phone.Answer("Ok");
+        WaitForPage<MainPage>();
+    }
+
+    [Fact]
+    public void TheCallPageDialsTheNumbersItLooksUp()
+    {
+        SignIn();
+        Phone.Tap("Call Page");
+        WaitForPage<CallPage>();
+        foreach (var button in CallButtons())
+        {
+            Phone.Tap(button);
+            if (Phone.OpenDialog != null)
+            {
+                Assert.Equal("The phone number is: (555) 010-0200", Phone.Alert().Message);
+                Phone.Answer("Ok");
+            }
+        }
+
+        foreach (string number in new[] { "5550100200", "5550101003", "5550100300", "5550100400", "5550100500" })
+        {
+            Assert.Contains("[dialer] call +1" + number, Printed);
+        }
+    }
+
+    IEnumerable<string> CallButtons() => Phone.Text.Split('\n').Where(line => line.StartsWith("[")).Select(line => line.Substring(1, line.IndexOf(']') - 1)).ToList();
+
+    [Fact]
+    public void LeaveTimeNeedsAChoiceAndIsStored()
+    {
+        SignIn();
+        Phone.Tap("Leave Time");
+        Phone.Tap("Submit");
+        Assert.Equal("Select Hours", Phone.Alert().Title);
+        Phone.Answer("Ok");
+
+        Phone.Pick("LeaveTimePicker", "3 Hours");
+        Phone.Tap("Submit");
+
+        Assert.Equal("Success!", Phone.Alert().Title);
+        Phone.Answer("Ok");
+        WaitForPage<MainPage>();
+        DateTime leave = DateTime.Parse(Backend.RecordsOf("LeaveTime").Single().Values["LeaveTime"]);
+        Assert.InRange(leave, DateTime.Now.AddHours(2.9), DateTime.Now.AddHours(3));
+    }
+}
