@@ -324,7 +324,7 @@ public partial class MainPage : ContentPage
                 if (findSchCts.Token.IsCancellationRequested)
                 {
                     Console.WriteLine("Task was cancelled");
-                    findSchCts.Token.ThrowIfCancellationRequested();
+                    return;
                 }
                 try
                 {
@@ -357,7 +357,7 @@ public partial class MainPage : ContentPage
                 if (findSchCts.Token.IsCancellationRequested)
                 {
                     Console.WriteLine("Task was cancelled");
-                    findSchCts.Token.ThrowIfCancellationRequested();
+                    return;
                 }
                 try
                 {
@@ -369,7 +369,7 @@ public partial class MainPage : ContentPage
                 {
                     Console.WriteLine("Task was succesfully cancelled");
                     findSchCts.Dispose();
-                    break;
+                    return;
                 }
             }
         }

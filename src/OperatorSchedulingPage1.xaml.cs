@@ -200,6 +200,16 @@ public partial class OperatorSchedulingPage1 : ContentPage
         Navigation.PushAsync(new GenerateSchPage());
     }
 
+    private void MyScheduleButtonClicked(object sender, EventArgs e)
+    {
+        Navigation.PushAsync(new MySchedulePage() { Title = "My Availability" });
+    }
+
+    private void TimeBucketsButtonClicked(object sender, EventArgs e)
+    {
+        Navigation.PushAsync(new TimeBucketsPage() { Title = "Time Buckets" });
+    }
+
     private async void ClockInDirectionsButtonClicked(object sender, EventArgs e)
     {
         if (DeviceInfo.Platform == DevicePlatform.iOS)

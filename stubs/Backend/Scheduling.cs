@@ -189,7 +189,7 @@ public partial class Server
     {
         foreach (Equipment unit in State.Equipment.Where(u => avoidType == null || u.EquipmentType != avoidType))
         {
-            var free = State.Slots.Where(s => s.Barcode == unit.Barcode && s.Time >= Now.AddHours(-1)).OrderBy(s => s.Time).ToList();
+            var free = State.Slots.Where(s => s.Barcode == unit.Barcode && s.Time > Now).OrderBy(s => s.Time).ToList();
             for (int i = 0; i + length <= free.Count; i++)
             {
                 var run = free.GetRange(i, length);

@@ -61,7 +61,7 @@ sealed class Screen
                 lines.Add(label.Text ?? label.FormattedText.ToString());
                 return;
             case Button button:
-                lines.Add(Number(button, numbered) + "<" + button.Text + ">" + mark);
+                lines.Add(Number(button, numbered) + "<" + button.Text + ">" + mark + ColorName(button.BackgroundColor));
                 return;
             case InputView input:
                 lines.Add(Number(input, numbered) + (input is Editor ? "editor: " : "entry: ") + (string.IsNullOrEmpty(input.Text) ? "(" + input.Placeholder + ")" : "\"" + input.Text + "\"") + mark);
@@ -104,6 +104,15 @@ sealed class Screen
             Walk(child, lines, numbered);
         }
     }
+
+    static readonly Dictionary<Color, string> colorNames = typeof(Colors).GetFields()
+        .Where(f => f.FieldType == typeof(Color) && f.Name != nameof(Colors.Transparent))
+        .GroupBy(f => (Color)f.GetValue(null)).ToDictionary(g => g.Key, g => g.First().Name);
+
+    /// <summary>
+    /// A button's colour when it has a name, as when the colour marks a state (a booked hour).
+    /// </summary>
+    static string ColorName(Color color) => color != null && colorNames.TryGetValue(color, out string name) ? " (" + name + ")" : "";
 
     /// <summary>
     /// The visible texts inside an element, in order.
