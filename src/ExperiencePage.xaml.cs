@@ -43,7 +43,7 @@ public partial class ExperiencePage : ContentPage
 
             // The body is parsed before the status check, so an error body that is not a JSON list
             // throws and ends in the connection alert rather than the server alert.
-            var Exp = JsonConvert.DeserializeObject<List<ExpClass>>(await content.ReadAsStringAsync());
+            var Exp = new List<ExpClass> { JsonConvert.DeserializeObject<ExpClass>(await content.ReadAsStringAsync()) };
             if (response.IsSuccessStatusCode)
             {
                 // Each item overwrites the switches, so with several items only the last one

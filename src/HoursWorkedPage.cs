@@ -208,6 +208,7 @@ public partial class HoursWorkedPage : ContentPage
 
     private void TimesListView_ItemTapped(object sender, ItemTappedEventArgs e)
     {
-
+        ClockInOutClass cl = (ClockInOutClass)e.Item;
+        Navigation.PushAsync(new PayBreakDownPage(cl.PK, cl.DateString, cl.EnterTime, cl.ExitTime) { Title = "Pay Breakdown" });
     }
 }

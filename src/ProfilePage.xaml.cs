@@ -467,6 +467,10 @@ public partial class ProfilePage : ContentPage
 	{
 		Navigation.PushAsync(new EquipmentMatrix());
 	}
+	private void UpdateInfoClicked(object sender, EventArgs e)
+	{
+		Navigation.PushAsync(new UpdateInfoPage { Title = "Update My Info" });
+	}
 	private void Experience_Clicked(object sender, EventArgs e)
 	{
 		Navigation.PushAsync(new ExperiencePage { Title = "Experience Page" });
