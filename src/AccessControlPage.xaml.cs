@@ -25,9 +25,6 @@ public partial class AccessControlPage : ContentPage
         Navigation.PushAsync(new CBadgePage { Title = "C Badge Access" });
     }
 
-    /// <summary>
-    /// Not wired to any button in this page's XAML, so nothing shown opens the vehicle access page.
-    /// </summary>
     private void Vehicle_Clicked(object sender, EventArgs e)
     {
         Navigation.PushAsync(new VehicleAccessPage { Title = "Vehicle Access" });

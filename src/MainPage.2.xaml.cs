@@ -172,6 +172,11 @@ public partial class MainPage : ContentPage
         this.Navigation.PushAsync(new BadgeInfoPage() { Title = "Badging Information" });
     }
 
+    private void AccessControlButtonClicked(object sender, EventArgs e)
+    {
+        this.Navigation.PushAsync(new AccessControlPage() { Title = "Access Control" });
+    }
+
     private void ProfileButtonClicked(object sender, EventArgs e)
     {
         this.Navigation.PushAsync(new ProfilePage() { Title = "My Profile" });

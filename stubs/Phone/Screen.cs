@@ -142,7 +142,8 @@ sealed class Screen
     }
 
     /// <summary>
-    /// An element by its number, its x:Name, its text or placeholder, or a part of its text.
+    /// An element by its number, its x:Name, its text or placeholder (with or without the emoji in
+    /// front), or a part of its text.
     /// </summary>
     public Element Find(string target, Func<Element, bool> kind)
     {
@@ -160,6 +161,7 @@ sealed class Screen
         };
         return candidates.FirstOrDefault(e => e.StyleId == target)
             ?? candidates.FirstOrDefault(e => string.Equals(Caption(e)?.Trim(), target, StringComparison.OrdinalIgnoreCase))
+            ?? candidates.FirstOrDefault(e => string.Equals(new string((Caption(e) ?? "").SkipWhile(c => !char.IsLetterOrDigit(c)).ToArray()).Trim(), target, StringComparison.OrdinalIgnoreCase))
             ?? candidates.FirstOrDefault(e => Caption(e)?.Contains(target, StringComparison.OrdinalIgnoreCase) == true);
     }
 }

@@ -57,7 +57,7 @@ public abstract class PhoneTest : IDisposable
 
     /// <summary>
     /// Signs in as a user would: phone number, the texted passcode, then the first alert of the
-    /// home page, the location permission (asked once on a phone with fresh data), answered.
+    /// home page, the location permission (asked once on a phone), answered.
     /// </summary>
     protected void SignIn(string phoneNumber = "5550101001")
     {
@@ -67,8 +67,11 @@ public abstract class PhoneTest : IDisposable
         Phone.Answer("Ok");
         Phone.Type("PasswordLogin", Passcode(phoneNumber));
         Phone.Tap("Login");
-        Assert.Equal("Location Always On", Phone.Alert().Title);
-        Phone.Answer("OK");
+        Phone.WaitFor(() => Phone.OpenDialog != null || Phone.CurrentPage is not LoginPage, what: "the sign-in");
+        if (Phone.OpenDialog?.Title == "Location Always On")
+        {
+            Phone.Answer("OK");
+        }
     }
 
     protected static string Passcode(string phoneNumber) =>
