@@ -29,4 +29,9 @@ public partial class TrainingMenuPage : ContentPage
     {
         await Navigation.PushAsync(new VerifyTrainingPage());
     }
+
+    private async void VideoMenuButtonClicked(object sender, EventArgs e)
+    {
+        await Navigation.PushAsync(new VideoMenuPage());
+    }
 }
