@@ -32,10 +32,13 @@ namespace IxteNex
         }
 
         /// <summary>
-        /// Its button is hidden in the XAML, so clicking it does nothing.
+        /// The schedule page reads its crew names from MauiProgram, so they are fetched first.
         /// </summary>
         private async void ShowScheduleButton_Clicked(object sender, EventArgs e)
         {
+            var crews = await Classes.EquipmentClass.GetLocationNamesList();
+            MauiProgram.allOperationalData["Crews"] = string.Join(", ", crews.Select(c => c.CrewName));
+            await Navigation.PushAsync(new ForemanShowSchedulePage());
         }
 
         private async void ReportIncidentButton_Clicked(object sender, EventArgs e)

@@ -177,6 +177,11 @@ public partial class MainPage : ContentPage
         this.Navigation.PushAsync(new AccessControlPage() { Title = "Access Control" });
     }
 
+    private void HelpButtonClicked(object sender, EventArgs e)
+    {
+        this.Navigation.PushAsync(new HelpPage() { Title = "Help" });
+    }
+
     private void ProfileButtonClicked(object sender, EventArgs e)
     {
         this.Navigation.PushAsync(new ProfilePage() { Title = "My Profile" });

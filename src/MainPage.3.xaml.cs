@@ -176,6 +176,7 @@ public partial class MainPage : ContentPage
         }, 8);
         toolButtonsStack.Children.Add(MenuButton("🕓 Leave Time", LeaveTimeButtonClicked, 82, grayButtonColor));
         toolButtonsStack.Children.Add(MenuButton("🔐 Access", AccessControlButtonClicked, 82, grayButtonColor));
+        toolButtonsStack.Children.Add(MenuButton("❔ Help", HelpButtonClicked, 82, grayButtonColor));
         menuGrid.Children.Add(toolButtonsStack);
 
         var opsStack = Place(new StackLayout
