@@ -96,17 +96,17 @@ public partial class Server : IDisposable
                 {
                     return;
                 }
-                _ = Task.Run(() => Serve(context));
+                _ = Serve(context);
             }
         });
     }
 
-    void Serve(HttpListenerContext context)
+    async Task Serve(HttpListenerContext context)
     {
         Reply reply;
         try
         {
-            string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
+            string body = await new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEndAsync();
             var request = new Request
             {
                 Method = context.Request.HttpMethod,
@@ -132,7 +132,7 @@ public partial class Server : IDisposable
         context.Response.StatusCode = reply.Status;
         context.Response.ContentType = "text/plain; charset=utf-8";
         context.Response.ContentLength64 = bytes.Length;
-        context.Response.OutputStream.Write(bytes);
+        await context.Response.OutputStream.WriteAsync(bytes);
         context.Response.Close();
     }
 

@@ -47,6 +47,12 @@ public sealed class Phone : IDisposable
     MainActivity activity;
     Screen screen = new Screen(new List<Element>(), "");
 
+    /// <summary>
+    /// The app blocks pool threads (the location service waits on its loop), so the pool starts
+    /// with room enough that requests are not held up.
+    /// </summary>
+    static Phone() => ThreadPool.SetMinThreads(64, 64);
+
     public Phone(Action<string> show = null)
     {
         Show = show ?? (_ => { });

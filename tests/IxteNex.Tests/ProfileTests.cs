@@ -107,6 +107,7 @@ public class ProfileTests : PhoneTest
         Phone.Answer("Ok");
         Phone.Tap("My Info");
         TapEdit("Company:");
+        WaitForText("Alderton");
         Phone.Tap("Update Company");
         Assert.Equal("Select Company", Phone.Alert().Title);
         Phone.Answer("Ok");
