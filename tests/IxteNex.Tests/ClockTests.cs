@@ -138,9 +138,9 @@ public class ClockTests : PhoneTest
         SignIn();
         Phone.Tap("Call Page");
         WaitForPage<CallPage>();
-        foreach (var button in CallButtons())
+        foreach (string button in Phone.Text.Split('\n').Where(line => line.StartsWith("[")).ToList())
         {
-            Phone.Tap(button);
+            TapLine(button);
             if (Phone.OpenDialog != null)
             {
                 Assert.Equal("The phone number is: (555) 010-0200", Phone.Alert().Message);
@@ -153,8 +153,6 @@ public class ClockTests : PhoneTest
             Assert.Contains("[dialer] call +1" + number, Printed);
         }
     }
-
-    IEnumerable<string> CallButtons() => Phone.Text.Split('\n').Where(line => line.StartsWith("[")).Select(line => line.Substring(1, line.IndexOf(']') - 1)).ToList();
 
     [Fact]
     public void LeaveTimeNeedsAChoiceAndIsStored()

@@ -77,6 +77,11 @@ public abstract class PhoneTest : IDisposable
     protected static string Passcode(string phoneNumber) =>
         printed.Last(line => line.StartsWith("[text message to " + phoneNumber + "]")).Split(' ').Last();
 
+    /// <summary>
+    /// Taps what a line of the screen shows with its number, as "[12] <7PM>".
+    /// </summary>
+    protected void TapLine(string line) => Phone.Tap(line.Substring(1, line.IndexOf(']') - 1));
+
     protected void WaitForText(string text) => Phone.WaitFor(() => Phone.Text.Contains(text), what: "\"" + text + "\"");
 
     protected void WaitForPage<T>() => Phone.WaitFor(() => Phone.CurrentPage is T, what: typeof(T).Name);

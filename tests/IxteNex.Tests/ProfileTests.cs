@@ -19,8 +19,7 @@ public class ProfileTests : PhoneTest
     void TapEdit(string label)
     {
         var lines = Phone.Text.Split('\n').ToList();
-        string button = lines.Skip(lines.IndexOf(label)).First(l => l.EndsWith("<+>"));
-        Phone.Tap(button.Substring(1, button.IndexOf(']') - 1));
+        TapLine(lines.Skip(lines.IndexOf(label)).First(l => l.EndsWith("<+>")));
     }
 
     [Fact]

@@ -153,8 +153,7 @@ public class SchedulingTests : PhoneTest
     {
         var lines = Phone.Text.Split('\n').ToList();
         var row = lines.Skip(lines.FindIndex(l => l.StartsWith(barcode + " ")) + 1).TakeWhile(l => l.StartsWith("["));
-        string button = row.First(l => l.Contains("<" + hour.ToString("htt") + ">"));
-        Phone.Tap(button.Substring(1, button.IndexOf(']') - 1));
+        TapLine(row.First(l => l.Contains("<" + hour.ToString("htt") + ">")));
     }
 
     [Fact]
