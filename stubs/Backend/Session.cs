@@ -101,18 +101,13 @@ public partial class Server
             });
             return "Registration Sent";
         };
-        types["GetQuestions"] = r => ByPhone(r["Phone"]) == null ? "error" : Json(State.Questions.OrderBy(q => random.Next()).Take(3).Select(q =>
+        types["GetQuestions"] = r => Json(State.Questions.OrderBy(q => random.Next()).Take(3).Select(q =>
         {
             var answers = q.WrongAnswers;
             return new { q.QuestionPK, Question = q.Text, q.CorrectAnswer, WrongAnswer1 = answers[0], WrongAnswer2 = answers[1], WrongAnswer3 = answers[2] };
         }));
         types["SendQuestionResults"] = r =>
         {
-            Operator op = ByPhone(r["Phone"]);
-            if (op == null)
-            {
-                return "failed~Your phone number is not registered.";
-            }
             int correct = 0;
             foreach (string result in new[] { r["res1"], r["res2"], r["res3"] })
             {
@@ -123,7 +118,10 @@ public partial class Server
                     correct++;
                 }
             }
-            op.QuizResult = correct + " of 3";
+            if (ByPhone(r["Phone"]) is Operator op)
+            {
+                op.QuizResult = correct + " of 3";
+            }
             return correct >= 2 ? "pass~You answered " + correct + " of 3 questions correctly." : "failed~You answered " + correct + " of 3 questions correctly. Our office will contact you.";
         };
         types["AppVersionAuth"] = r =>
