@@ -189,21 +189,15 @@ public partial class Server
     {
         foreach (Equipment unit in State.Equipment.Where(u => avoidType == null || u.EquipmentType != avoidType))
         {
-            var free = State.Slots.Where(s => s.Barcode == unit.Barcode && s.Time > Now).OrderBy(s => s.Time).ToList();
-            for (int i = 0; i + length <= free.Count; i++)
+            var run = OpenRuns(unit, length, op).FirstOrDefault(hours => hours[0].Time != avoidStart);
+            if (run != null)
             {
-                var run = free.GetRange(i, length);
-                bool open = run.All(s => s.UserID == "None" && !State.Slots.Any(mine => mine.UserID == op.OperatorID && mine.Time == s.Time))
-                    && run.Last().Time == run[0].Time.AddHours(length - 1) && run[0].Time != avoidStart;
-                if (open)
-                {
-                    run.ForEach(s => s.UserID = op.OperatorID);
-                    op.Pool = "Placed";
-                    op.PoolBarcode = unit.Barcode;
-                    op.PoolStart = run[0].Time;
-                    op.PoolLength = length;
-                    return "Ok";
-                }
+                run.ForEach(s => s.UserID = op.OperatorID);
+                op.Pool = "Placed";
+                op.PoolBarcode = unit.Barcode;
+                op.PoolStart = run[0].Time;
+                op.PoolLength = length;
+                return "Ok";
             }
         }
         return "Waiting";
@@ -227,17 +221,31 @@ public partial class Server
         }
         foreach (Equipment unit in State.Equipment.Where(u => (r["equipmentType"] == "Any Type" || u.EquipmentType == r["equipmentType"]) && u.Barcode != r["lastBarcode"]))
         {
-            var hours = State.Slots.Where(s => s.Barcode == unit.Barcode && s.Time > Now).OrderBy(s => s.Time).ToList();
-            for (int i = 0; i + length <= hours.Count; i++)
+            var run = OpenRuns(unit, length, op).FirstOrDefault(hours => start == null || hours[0].Time == start);
+            if (run != null)
             {
-                var run = hours.GetRange(i, length);
-                if ((start == null || run[0].Time == start) && run.All(s => s.UserID == "None" && !State.Slots.Any(mine => mine.UserID == op.OperatorID && mine.Time == s.Time)))
-                {
-                    string from = run[0].Time.ToString("M/d/yyyy h tt", Us), to = run.Last().Time.AddHours(1).ToString("M/d/yyyy h tt", Us);
-                    return run.Select(s => unit.Barcode + "~" + unit.EquipmentType + "~" + s.PK + "~" + from + "~" + to).ToList();
-                }
+                string from = run[0].Time.ToString("M/d/yyyy h tt", Us), to = run.Last().Time.AddHours(1).ToString("M/d/yyyy h tt", Us);
+                return run.Select(s => unit.Barcode + "~" + unit.EquipmentType + "~" + s.PK + "~" + from + "~" + to).ToList();
             }
         }
         return new List<string> { "No open shift matches your choices. Try another time or type." };
+    }
+
+    /// <summary>
+    /// Each run of back-to-back future hours of the machine that are free and that the operator
+    /// does not already work on another machine, earliest first.
+    /// </summary>
+    IEnumerable<List<Slot>> OpenRuns(Equipment unit, int length, Operator op)
+    {
+        var hours = State.Slots.Where(s => s.Barcode == unit.Barcode && s.Time > Now).OrderBy(s => s.Time).ToList();
+        for (int i = 0; i + length <= hours.Count; i++)
+        {
+            var run = hours.GetRange(i, length);
+            if (run.All(s => s.UserID == "None" && !State.Slots.Any(mine => mine.UserID == op.OperatorID && mine.Time == s.Time))
+                && run.Last().Time == run[0].Time.AddHours(length - 1))
+            {
+                yield return run;
+            }
+        }
     }
 }
