@@ -65,6 +65,7 @@ public class ForemanTests : PhoneTest
     [Fact]
     public void ActiveOperatorsOfACrewAreListedAndDialed()
     {
+        State.Operators.Single(o => o.OperatorID == "1003").ClockIns[0].In = DateTime.Now.AddHours(-1);
         OpenForemanAccess();
         Phone.Tap("Active Operators");
         Phone.Pick("CrewPicker", "South Ramp");
