@@ -194,6 +194,8 @@ public class ProfileTests : PhoneTest
     [Fact]
     public void APastClockInOpensItsPayBreakdown()
     {
+        var clockIn = Alex.ClockIns[0];
+        (clockIn.In, clockIn.Out) = (DateTime.Today.AddHours(-16), DateTime.Today.AddHours(-6));
         OpenProfile();
         Phone.Tap("Past Hours");
         WaitForText("B-101 Oshkosh HT Broom");
