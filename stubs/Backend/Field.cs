@@ -1,7 +1,6 @@
 // Part of the backend stand-in: badges, the key box (C badges and vehicles), truck swaps,
 // training and videos, and the foreman's tools.
 using System.Globalization;
-using Newtonsoft.Json;
 
 namespace IxteNex.Backend;
 
@@ -30,16 +29,7 @@ public partial class Server
         };
         types["CheckBadgeRequest"] = r => Op(r["id"])?.BadgeStatus == "BadgeReady" ? "Ok~Your badge is ready to be picked up. Please schedule an appointment." : "Call~Your badge is not ready yet. Please call the office with any questions.";
         types["GetBadgeRenewalMonth"] = r => (Op(r["ID"])?.BadgeRenewalMonth ?? 0).ToString();
-        types["SendBadgePicture"] = r =>
-        {
-            string picture = JsonConvert.DeserializeObject<string>(r.Body ?? "null");
-            if (Op(r["operatorID"]) == null || string.IsNullOrEmpty(picture))
-            {
-                return "Error~The picture is empty, please take it again.";
-            }
-            Keep("BadgePicture", r["operatorID"], ("Picture", picture));
-            return "Ok~Your badge picture was received.";
-        };
+        types["SendBadgePicture"] = r => KeepPicture(r, "BadgePicture", "Your badge picture was received.");
         types["CheckIfHasBadge"] = r => State.CBadges.Any(b => b.HolderID == r["ID"]) ? "False" : "True";
         types["GetCBadge"] = r => Borrow(State.CBadges, r["ID"]);
         types["ReturnBadge"] = r => GiveBack(State.CBadges, r["ID"]);

@@ -79,16 +79,7 @@ public partial class Server
             op.Photo = photo;
             return "Ok";
         };
-        types["UpdateDocuments"] = r =>
-        {
-            string picture = JsonConvert.DeserializeObject<string>(r.Body ?? "null");
-            if (Op(r["operatorID"]) == null || string.IsNullOrEmpty(picture))
-            {
-                return "Error~The picture is empty, please take it again.";
-            }
-            Keep("Document", r["operatorID"], ("Picture", picture));
-            return "Ok~Your document was received.";
-        };
+        types["UpdateDocuments"] = r => KeepPicture(r, "Document", "Your document was received.");
         types["UpdateProfile"] = r =>
         {
             Operator op = ByPhone(r["Phone"]);

@@ -196,6 +196,20 @@ public partial class Server : IDisposable
         State.Records.Add(new Record { Kind = kind, OperatorID = operatorID, Time = Now, Values = values.ToDictionary(v => v.Name, v => v.Value) });
     }
 
+    /// <summary>
+    /// Keeps a picture the app sends as a JSON string, as the record kind given.
+    /// </summary>
+    Reply KeepPicture(Request r, string kind, string received)
+    {
+        string picture = JsonConvert.DeserializeObject<string>(r.Body ?? "null");
+        if (Op(r["operatorID"]) == null || string.IsNullOrEmpty(picture))
+        {
+            return "Error~The picture is empty, please take it again.";
+        }
+        Keep(kind, r["operatorID"], ("Picture", picture));
+        return "Ok~" + received;
+    }
+
     public List<Record> RecordsOf(string kind)
     {
         lock (gate)
