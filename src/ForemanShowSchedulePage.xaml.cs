@@ -161,7 +161,14 @@ public partial class ForemanShowSchedulePage : ContentPage
             var listView = new ListView
             {
                 BackgroundColor = Colors.White,
-                HasUnevenRows = true
+                HasUnevenRows = true,
+                // Each row shows the operator's id.
+                ItemTemplate = new DataTemplate(() =>
+                {
+                    var cell = new TextCell { TextColor = Colors.Black };
+                    cell.SetBinding(TextCell.TextProperty, "workerId");
+                    return cell;
+                })
             };
             listView.SetBinding(ListView.ItemsSourceProperty, new Binding("."));
             return listView;
@@ -856,6 +863,16 @@ public partial class ForemanShowSchedulePage : ContentPage
             selectedCrewNumber = CrewPicker.SelectedItem.ToString();
 
             CurrentHourListView.HasUnevenRows = true;
+            // Column headings: this hour, then the clock hour of each column after it.
+            DateTime now = DateTime.Now;
+            NowLabel.Text = "Now";
+            Hour1Label.Text = now.AddHours(1).ToString("htt");
+            Hour2Label.Text = now.AddHours(2).ToString("htt");
+            Hour3Label.Text = now.AddHours(3).ToString("htt");
+            Hour4Label.Text = now.AddHours(4).ToString("htt");
+            Hour5Label.Text = now.AddHours(5).ToString("htt");
+            Hour6Label.Text = now.AddHours(6).ToString("htt");
+            Hour7Label.Text = now.AddHours(7).ToString("htt");
             // Hour 1
             GetCurrentScheduleHour1();
             // None of these calls are awaited, so fourteen requests run at once and finish in no

@@ -15,8 +15,12 @@ public partial class PayBreakDownPage : ContentPage
         try
         {
             // Shown total time is computed locally from the two time strings, not taken from the
-            // service; 08:30 to 12:15 gives 03:45:00.
+            // service; 08:30 to 12:15 gives 03:45:00, and 20:00 to 06:00 ends the next day, 10:00:00.
             TimeSpan duration = DateTime.Parse(exitTime).Subtract(DateTime.Parse(enterTime));
+            if (duration < TimeSpan.Zero)
+            {
+                duration = duration.Add(TimeSpan.FromDays(1));
+            }
             HttpRequestMessage request = new HttpRequestMessage();
             request.RequestUri = new Uri(Functions.URL);
             request.Method = HttpMethod.Get;

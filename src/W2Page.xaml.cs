@@ -14,12 +14,10 @@ public partial class W2Page : ContentPage
 		InitializeComponent();
 	}
     
-	/// <summary>
-	/// The link comes from OperatorClass at tap time rather than being fixed here, so each tap
-	/// fetches it again before opening it in the system browser.
-	/// </summary>
 	async void FillW4Button_Clicked(System.Object sender, System.EventArgs e)
     {
+        // This handler matches the one on W2or1099Page; change both together so the two pages open
+        // the same form.
         var w4Link = await OperatorClass.GetW4Link();
         await Launcher.OpenAsync(w4Link);
     }

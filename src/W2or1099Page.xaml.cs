@@ -15,13 +15,23 @@ public partial class W2or1099Page : ContentPage
 		InitializeComponent();
 	}
     
+	/// <summary>
+	/// The link comes from OperatorClass at tap time rather than being fixed here, so each tap
+	/// fetches it again before opening it in the system browser.
+	/// </summary>
 	async void FillW4Button_Clicked(System.Object sender, System.EventArgs e)
     {
-        await Navigation.PushAsync(new W2Page());
+        var w4Link = await OperatorClass.GetW4Link();
+        await Launcher.OpenAsync(w4Link);
     }
 
     async void CallButton_Clicked(System.Object sender, System.EventArgs e)
 	{
-        await Navigation.PushAsync(new Page1099());
+        // On devices that cannot place calls, tapping does nothing; the number stays visible in
+        // the page text.
+        if (PhoneDialer.Default.IsSupported)
+        {
+            PhoneDialer.Default.Open("+15555550100");
+        }
     }
 }

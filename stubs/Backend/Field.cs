@@ -202,8 +202,8 @@ public partial class Server
     }
 
     /// <summary>
-    /// QueryScheduleTable.php: for hour N from now on the supervisor's crews, current=1 lists who
-    /// works that hour with their job, current=0 who starts then.
+    /// QueryScheduleTable.php: on the supervisor's crews, current=1 lists who works the current
+    /// hour with their job, whatever the hour asked; current=0 who is scheduled N hours from now.
     /// </summary>
     Reply QueryScheduleTable(Request r)
     {
@@ -212,18 +212,19 @@ public partial class Server
         {
             return new Reply(404, "Not a supervisor");
         }
-        DateTime hour = Now.Date.AddHours(Now.Hour + offset - 1);
+        bool current = r.Query["current"] == "1";
+        DateTime hour = Now.Date.AddHours(Now.Hour + (current ? 0 : offset));
         var slots = State.Slots.Where(s => s.UserID != "None" && s.Time == hour && crews.Any(c => c.LocationAreaPK == Unit(s.Barcode).CrewPK)).ToList();
         string Crew(Slot s) => Unit(s.Barcode).CrewPK;
-        if (r.Query["current"] == "1")
+        if (current)
         {
             return Json(slots.Select(s => new
             {
-                workerId = Op(s.UserID)?.Name, jobNumber = s.PK, operationTypeId = Unit(s.Barcode).EquipmentType, skillNum = Level(HoursWorked(Op(s.UserID))).ToString(),
+                workerId = s.UserID, jobNumber = s.PK, operationTypeId = Unit(s.Barcode).EquipmentType, skillNum = Level(HoursWorked(Op(s.UserID))).ToString(),
                 productionRate = "1", crewNumber = Crew(s), startTime = s.Time.ToString("h tt", Us), endTime = s.Time.AddHours(1).ToString("h tt", Us),
                 timestamp = Now.ToString("o"),
             }));
         }
-        return Json(slots.Where(s => !State.Slots.Any(b => b.UserID == s.UserID && b.Time == hour.AddHours(-1))).Select(s => new { workerId = Op(s.UserID)?.Name, crewNumber = Crew(s) }));
+        return Json(slots.Select(s => new { workerId = s.UserID, crewNumber = Crew(s) }));
     }
 }

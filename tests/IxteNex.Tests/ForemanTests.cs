@@ -58,8 +58,9 @@ public class ForemanTests : PhoneTest
 
         Phone.Pick("1", "South Ramp");
 
-        WaitForText("NextScheduleHour3ListView");
-        Assert.Contains("CurrentScheduleHour", Phone.Text);
+        WaitForText("Now\n[2] list of 2 rows:\n    1. 1001\n    2. 1003");
+        Assert.Contains(Hour(2).ToString("htt") + "\n[4] list of 3 rows:\n    1. 1001\n    2. 1002\n    3. 1003", Phone.Text);
+        Assert.DoesNotContain("ListView", Phone.Text);
     }
 
     [Fact]

@@ -195,7 +195,7 @@ public class ProfileTests : PhoneTest
     public void APastClockInOpensItsPayBreakdown()
     {
         var clockIn = Alex.ClockIns[0];
-        (clockIn.In, clockIn.Out) = (DateTime.Today.AddHours(-16), DateTime.Today.AddHours(-6));
+        (clockIn.In, clockIn.Out) = (DateTime.Today.AddHours(-28), DateTime.Today.AddHours(-18));
         OpenProfile();
         Phone.Tap("Past Hours");
         WaitForText("B-101 Oshkosh HT Broom");
@@ -205,6 +205,7 @@ public class ProfileTests : PhoneTest
 
         WaitForPage<PayBreakDownPage>();
         WaitForText("$20.00");
+        Assert.Contains("8:00 PM - 6:00 AM", Phone.Text);
         Assert.Contains("10:00:00", Phone.Text);
         Assert.Contains("$240.00", Phone.Text);
     }
@@ -242,18 +243,16 @@ public class ProfileTests : PhoneTest
     }
 
     [Fact]
-    public void TheW2Or1099ChoiceOpensEitherPage()
+    public void TheW2Or1099ChoiceOpensTheW4OrCallsTheOffice()
     {
         Alex.NeedsW2 = true;
         SignIn();
         WaitForPage<W2or1099Page>();
 
         Phone.Tap("Accept W2");
-        Phone.Tap("Fill out W4");
         Assert.Contains("[launcher] open https://forms.example/w4", Printed);
-        Phone.Back();
         Phone.Tap("Call Office");
-        Phone.Tap("Call the Office");
-        Assert.Contains("[dialer] call +15555550123", Printed);
+        Assert.Contains("[dialer] call +15555550100", Printed);
+        Assert.IsType<W2or1099Page>(Phone.CurrentPage);
     }
 }
