@@ -16,6 +16,7 @@ public class State
     public string BadgeAppLink { get; set; }
     public string TrailerCode { get; set; }
     public string AttendanceBonus { get; set; }
+    public List<string> BusPassColors { get; set; } = new();
     public Dictionary<string, string> Directory { get; set; } = new();
     public List<string> Companies { get; set; } = new();
     public List<string> TrainingCodes { get; set; } = new();

@@ -120,7 +120,7 @@ public partial class Server
             Equipment unit = Unit(op?.ClockIns.LastOrDefault()?.Barcode);
             return unit == null ? "Not clocked in~" + op?.Name : unit.Barcode + " " + unit.MakeModel + "~" + op.Name;
         };
-        types["GetBusPassInfo"] = r => new[] { "#1E5AA8~#FFFFFF", "#2E7D32~#FFFFFF", "#F9A825~#000000" }[Now.DayOfYear % 3];
+        types["GetBusPassInfo"] = r => State.BusPassColors[Now.DayOfYear % State.BusPassColors.Count];
     }
 
     /// <summary>

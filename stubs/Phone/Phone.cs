@@ -95,7 +95,11 @@ public sealed class Phone : IDisposable
             system.CallApplicationOnCreate(app);
             var context = new MauiContext(new PhoneServices(Microsoft.Maui.MauiApplication.Current.Services, this));
             var application = (Microsoft.Maui.Controls.Application)Microsoft.Maui.MauiApplication.Current.Application;
-            application.DescendantAdded += (s, e) => Enable(e.Element, context);
+            application.DescendantAdded += (s, e) =>
+            {
+                Enable(e.Element, context);
+                Screen.Watch(e.Element);
+            };
             activity = new MainActivity();
             system.CallActivityOnCreate(activity, null);
             Window = application.Windows.Last();

@@ -1,6 +1,7 @@
 // Part of the phone stand-in: reads what the current page shows, as lines of text. Everything a
 // user can act on gets a number: buttons, entries, pickers, switches, check boxes, radio buttons,
 // date and time pickers, lists and views that react to a tap.
+using System.Runtime.CompilerServices;
 using CommunityToolkit.Maui.Views;
 
 namespace IxteNex.Phone;
@@ -30,6 +31,7 @@ sealed class Screen
             return new Screen(numbered, "(no window)");
         }
         lines.Add("== " + (page.Title ?? page.GetType().Name) + " ==" + (navigation?.Navigation.NavigationStack.Count > 1 && NavigationPage.GetHasBackButton(page) ? "   (back)" : ""));
+        AddBackground(page, lines);
         if (page is ContentPage content)
         {
             Walk(content.Content, lines, numbered);
@@ -58,7 +60,7 @@ sealed class Screen
         switch (element)
         {
             case Label label when !string.IsNullOrWhiteSpace(label.Text ?? label.FormattedText?.ToString()):
-                lines.Add(label.Text ?? label.FormattedText.ToString());
+                lines.Add((label.Text ?? label.FormattedText.ToString()) + (coloured.TryGetValue(label, out _) ? "   (text: " + label.TextColor?.ToHex() + ")" : ""));
                 return;
             case Button button:
                 lines.Add(Number(button, numbered) + "<" + button.Text + ">" + mark + ColorName(button.BackgroundColor));
@@ -99,9 +101,39 @@ sealed class Screen
                 lines.AddRange(rows.Select((row, i) => "    " + (i + 1) + ". " + row));
                 return;
         }
+        if (element is Layout layout)
+        {
+            AddBackground(layout, lines);
+        }
         foreach (var child in ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>())
         {
             Walk(child, lines, numbered);
+        }
+    }
+
+    /// <summary>
+    /// Pages, layouts and labels whose colour the app's code set while they were on screen, where
+    /// the colour is the answer (the bus pass of the day, the clock-out status).
+    /// </summary>
+    static readonly ConditionalWeakTable<Element, object> coloured = new ConditionalWeakTable<Element, object>();
+
+    /// <summary>
+    /// Called for each element as it is shown: from then on, a background or text colour set on it
+    /// is printed.
+    /// </summary>
+    public static void Watch(Element element) => element.PropertyChanged += (s, e) =>
+    {
+        if (e.PropertyName == VisualElement.BackgroundColorProperty.PropertyName || e.PropertyName == Label.TextColorProperty.PropertyName)
+        {
+            coloured.AddOrUpdate(element, null);
+        }
+    };
+
+    static void AddBackground(VisualElement element, List<string> lines)
+    {
+        if (coloured.TryGetValue(element, out _))
+        {
+            lines.Add("background: " + element.BackgroundColor?.ToHex());
         }
     }
 

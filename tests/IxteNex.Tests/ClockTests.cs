@@ -99,6 +99,24 @@ public class ClockTests : PhoneTest
     }
 
     [Fact]
+    public void TheClockOutCheckShowsTheColourOnceClockedOutFromAnotherDevice()
+    {
+        SignIn("5550101003");
+        Phone.Tap("Request Clock Out");
+        var clockOut = new HttpRequestMessage(HttpMethod.Post, Backend.Url);
+        clockOut.Headers.Add("Type", "RequestClockOut");
+        clockOut.Headers.Add("Key", Backend.Key);
+        clockOut.Headers.Add("ID", "1003");
+        Assert.StartsWith("1~", new HttpClient().Send(clockOut).Content.ReadAsStringAsync().Result);
+
+        Phone.Tap("Check Clock Out Status");
+
+        Phone.WaitFor(() => Phone.Text.Contains("background: #"), what: "the clock-out colour");
+        Assert.Matches("background: #(FF0000|008000|FFFF00)", Phone.Text);
+        Assert.DoesNotContain("You Are Clocked In!", Phone.Text);
+    }
+
+    [Fact]
     public void YourEquipmentShowsTheUnitCrewAndBusAndKeepsTheHeart()
     {
         SignIn();
@@ -121,8 +139,10 @@ public class ClockTests : PhoneTest
     {
         SignIn("5550101003");
         Phone.Tap("Bus Pass");
-        WaitForText("T-401 Mack Granite Plow Truck");
-        Assert.Contains("Dana Cruz", Phone.Text);
+        string[] colours = State.BusPassColors[DateTime.Now.DayOfYear % State.BusPassColors.Count].Split('~');
+        WaitForText("T-401 Mack Granite Plow Truck   (text: " + colours[1] + ")");
+        Assert.Contains("background: " + colours[0], Phone.Text);
+        Assert.Contains("Dana Cruz   (text: " + colours[1] + ")", Phone.Text);
         Phone.Back();
 
         Op("1003").ClockedIn = false;
