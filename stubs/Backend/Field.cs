@@ -8,8 +8,6 @@ public partial class Server
 {
     static readonly string[] CheckListItems = { "GarbageRemoval", "ExteriorWashed", "InteriorWashed", "WorkingHeat", "BrakePedal", "Radio", "RadioWiring", "Beacon", "FuelFilter", "HeadLights", "TailLights", "Oil", "Antifreeze", "Transmission", "Hydraulic", "VehiclePass", "JBAATDimensions", "JBAATFuelOil", "JBAATTire", "CrackedGlass", "MissingBarcode", "MissingLogo", "CarBlinkers", "Fuel", "BroomBristles", "GeneralFunctionTest" };
 
-    readonly Dictionary<string, (string From, string Barcode)> swapCodes = new();
-
     void AddFieldTypes()
     {
         types["GetWBadgeAppLink"] = r => State.BadgeAppLink;
@@ -44,15 +42,24 @@ public partial class Server
                 return "0";
             }
             string code = random.Next(1000, 10000).ToString();
-            swapCodes[code] = (op.OperatorID, op.ClockIns.Last().Barcode);
+            State.SwapCodes[code] = (op.OperatorID, op.ClockIns.Last().Barcode);
             return code;
         };
         types["SwapTruck"] = r =>
         {
-            if (Op(r["RecID"]) == null || !swapCodes.Remove(r["SwapCode"] ?? "", out var swap) || swap.From == r["RecID"])
+            Operator receiver = Op(r["RecID"]);
+            if (receiver == null || !State.SwapCodes.Remove(r["SwapCode"] ?? "", out var swap) || swap.From == r["RecID"])
             {
                 return "That swap code is not valid.";
             }
+            // The truck changes hands: whoever was clocked in stops, and the receiver starts on it.
+            foreach (Operator driver in new[] { Op(swap.From), receiver }.Where(o => o?.ClockedIn == true))
+            {
+                driver.ClockedIn = false;
+                driver.ClockIns.Last().Out = Now;
+            }
+            receiver.ClockedIn = true;
+            receiver.ClockIns.Add(new ClockIn { PK = State.NewId(), Barcode = swap.Barcode, In = Now });
             Keep("TruckSwap", r["RecID"], ("From", swap.From), ("Barcode", swap.Barcode));
             return "Ok";
         };

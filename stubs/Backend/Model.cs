@@ -34,6 +34,7 @@ public class State
     public List<KeyAsset> Vehicles { get; set; } = new();
     public List<Record> Records { get; set; } = new();
     public Dictionary<string, string> Passcodes { get; set; } = new();
+    public Dictionary<string, (string From, string Barcode)> SwapCodes { get; set; } = new();
     public int NextId { get; set; } = 1000;
 
     public string NewId() => (++NextId).ToString();

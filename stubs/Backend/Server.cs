@@ -165,7 +165,6 @@ public partial class Server : IDisposable
         lock (gate)
         {
             State = Seed.Load(Path.Combine(AppContext.BaseDirectory, "seed.json"));
-            swapCodes.Clear();
         }
     }
 

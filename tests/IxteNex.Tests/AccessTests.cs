@@ -105,6 +105,9 @@ public class AccessTests : PhoneTest
         Phone.Answer("Ok");
         var swap = Backend.RecordsOf("TruckSwap").Single();
         Assert.Equal(("1001", "1003", "T-401"), (swap.OperatorID, swap.Values["From"], swap.Values["Barcode"]));
+        WaitForText("<⏰ Request Clock Out>");
+        Assert.False(State.Operators.Single(o => o.OperatorID == "1003").ClockedIn);
+        Assert.Equal("T-401", State.Operators.Single(o => o.OperatorID == "1001").ClockIns.Last().Barcode);
     }
 
     [Fact]
