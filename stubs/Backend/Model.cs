@@ -63,6 +63,7 @@ public class Operator
     public string AirportID { get; set; }
     public string DriversID { get; set; }
     public string Email { get; set; }
+    public string SecondaryPhone { get; set; }
     public string EmergencyContact { get; set; }
     public string EmergencyContactNumber { get; set; }
     public string CompanyName { get; set; }
@@ -80,6 +81,11 @@ public class Operator
     public int BadgeRenewalMonth { get; set; }
     public string BadgeStatus { get; set; } = "None";
     public string QuizResult { get; set; }
+
+    /// <summary>
+    /// The answer lines the quiz sent: seconds taken~question~answer~true or false.
+    /// </summary>
+    public List<string> QuizAnswers { get; set; } = new();
     public string Pool { get; set; } = "None";
     public string PoolBarcode { get; set; }
     public DateTime? PoolStart { get; set; }

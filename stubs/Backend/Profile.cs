@@ -88,6 +88,17 @@ public partial class Server
             {
                 return new Reply(400, "The profile could not be read");
             }
+            string phone = new string((form.GetValueOrDefault("PrimaryPhone") ?? "").Where(char.IsDigit).ToArray());
+            if (phone.Length != 10 || (ByPhone(phone) ?? op) != op)
+            {
+                return new Reply(400, "That phone number cannot be used");
+            }
+            if (!State.Companies.Contains(form.GetValueOrDefault("CompanyName")))
+            {
+                return new Reply(400, "That value cannot be used");
+            }
+            op.Phone = phone;
+            op.SecondaryPhone = form.GetValueOrDefault("SecondaryPhone");
             op.Name = form["Name"];
             op.Address = form["Address"];
             op.City = form["City"];
@@ -144,7 +155,7 @@ public partial class Server
     static object Profile(Operator op) => new
     {
         op.Name, op.Address, op.City, op.State, op.Zip, op.Birthdate, op.AirportID, op.DriversID,
-        PrimaryPhone = op.Phone, SecondaryPhone = "", op.EmergencyContact, op.EmergencyContactNumber, op.CompanyName, op.Reference, op.HaveCDL, op.Email,
+        PrimaryPhone = op.Phone, op.SecondaryPhone, op.EmergencyContact, op.EmergencyContactNumber, op.CompanyName, op.Reference, op.HaveCDL, op.Email,
     };
 
     /// <summary>

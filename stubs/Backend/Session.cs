@@ -121,6 +121,7 @@ public partial class Server
             if (ByPhone(r["Phone"]) is Operator op)
             {
                 op.QuizResult = correct + " of 3";
+                op.QuizAnswers = new List<string> { r["res1"], r["res2"], r["res3"] };
             }
             return correct >= 2 ? "pass~You answered " + correct + " of 3 questions correctly." : "failed~You answered " + correct + " of 3 questions correctly. Our office will contact you.";
         };

@@ -32,6 +32,21 @@ public class AccessTests : PhoneTest
         Assert.Contains("[dialer] call +15555550100", Printed);
     }
 
+    [Fact]
+    public void AReadyBadgeIsToldWithoutCallingTheOffice()
+    {
+        SignIn("5550101006");
+        WaitForPage<W2or1099Page>();
+        Phone.Back();
+        Phone.Tap("Badging");
+        Phone.Tap("Check Badge Status");
+        Phone.Answer("Ok");
+
+        Assert.Equal("Your badge is ready to be picked up. Please schedule an appointment.", Phone.Alert().Message);
+        Phone.Answer("Ok");
+        Assert.DoesNotContain("[dialer]", Printed);
+    }
+
     void OpenAccessControl()
     {
         SignIn();

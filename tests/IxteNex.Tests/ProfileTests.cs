@@ -228,11 +228,15 @@ public class ProfileTests : PhoneTest
         Phone.Tap("Update Profile");
         Assert.Equal("Please enter your name.", Phone.Alert().Message);
         Phone.Answer("Ok");
-        foreach (var (entry, text) in new[] { ("NameEntry", "Alex J Rivera"), ("AddressEntry", "1 Lake Dr"), ("CityEntry", "Novi"), ("StateEntry", "MI"), ("ZipEntry", "48375"), ("AirportIDEntry", "A-1"), ("DriversIDEntry", "R9"), ("PrimaryPhoneEntry", "5550101001"), ("SecPhoneEntry", ""), ("EmergencyContactEntry", "Jo"), ("EmergencyPhoneEntry", "5550109001") })
+        foreach (var (entry, text) in new[] { ("NameEntry", "Alex J Rivera"), ("AddressEntry", "1 Lake Dr"), ("CityEntry", "Novi"), ("StateEntry", "MI"), ("ZipEntry", "48375"), ("AirportIDEntry", "A-1"), ("DriversIDEntry", "R9"), ("PrimaryPhoneEntry", "5550101009"), ("SecPhoneEntry", "5550108888"), ("EmergencyContactEntry", "Jo"), ("EmergencyPhoneEntry", "5550109001") })
         {
             Phone.Type(entry, text);
         }
         Phone.SetDate("BirthdatePicker", "4/12/1988");
+        Phone.Tap("Update Profile");
+        Assert.Equal("Server Error. Update not sent, please check connection and try again", Phone.Alert().Message);
+        Phone.Answer("OK");
+
         Phone.Pick("CompanyPicker", "Brisbury");
         Phone.Tap("Update Profile");
 
@@ -240,13 +244,13 @@ public class ProfileTests : PhoneTest
         Phone.Answer("Ok");
         Assert.Equal("Alex J Rivera", Alex.Name);
         Assert.Equal("Brisbury", Alex.CompanyName);
+        Assert.Equal(("5550101009", "5550108888"), (Alex.Phone, Alex.SecondaryPhone));
     }
 
     [Fact]
     public void TheW2Or1099ChoiceOpensTheW4OrCallsTheOffice()
     {
-        Alex.NeedsW2 = true;
-        SignIn();
+        SignIn("5550101006");
         WaitForPage<W2or1099Page>();
 
         Phone.Tap("Accept W2");

@@ -21,25 +21,26 @@ public class SchedulingTests : PhoneTest
         Phone.Tap("Yes");
         Phone.Tap("Single 8 Hours");
         WaitForText("Congrats you have a confirmed reservation!");
-        Assert.Contains("Unit: B-102", Phone.Text);
+        Assert.Contains("Unit: B-101", Phone.Text);
         Assert.Contains("(8 HR Shift)", Phone.Text);
 
         Phone.Tap("Yes");
 
         WaitForText("Great! We will see you in");
         Assert.Equal("Accepted", Op("1002").Pool);
-        Assert.Equal(8, State.Slots.Count(s => s.UserID == "1002" && s.Barcode == "B-102"));
+        Assert.Equal(8, State.Slots.Count(s => s.UserID == "1002" && s.Barcode == "B-101"));
         Phone.Tap("Got it!");
         WaitForText("<⌚ Scheduling>");
     }
 
     [Fact]
-    public void ADeniedShiftIsReplacedByOneAtOtherHours()
+    public void ADeniedDoubleShiftIsReplacedByOneAtOtherHours()
     {
         SignInToTheEvent();
         Phone.Tap("Yes");
-        Phone.Tap("Single 8 Hours");
+        Phone.Tap("Double 16 Hours");
         WaitForText("Unit: B-102");
+        Assert.Contains("(16 HR Shift)", Phone.Text);
         DateTime firstStart = Op("1002").PoolStart.Value;
         Phone.Tap("No");
         WaitForText("Please tell me why that one did not work");
@@ -53,6 +54,7 @@ public class SchedulingTests : PhoneTest
         WaitForText("Congrats you have a confirmed reservation!");
         Assert.Equal("Placed", Op("1002").Pool);
         Assert.NotEqual(firstStart, Op("1002").PoolStart);
+        Assert.Equal(16, State.Slots.Count(s => s.UserID == "1002"));
     }
 
     [Fact]
@@ -95,7 +97,7 @@ public class SchedulingTests : PhoneTest
         SignInToTheEvent();
         Phone.Tap("Yes");
         Phone.Tap("Single 8 Hours");
-        WaitForText("Unit: B-102");
+        WaitForText("Unit: B-101");
         Phone.Tap("No");
         State.Slots.Where(s => s.UserID == "None").ToList().ForEach(s => s.UserID = "1005");
         Phone.Tap("I don't want to run that type of machine");
@@ -142,8 +144,9 @@ public class SchedulingTests : PhoneTest
         OpenScheduling();
         Phone.Tap("Create Schedule");
 
-        WaitForText("Brooms 31% full");
-        Assert.Contains("Trucks 62% full", Phone.Text);
+        WaitForText("Brooms 18% full");
+        Assert.Contains("Trucks 36% full", Phone.Text);
+        Assert.DoesNotContain("NaN", Phone.Text);
     }
 
     /// <summary>

@@ -80,6 +80,8 @@ public class SessionTests : PhoneTest
         Assert.Equal("Taylor Brooks", registered.Name);
         Assert.NotNull(registered.Photo);
         Assert.Equal("3 of 3", registered.QuizResult);
+        Assert.All(registered.QuizAnswers, line => Assert.Matches(@"^\d+~\d+~.+~true$", line));
+        Assert.Equal(3, registered.QuizAnswers.Select(line => line.Split('~')[1]).Distinct().Count());
         Phone.Type("PhoneNumberLogin", "5559998888");
         Phone.Tap("Next");
         Assert.Equal("Password Sent", Phone.Alert().Title);
