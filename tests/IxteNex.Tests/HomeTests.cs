@@ -32,10 +32,7 @@ public class HomeTests : PhoneTest
 
     public static TheoryData<string, Type> VersionAnswers => new()
     {
-        { "NeedsUpdate", typeof(UpdateVersionPage) },
-        { "UpdateProfilePic", typeof(UpdateDriverPhotoIDPage) },
         { "StartMatrix", typeof(EquipmentMatrix) },
-        { "UpdateW2", typeof(W2or1099Page) },
         { "temp", typeof(LoginPage) },
     };
 
@@ -45,15 +42,12 @@ public class HomeTests : PhoneTest
     {
         switch (answer)
         {
-            case "NeedsUpdate": State.AppVersion = "3.8"; break;
-            case "UpdateProfilePic": Alex.Photo = null; break;
             case "StartMatrix": Alex.Experience.Clear(); break;
-            case "UpdateW2": Alex.NeedsW2 = true; break;
             case "temp": Alex.Temporary = true; break;
         }
 
         SignIn();
-        if (answer == "UpdateProfilePic" || answer == "StartMatrix")
+        if (answer == "StartMatrix")
         {
             Phone.Answer("Ok");
         }

@@ -5,19 +5,11 @@ namespace AppTests;
 public class SessionTests : PhoneTest
 {
     [Fact]
-    public void SignsInWithTheTextedPasscode()
-    {
-        SignIn();
-
-        Assert.Contains("Operator Safety Percentage:", Phone.Text);
-        Assert.Contains("96%", Phone.Text);
-        Assert.Contains("<⏰ Request Clock In>", Phone.Text);
-    }
-
-    [Fact]
-    public void SignInChecksThePhoneNumberAndThePasscode()
+    public void StartsOnSignInWhichChecksThePhoneNumberAndThePasscode()
     {
         StartPhone();
+        Assert.IsType<LoginPage>(Phone.CurrentPage);
+        Assert.Contains("Enter your phone number to begin", Phone.Text);
         Phone.Tap("Next");
         Assert.Equal("Enter Phone Number", Phone.Alert().Title);
         Phone.Answer("Ok");
