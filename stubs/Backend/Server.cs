@@ -80,6 +80,14 @@ public partial class Server : IDisposable
     /// </summary>
     public Action<string> Print { get; set; } = Console.WriteLine;
 
+    /// <summary>
+    /// For tests: answers a request in its place when it returns a reply; Unreachable drops the
+    /// connection as a lost network would.
+    /// </summary>
+    public Func<Request, Reply> Intercept { get; set; } = r => null;
+
+    public static readonly Reply Unreachable = new Reply(0, null);
+
     public void Start()
     {
         listener.Start();
@@ -115,9 +123,17 @@ public partial class Server : IDisposable
                 Headers = context.Request.Headers,
                 Body = body,
             };
+            reply = Intercept(request);
+            if (reply == Unreachable)
+            {
+                // A reply cut short: one byte promised, none sent.
+                context.Response.ContentLength64 = 1;
+                context.Response.Abort();
+                return;
+            }
             lock (gate)
             {
-                reply = Answer(request);
+                reply ??= Answer(request);
                 if (stateFile != null)
                 {
                     File.WriteAllText(stateFile, JsonConvert.SerializeObject(State));

@@ -56,7 +56,7 @@ public sealed class Phone : IDisposable
     public Phone(Action<string> show = null)
     {
         Show = show ?? (_ => { });
-        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.CurrentCulture = new CultureInfo("en-US");
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.CurrentCulture = new CultureInfo(Environment.GetEnvironmentVariable("IXTENEX_CULTURE") ?? "en-US");
         Ui = new UiThread(e =>
         {
             lock (crashes)

@@ -14,6 +14,7 @@ public abstract class PhoneTest : IDisposable
 {
     static readonly Server backend = StartBackend();
     static readonly ConcurrentQueue<string> printed = new ConcurrentQueue<string>();
+    static readonly ConcurrentDictionary<string, Reply> instead = new ConcurrentDictionary<string, Reply>();
 
     protected readonly string DataFolder = Directory.CreateTempSubdirectory("ixtenex-test").FullName;
     protected Phone Phone;
@@ -21,7 +22,7 @@ public abstract class PhoneTest : IDisposable
     static Server StartBackend()
     {
         Console.SetOut(new LineCatcher());
-        var server = new Server { Print = line => printed.Enqueue(line) };
+        var server = new Server { Print = line => printed.Enqueue(line), Intercept = r => instead.GetValueOrDefault(r["Type"] ?? r.Path) };
         server.Start();
         Environment.SetEnvironmentVariable("IXTENEX_BACKEND_URL", server.Url);
         Environment.SetEnvironmentVariable("IXTENEX_BACKEND_KEY", server.Key);
@@ -31,9 +32,11 @@ public abstract class PhoneTest : IDisposable
     protected PhoneTest()
     {
         backend.Reset();
+        instead.Clear();
         printed.Clear();
         Environment.SetEnvironmentVariable("IXTENEX_DATA", DataFolder);
         Environment.SetEnvironmentVariable("IXTENEX_PREFS", null);
+        Environment.SetEnvironmentVariable("IXTENEX_CULTURE", null);
         Environment.SetEnvironmentVariable("IXTENEX_POSITION", "42.2162,-83.3554");
         Environment.SetEnvironmentVariable("IXTENEX_PHOTO", Path.Combine(AppContext.BaseDirectory, "camera.png"));
     }
@@ -73,6 +76,27 @@ public abstract class PhoneTest : IDisposable
             Phone.Answer("OK");
         }
     }
+
+    /// <summary>
+    /// Drops each request of the Types (or paths) given, as a lost network would.
+    /// </summary>
+    protected static void Offline(params string[] types)
+    {
+        foreach (string type in types)
+        {
+            instead[type] = Server.Unreachable;
+        }
+    }
+
+    /// <summary>
+    /// Answers each request of the Type (or path) given with this body and status.
+    /// </summary>
+    protected static void Answers(string type, string body, int status = 200) => instead[type] = new Reply(status, body);
+
+    /// <summary>
+    /// The backend answers every request itself again.
+    /// </summary>
+    protected static void Online() => instead.Clear();
 
     protected static string Passcode(string phoneNumber) =>
         printed.Last(line => line.StartsWith("[text message to " + phoneNumber + "]")).Split(' ').Last();
