@@ -117,10 +117,10 @@ public partial class GenerateSchPage : ContentPage
             await DisplayAlert("Shift Length", "Please enter the length of the shift you want to work.", "Ok");
             return;
         }
-        else if(Int32.TryParse(HoursEntry.Text, out hourShift))
+        else if(Int32.TryParse(HoursEntry.Text, out hourShift) && hourShift > 0)
         {
             // TryParse has already stored the value, so this parses the same text a second time.
-            // Zero and negative numbers pass validation.
+            // Zero and negative numbers take the alert below.
             hourShift = Convert.ToInt32(HoursEntry.Text);
         }
         else
@@ -128,6 +128,13 @@ public partial class GenerateSchPage : ContentPage
             await DisplayAlert("Shift Length", "Please enter a whole number in the shift length.", "Ok");
             return;
 
+        }
+
+        // The equipment types load after the page opens; until then none is picked.
+        if (EquipmentTypePicker.SelectedItem == null)
+        {
+            await DisplayAlert("Equipment Type", "Please pick the type of equipment you want to run.", "Ok");
+            return;
         }
 
         // The indicator is turned off again at the end of this method whether or not a request was

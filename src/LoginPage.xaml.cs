@@ -68,8 +68,6 @@ public partial class LoginPage : ContentPage
         {
             App.UserPhone = phoneNum;
             App.UserPhoneSave = App.UserPhone;
-            // GetOperatorsID sends App.UserPhone, not its argument, so App.UserPhone must be
-            // assigned first. That is why line 64 comes before this call.
             tempAuth = await GetOperatorsID(App.UserPhone);
             App.OperatorUnique = tempAuth.ToString();
             App.OperatorUniqueSave = App.OperatorUnique;
@@ -197,7 +195,7 @@ public partial class LoginPage : ContentPage
             newRequest.Method = HttpMethod.Get;
             newRequest.Headers.Add("Type", "GetOperatorID");
             newRequest.Headers.Add("Key", Functions.Key);
-            newRequest.Headers.Add("Phone", App.UserPhone);
+            newRequest.Headers.Add("Phone", phone);
 
             HttpClient sharedClient = new();
             HttpResponseMessage response = await sharedClient.SendAsync(newRequest);

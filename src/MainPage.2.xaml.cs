@@ -272,7 +272,8 @@ public partial class MainPage : ContentPage
             v.ToString();
         }
 
-        return "NeedsUpdate";
+        // A failed check is no answer; the caller shows it as an error checking the version.
+        return "";
 
     }
 
@@ -287,9 +288,18 @@ public partial class MainPage : ContentPage
         request.Headers.Add("ID", App.OperatorUnique);
 
         HttpClient client = new HttpClient();
-        HttpResponseMessage response = await client.SendAsync(request);
+        String responseString;
+        try
+        {
+            HttpResponseMessage response = await client.SendAsync(request);
 
-        String responseString = await response.Content.ReadAsStringAsync();
+            responseString = await response.Content.ReadAsStringAsync();
+        }
+        catch (Exception)
+        {
+            // Unreachable: no reminder this time.
+            return;
+        }
 
         if (responseString == DateTime.Now.Month.ToString())
         {
@@ -439,7 +449,16 @@ public partial class MainPage : ContentPage
                 tempReason = this.cannotMakeItReason;
             }
 
-            String s = await SendSchedulingReason(tempReason, App.OperatorUnique);
+            String s;
+            try
+            {
+                s = await SendSchedulingReason(tempReason, App.OperatorUnique);
+            }
+            catch (Exception)
+            {
+                // Unsent: handled as any reply other than Ok.
+                s = "";
+            }
 
             String[] split = s.Split('~');
 

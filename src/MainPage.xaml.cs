@@ -7,6 +7,7 @@ public partial class MainPage : ContentPage {
     String cannotMakeItReason = "";
     int requestedShiftLength = 1;
     CancellationTokenSource findSchCts = new CancellationTokenSource();
+    int countdownRun;
     public MainPage() {
         App.IsUserLoggedIn = true;
         App.IsUserLoggedInSave = true;
@@ -114,6 +115,11 @@ public partial class MainPage : ContentPage {
                 if (entry.AvailableTime == startTime.AddHours(1))
                 {
                     lengthOfShift += 1;
+                }
+                // A gap starts a new run, unless an earlier run was already over 16 hours.
+                else if (lengthOfShift <= 16)
+                {
+                    lengthOfShift = 1;
                 }
                 startTime = entry.AvailableTime;
             }
@@ -342,13 +348,19 @@ public partial class MainPage : ContentPage {
         OriginalStackLayout.IsVisible = false;
         SchedulingNewShiftStackLayout.IsVisible = false;
         SchedulingAcceptedLayout.IsVisible = false;
-        while(timeLeft > 0)
+        // A later countdown or another layout ends this one.
+        int run = ++countdownRun;
+        while(timeLeft > 0 && run == countdownRun && SchedulingCountdownStackLayout.IsVisible)
         { 
             // The "mm" format shows only the minutes part of the TimeSpan, so any whole hours do
             // not appear.
             CountdownLabel.Text = TimeSpan.FromSeconds(timeLeft).ToString(@"mm\:ss");
             await Task.Delay(1000);
             timeLeft -= 1;
+        }
+        if (run != countdownRun || !SchedulingCountdownStackLayout.IsVisible)
+        {
+            return;
         }
         // When the countdown reaches zero, the page falls back to the scheduling start screen
         // without asking the server for a new status.

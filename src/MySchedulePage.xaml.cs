@@ -137,8 +137,17 @@ public partial class MySchedulePage : ContentPage
         request.Headers.Add("endTime", endDate + " " + TimePickerEnd.Time.ToString());
 
         HttpClient client = new HttpClient();
-        HttpResponseMessage message = await client.SendAsync(request);
-        string resultStr = message.Content.ReadAsStringAsync().Result;
+        string resultStr;
+        try
+        {
+            HttpResponseMessage message = await client.SendAsync(request);
+            resultStr = message.Content.ReadAsStringAsync().Result;
+        }
+        catch (Exception)
+        {
+            // Unsent: shown as the connection error below.
+            resultStr = "";
+        }
 
         // Success depends only on the response body being exactly "Ok". The HTTP status code is
         // never checked.

@@ -46,10 +46,19 @@ public partial class MyTimeBucketsPage : ContentPage
         // The server is told which operator's buckets to return through this header.
         sendRequest.Headers.Add("ID", App.OperatorUnique);
         HttpClient httpClient = new();
-        var respsonse = await httpClient.SendAsync(sendRequest);
-        var content = await respsonse.Content.ReadAsStringAsync();
         List<TimeBucketsClass> AssignedBuckets;
-        AssignedBuckets = JsonConvert.DeserializeObject<List<TimeBucketsClass>>(content);
+        try
+        {
+            var respsonse = await httpClient.SendAsync(sendRequest);
+            var content = await respsonse.Content.ReadAsStringAsync();
+            AssignedBuckets = JsonConvert.DeserializeObject<List<TimeBucketsClass>>(content);
+        }
+        catch (Exception)
+        {
+            // The page is still built, with no buckets.
+            AssignedBuckets = new List<TimeBucketsClass>();
+            await DisplayAlert("Error", "Server Error. Time buckets not loaded, please check connection and try again", "OK");
+        }
         // The XAML binds ItemsSource to "." so the list itself must be the BindingContext before
         // the components load.
         BindingContext = AssignedBuckets;

@@ -93,10 +93,11 @@ public partial class OperatorScheduling : ContentPage
         }
         else
         {
-          // The apply button, event label and spinner are added only when the first machine has
-          // slots, because skipThis becomes true after the first pass whether or not it had any.
+          // The apply button, event label and spinner are added once, for the first machine that
+          // has slots.
           if (!skipThis)
           {
+            skipThis = true;
             Button applyButton = new Button
             {
               Text = "Apply Schedule", FontSize = 16, BorderWidth = 0, Margin = 0, TextColor = Colors.Black, VerticalOptions = LayoutOptions.Center,
@@ -173,7 +174,6 @@ public partial class OperatorScheduling : ContentPage
           };
           tableStackLayout.Children.Add(scroll);
         }
-        skipThis = true;
       }
 
       mainStackLayout.Children.Add(tableStackLayout);
@@ -249,8 +249,8 @@ public partial class OperatorScheduling : ContentPage
           shownoRes = false;
           if (!skipThis)
           {
-            // Only the first machine in the list can produce this label, since skipThis is set
-            // after the first pass.
+            // Only the first machine with slots produces this label.
+            skipThis = true;
             topStackLayout.Children.Add(new Label { Text = "Event Starting " + scheduleList[0].AvailableTime.ToString("M/d/yyy htt"),
               TextColor = Colors.Black, FontSize = 16, HorizontalOptions = LayoutOptions.Center
             });
@@ -315,7 +315,6 @@ public partial class OperatorScheduling : ContentPage
           };
           tableStackLayout.Children.Add(scroll);
         }
-        skipThis = true;
       }
 
       if (shownoRes)

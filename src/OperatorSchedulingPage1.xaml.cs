@@ -102,8 +102,7 @@ public partial class OperatorSchedulingPage1 : ContentPage
         {
             DateTime last = userEvents.Last().AvailableTime;
 
-            // This text is overwritten by the shift check further down, so it never stays on
-            // screen.
+            // When the last slot is past, this text stays; the shift check below leaves it.
             if (DateTime.Now.ToLocalTime() > last)
             {
                 StatusLabel.TextColor = Colors.Blue;
@@ -126,20 +125,25 @@ public partial class OperatorSchedulingPage1 : ContentPage
                 {
                     days += 1;
                 }
+                // A gap starts a new run, unless an earlier run was already over 16 hours.
+                else if (days <= 16)
+                {
+                    days = 1;
+                }
 
                 lastDT = ev.AvailableTime;
 
             }
 
-            // The number is a count of back-to-back hourly slots taken from all runs together, so
-            // two separate 9-hour shifts add up to 16.
-            if (days > 16)
+            // The number is the longest run of back-to-back hourly slots, so two separate 9-hour
+            // shifts count as 9.
+            if (days > 16 && DateTime.Now.ToLocalTime() <= last)
             {
                 StatusLabel.TextColor = Colors.Red;
                 StatusLabel.Text = "Alert! Shift longer than 16 hours!";
                 
             }
-            else
+            else if (DateTime.Now.ToLocalTime() <= last)
             {
                 DateTime first = userEvents.ElementAt(0).AvailableTime;
 
@@ -168,7 +172,7 @@ public partial class OperatorSchedulingPage1 : ContentPage
             SimplecheduleButton.TextColor = Colors.White;
         }
 
-        if (splitSch[1] == "Ok")
+        if (splitSch.Length > 1 && splitSch[1] == "Ok")
         {
             GeneratecheduleButton.IsEnabled = true;
 

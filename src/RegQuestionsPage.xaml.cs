@@ -221,7 +221,7 @@ public partial class RegQuestionsPage : ContentPage
 
             req.Headers.Add("Type", "GetOperatorID");
             req.Headers.Add("Key", Functions.Key);
-            req.Headers.Add("Phone", App.UserPhone);
+            req.Headers.Add("Phone", phone);
 
             var client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(req);

@@ -135,8 +135,8 @@ public partial class RegistrationPage : ContentPage
         emergencyPhoneNum = emergencyPhoneNum.Trim();
 
         // Index 0 is the "Select a Company" placeholder added by SetupCompanies, so it counts as
-        // no choice; this relies on the placeholder always being inserted first.
-        if(CompanyPicker.SelectedIndex == 0)
+        // no choice, as is -1 before the companies arrive.
+        if(CompanyPicker.SelectedIndex <= 0)
         {
             await DisplayAlert("Error", "Please select a company", "Ok");
             return;
@@ -200,8 +200,17 @@ public partial class RegistrationPage : ContentPage
         HttpClient httpClient = new HttpClient(); 
         
         //Send JSON and get back response
-        var result = await httpClient.SendAsync(httpMessage);
-        var resultString = result.Content.ReadAsStringAsync().Result;
+        string resultString;
+        try
+        {
+            var result = await httpClient.SendAsync(httpMessage);
+            resultString = result.Content.ReadAsStringAsync().Result;
+        }
+        catch (Exception)
+        {
+            // Shown as the error below, so the screen is enabled again.
+            resultString = "Server Error. Registration not sent, please check connection and try again";
+        }
 
         // Only this exact response text counts as success; any other body, including an empty one,
         // is shown to the user as the error message.
@@ -221,8 +230,7 @@ public partial class RegistrationPage : ContentPage
             await DisplayAlert("Error", resultString, "OK");
         }
 
-        // Second toggle restores the Submit button after either outcome; an exception thrown by
-        // the send or read above skips it and leaves the button disabled.
+        // Second toggle restores the Submit button after either outcome.
         ToggleActivityIndicator();
     }
     

@@ -59,24 +59,39 @@ public partial class TimeBucketsPage : ContentPage
         request.Headers.Add("Key", Functions.Key);
         HttpClient httpClient = new HttpClient();
 
-        var response = await httpClient.SendAsync(request);
-        var answer2 = await response.Content.ReadAsStringAsync();
-        List<TimeBucketsClass> ideas = JsonConvert.DeserializeObject<List<TimeBucketsClass>>(answer2);
-        foreach (var idea in ideas)
+        List<TimeBucketsClass> ideas = new List<TimeBucketsClass>();
+        try
         {
-           // Max arrives as a string in the JSON, so Convert.ToInt32 throws if it is not a whole
-           // number.
-           int Mycalc = Convert.ToInt32(idea.Max);
-            int Calc;
-            // If the count request fails, the reply is "?", and Convert.ToInt32 on the next line
-            // throws a FormatException.
-            var answer3 = await GetBucketCount(idea.PK);
-            // The server reply is taken as the number of spots in use. For example, Max "10" and a
-            // reply of "3" give Open "7".
-            Calc = Mycalc - Convert.ToInt32(answer3);
-            idea.Open = Calc.ToString();
+            var response = await httpClient.SendAsync(request);
+            var answer2 = await response.Content.ReadAsStringAsync();
+            ideas = JsonConvert.DeserializeObject<List<TimeBucketsClass>>(answer2);
+            foreach (var idea in ideas)
+            {
+               // Max arrives as a string in the JSON, so Convert.ToInt32 throws if it is not a whole
+               // number.
+               int Mycalc = Convert.ToInt32(idea.Max);
+                int Calc;
+                // If the count request fails, the reply is "?", and the open spots show "?" too.
+                var answer3 = await GetBucketCount(idea.PK);
+                // The server reply is taken as the number of spots in use. For example, Max "10" and a
+                // reply of "3" give Open "7".
+                if (int.TryParse(answer3, out int used))
+                {
+                    Calc = Mycalc - used;
+                    idea.Open = Calc.ToString();
+                }
+                else
+                {
+                    idea.Open = "?";
+                }
+            }
+            var stringResult = response.Content.ReadAsStringAsync().Result;
         }
-        var stringResult = response.Content.ReadAsStringAsync().Result;
+        catch (Exception)
+        {
+            // The page is still built, with the buckets read so far.
+            await DisplayAlert("Error", "Server Error. Time buckets not loaded, please check connection and try again", "OK");
+        }
 
         // The ListView binds its ItemsSource to the BindingContext itself, so the context must be
         // the list before the XAML loads.
@@ -88,7 +103,7 @@ public partial class TimeBucketsPage : ContentPage
     }
 
     /// <summary>
-    /// Returns the raw response body on success and "?" on any non-success status.
+    /// Returns the raw response body on success and "?" on any non-success status or failed send.
     /// </summary>
     private async Task<string> GetBucketCount(string BucketPK)
     {
@@ -100,7 +115,15 @@ public partial class TimeBucketsPage : ContentPage
         request.Headers.Add("BucketPK", BucketPK);
         HttpClient httpClient = new HttpClient();
 
-        var response = await httpClient.SendAsync(request);
+        HttpResponseMessage response;
+        try
+        {
+            response = await httpClient.SendAsync(request);
+        }
+        catch (Exception)
+        {
+            return "?";
+        }
         var answer = await response.Content.ReadAsStringAsync();
         var stringResult = response.Content.ReadAsStringAsync().Result;
 
@@ -160,9 +183,12 @@ public partial class TimeBucketsPage : ContentPage
         {
             var BucketOpenSpots = await GetBucketCount(BucketSelected.PK);
            
-            // Compares strings exactly: the bucket counts as full only when the count reply is the
-            // same text as Max.
-            if (BucketOpenSpots == BucketSelected.Max)
+            // The reply is the number of spots in use; the bucket is full once that reaches Max.
+            if (!int.TryParse(BucketOpenSpots, out int used))
+            {
+                await DisplayAlert("Error", "You have not been assigned to a bucket. Please try again.", "OK");
+            }
+            else if (used >= Convert.ToInt32(BucketSelected.Max))
             {
                 await DisplayAlert("Bucket Full", "The bucket you have selected is full. You have not been added to it. Please check back to see if spaces free up.", "Ok");
             }

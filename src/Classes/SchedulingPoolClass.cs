@@ -15,9 +15,9 @@ namespace IxteNex.Classes
         public bool Active { get; set; }
         public bool Accepted { get; set; }
         /// <summary>
-        /// Looks up the badge renewal month for App.OperatorUnique.
+        /// Looks up the badge renewal month for App.OperatorUnique; true when it is this month.
         /// </summary>
-        public static async void  CheckRenewalMonth()
+        public static async Task<bool> CheckRenewalMonth()
         {
             var request = new HttpRequestMessage();
             request.RequestUri = new Uri(Functions.URL);
@@ -33,6 +33,7 @@ namespace IxteNex.Classes
             // The service's reply is compared as text with the current month number without a
             // leading zero, for example "3" for March, so "03" would not match.
             if (responseString == DateTime.Now.Month.ToString()) { haveToRenew = true; }
+            return haveToRenew;
         }
     }
 }

@@ -56,6 +56,19 @@ public class HomeTests : PhoneTest
     }
 
     [Fact]
+    public void AVersionCheckThatCannotBeSentIsAnErrorNotAnUpdate()
+    {
+        Offline("AppVersionAuth");
+
+        SignIn();
+
+        Phone.WaitFor(() => Phone.OpenDialog?.Title == "Error", what: "the version error");
+        Assert.StartsWith("Error Checking Version.", Phone.Alert().Message);
+        Phone.Answer("Ok");
+        Assert.IsType<MainPage>(Phone.CurrentPage);
+    }
+
+    [Fact]
     public void AnOutOfDateAppLinksToTheStore()
     {
         State.AppVersion = "3.8";

@@ -71,6 +71,11 @@ public class SchedulingTests : PhoneTest
         Phone.Answer("Ok");
 
         Phone.Type("Please enter more information here", "Car trouble");
+        Offline("SendSchedulingReason");
+        Phone.Tap("Send");
+        Phone.Settle();
+        Assert.Null(Phone.OpenDialog);
+        Online();
         Phone.Tap("Send");
 
         Assert.Equal("Feedback Sent", Phone.Alert().Title);
@@ -83,12 +88,21 @@ public class SchedulingTests : PhoneTest
     [Fact]
     public void BeforeSchedulingOpensACountdownIsShown()
     {
-        State.Event.Opens = DateTime.Now.AddSeconds(90);
+        State.Event.Opens = DateTime.Now.AddSeconds(70);
 
         SignIn("5550101002");
 
         WaitForText("Scheduling will be open in");
-        Assert.Matches(@"\n01:[23]\d\n", Phone.Text);
+        Assert.Matches(@"\n01:0\d\n", Phone.Text);
+
+        // The event is called off; on resume the home menu shows and the countdown stops.
+        State.Event.Opens = DateTime.Now.AddSeconds(4);
+        Phone.Resume();
+        State.Event = null;
+        Phone.Resume();
+        WaitForText("<⌚ Scheduling>");
+        Phone.Wait(5);
+        Assert.Contains("<⌚ Scheduling>", Phone.Text);
     }
 
     [Fact]
@@ -120,11 +134,24 @@ public class SchedulingTests : PhoneTest
     [Fact]
     public void TheSchedulingHubShowsTheStatusAndAllowsItsButtons()
     {
+        // A second shift of 10 hours after a gap: neither shift is longer than 16 hours.
+        var secondShift = State.Slots.Where(s => s.Barcode == "B-102" && s.Time >= Hour(9) && s.Time <= Hour(18)).ToList();
+        Assert.Equal(10, secondShift.Count);
+        secondShift.ForEach(s => s.UserID = "1001");
+
         OpenScheduling();
 
         WaitForText("See you " + Hour(-1).ToString("M/d/yyyy") + " @ " + Hour(-1).ToString("htt") + "!");
         Assert.DoesNotContain("Create Schedule> (disabled)", Phone.Text);
         Assert.DoesNotContain("Generate Schedule> (disabled)", Phone.Text);
+
+        // Only past hours left, and the buttons' answer without its second part.
+        State.Slots.Where(s => s.UserID == "1001" && s.Time >= Hour(0)).ToList().ForEach(s => s.UserID = "None");
+        Answers("AllowScheduleButtons", "Ok");
+        Phone.Back();
+        Phone.Tap("Scheduling");
+        WaitForText("No Schedule");
+        Assert.Contains("Generate Schedule> (disabled)", Phone.Text);
     }
 
     [Fact]
@@ -183,6 +210,16 @@ public class SchedulingTests : PhoneTest
         WaitForPage<MainPage>();
         var booked = State.Slots.Where(s => s.UserID == "1002").Select(s => (s.Barcode, s.Time)).ToList();
         Assert.Equal(new[] { ("B-102", Hour(2)), ("B-102", Hour(3)), ("B-102", Hour(4)), ("B-102", Hour(5)) }, booked);
+
+        // Before open enrollment the table lists the preferred machines; the first has no hours.
+        State.EnrollmentOpen = false;
+        State.Slots.RemoveAll(s => s.Barcode == "M-601");
+        Op("1002").PreferredEquipment = new List<string> { "M-601", "B-102" };
+        Phone.Tap("Scheduling");
+        Phone.Tap("Create Schedule");
+        Phone.Tap("Brooms");
+        WaitForText("Event Starting");
+        Assert.Contains("<Apply Schedule>", Phone.Text);
     }
 
     [Fact]
@@ -237,6 +274,12 @@ public class SchedulingTests : PhoneTest
         Phone.Pick("DayPickerEnd", "Tomorrow");
         Phone.SetDate("TimePickerEnd", "04:00");
         Assert.Contains("Total Expected Hours: \n8", Phone.Text);
+        Offline("SubmitTimes");
+        Phone.Tap("Submit");
+        Phone.Answer("Yes");
+        Assert.Equal("Upload Error. Information not sent, please check connection and try again", Phone.Alert().Message);
+        Phone.Answer("OK");
+        Online();
         Phone.Tap("Submit");
         Phone.Answer("Yes");
 
@@ -251,6 +294,22 @@ public class SchedulingTests : PhoneTest
     public void ATimeBucketIsJoinedAndLeftButAFullOneIsRefused()
     {
         OpenScheduling();
+        Offline("GetBuckets");
+        Phone.Tap("Time Buckets");
+        Assert.Equal("Server Error. Time buckets not loaded, please check connection and try again", Phone.Alert().Message);
+        Phone.Answer("OK");
+        Online();
+        Phone.Back();
+        Answers("GetBucketOpenSpots", "Server error", 500);
+        Phone.Tap("Time Buckets");
+        WaitForText("Available Spots:");
+        Phone.TapRow("BucketsListView", 1);
+        Phone.Answer("Yes");
+        Assert.Equal("You have not been assigned to a bucket. Please try again.", Phone.Alert().Message);
+        Phone.Answer("OK");
+        Assert.Empty(State.Buckets[0].Members);
+        Online();
+        Phone.Back();
         Phone.Tap("Time Buckets");
         WaitForText("Available Spots:");
         Phone.TapRow("BucketsListView", 2);
@@ -266,6 +325,12 @@ public class SchedulingTests : PhoneTest
 
         Phone.Tap("Scheduling");
         Phone.Tap("Time Buckets");
+        Offline("GetAssignedBuckets");
+        Phone.Tap("View/Delete My Time Buckets");
+        Assert.Equal("Server Error. Time buckets not loaded, please check connection and try again", Phone.Alert().Message);
+        Phone.Answer("OK");
+        Phone.Back();
+        Online();
         Phone.Tap("View/Delete My Time Buckets");
         WaitForText("Select A Time Bucket To Delete");
         Phone.TapRow("MyBucketsListView", 1);

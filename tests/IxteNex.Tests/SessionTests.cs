@@ -51,6 +51,11 @@ public class SessionTests : PhoneTest
         Phone.Type("EmergencyPhoneEntry", "5550109999");
         Phone.Pick("CompanyPicker", "Corwell");
         Phone.Type("DriverReferenceEntry", "Friend");
+        Offline("SendRegistration");
+        Phone.Tap("Submit Registration");
+        Assert.Equal("Server Error. Registration not sent, please check connection and try again", Phone.Alert().Message);
+        Phone.Answer("OK");
+        Online();
         Phone.Tap("Submit Registration");
         Assert.Equal("Registration submitted", Phone.Alert().Title);
         Phone.Answer("Ok");
