@@ -32,6 +32,8 @@ namespace IxteNex
             OperatorUnique = OperatorUniqueSave;
             ForemanAccessPassword = ForemanAccessPasswordSave;
 
+            // The App is made once a process, so no location service of this process runs yet.
+            Preferences.Default.Set("LocationServiceRunning", false);
 
             // Set in code on every launch, never read from storage.
             UserVersion = "3.7";

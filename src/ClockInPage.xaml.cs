@@ -376,7 +376,15 @@ public partial class ClockInPage : ContentPage
 		HttpClient client = new HttpClient();
 		HttpResponseMessage response;
 
-		response = await client.SendAsync(request);
+		try
+		{
+			response = await client.SendAsync(request);
+		}
+		catch (Exception)
+		{
+			// Unsent requests take the error path below, which frees the button again.
+			response = new HttpResponseMessage(System.Net.HttpStatusCode.ServiceUnavailable) { Content = new StringContent("Server Error. Clock in request not sent, please check connection and try again") };
+		}
 		string result = response.Content.ReadAsStringAsync().Result;
 
 		if (response.IsSuccessStatusCode)
@@ -415,7 +423,7 @@ public partial class ClockInPage : ContentPage
 
             Location location = await Geolocation.Default.GetLocationAsync(request);
 
-            latLong = location.Latitude.ToString() + "," + location.Longitude.ToString();
+            latLong = location.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + location.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
             if (location != null)
             {

@@ -38,8 +38,17 @@ public partial class ClockOutPage : ContentPage
         msg.Headers.Add("Location", latlong);
 
         HttpClient client = new HttpClient();
-        var response = await client.SendAsync(msg);
-        string responseBody = response.Content.ReadAsStringAsync().Result;
+        string responseBody;
+        try
+        {
+            var response = await client.SendAsync(msg);
+            responseBody = response.Content.ReadAsStringAsync().Result;
+        }
+        catch (Exception)
+        {
+            // Shown whole as an error below, which frees the button again.
+            responseBody = "Server Error. Clock out request not sent, please check connection and try again";
+        }
         // Replies are split on "~" and "1" in the first field means accepted, e.g. "1~Request
         // received" shows "Request received" and closes the page. Any other reply is shown whole
         // as an error.
@@ -69,9 +78,9 @@ public partial class ClockOutPage : ContentPage
             var request = new GeolocationRequest(GeolocationAccuracy.High, TimeSpan.FromSeconds(10));
 
             var location = await Geolocation.Default.GetLocationAsync(request);
-            // ToString uses the current culture, so a locale with a decimal comma yields a value
-            // like "52,1,4,3" that cannot be split on the comma.
-            latLong = location.Latitude.ToString() + "," + location.Longitude.ToString();
+            // Written with a decimal point whatever the device's culture, so the pair splits on the
+            // comma.
+            latLong = location.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + location.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture);
             Console.WriteLine($"Position Status: {location.Timestamp}");
             Console.WriteLine($"Position Latitude: {location.Latitude}");
             Console.WriteLine($"Position Longitude: {location.Longitude}");

@@ -14,8 +14,19 @@ public partial class ClockOutVerificationPage : ContentPage
     {
         // The colour is fetched even when the worker turns out to be clocked in, where it goes
         // unused.
-        Color pageColor = await GetClockOutColor();
-        if (await IsClockedOut())
+        Color pageColor;
+        bool clockedOut;
+        try
+        {
+            pageColor = await GetClockOutColor();
+            clockedOut = await IsClockedOut();
+        }
+        catch (Exception)
+        {
+            // Unreachable: the label stays empty.
+            return;
+        }
+        if (clockedOut)
         {
             MainStack.BackgroundColor = pageColor;
             StatusLabel.IsVisible = false;

@@ -169,8 +169,17 @@ public partial class PreferredEquipmentPage : ContentPage
         Myhttprequest.Headers.Add("ID", App.OperatorUnique);
 
         HttpClient httpClient = new HttpClient();
-        HttpResponseMessage MyResponse = await httpClient.SendAsync(Myhttprequest);
-        string theData = await MyResponse.Content.ReadAsStringAsync();
+        string theData;
+        try
+        {
+            HttpResponseMessage MyResponse = await httpClient.SendAsync(Myhttprequest);
+            theData = await MyResponse.Content.ReadAsStringAsync();
+        }
+        catch (Exception)
+        {
+            // Unreachable: the label keeps its text, as GetPreferredInfo does on an error.
+            return;
+        }
 
 
         // Only the exact reply "False" counts as clocked out; any other text, including an error
@@ -202,11 +211,20 @@ public partial class PreferredEquipmentPage : ContentPage
         Myhttprequest.Headers.Add("ID", App.OperatorUnique);
 
         HttpClient httpClient = new HttpClient();
-        HttpResponseMessage MyResponse = await httpClient.SendAsync(Myhttprequest);
+        List<PreferredInfoClass> result;
+        try
+        {
+            HttpResponseMessage MyResponse = await httpClient.SendAsync(Myhttprequest);
 
-        var jsonString = await MyResponse.Content.ReadAsStringAsync();
-       
-        List<PreferredInfoClass> result = JsonConvert.DeserializeObject<List<PreferredInfoClass>>(jsonString);
+            var jsonString = await MyResponse.Content.ReadAsStringAsync();
+
+            result = JsonConvert.DeserializeObject<List<PreferredInfoClass>>(jsonString);
+        }
+        catch (Exception)
+        {
+            // Unreachable or unreadable: the labels keep their texts.
+            return;
+        }
         if (result.Count > 0)
         {
 

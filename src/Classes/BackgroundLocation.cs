@@ -34,13 +34,16 @@ namespace IxteNex.Classes
                     }
                 }
                 catch (Exception ex)
-                {                    
+                {
+                    // Detached again, so a later start attaches the handler once.
+                    Geolocation.LocationChanged -= Geolocation_LocationChanged;
+                    return ex.Message;
                 }
             }
             else
             {
-                // The preference outlives the process, so a stale true after a crash stops the
-                // service from being started again.
+                // The preference outlives the process; the app clears it at each launch, when no
+                // service of the old process runs.
                 if (!Preferences.Default.Get("LocationServiceRunning", false))
                 {                    
                     StartService();
@@ -61,12 +64,12 @@ namespace IxteNex.Classes
                 // minute.
                 lastTimeStamp = e.Location.Timestamp.ToLocalTime();
                 Console.WriteLine(" " + e.Location.Latitude + ", " + e.Location.Longitude + " , " + e.Location.Timestamp.TimeOfDay);
-                    string lat = e.Location.Latitude.ToString();
-                    string lon = e.Location.Longitude.ToString();
-                    string speed = e.Location.Speed.ToString();
+                    string lat = e.Location.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                    string lon = e.Location.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                    string speed = e.Location.Speed?.ToString(System.Globalization.CultureInfo.InvariantCulture);
                     // Twelve-hour format with AM/PM marker, e.g. "03/07/2024 02:15:09 PM"; the
-                    // server parses this exact layout.
-                    string posTimeStmp = e.Location.Timestamp.ToLocalTime().ToString("MM/dd/yyyy hh:mm:ss tt");
+                    // server parses this exact layout, whatever the device's culture.
+                    string posTimeStmp = e.Location.Timestamp.ToLocalTime().ToString("MM/dd/yyyy hh:mm:ss tt", System.Globalization.CultureInfo.InvariantCulture);
                     // Not awaited, so the handler returns at once and send errors are not caught
                     // by the surrounding try.
                     SendLocation(lat, lon, speed, posTimeStmp);                

@@ -120,7 +120,7 @@ namespace IxteNex.Classes
         /// </summary>
         public static async Task<string> SetEquipmentSchedule(string barcode, DateTime time, string operatorID)
         {            
-            string timeStr = time.ToString("MM/dd/yyyy hhtt");
+            string timeStr = time.ToString("MM/dd/yyyy hhtt", System.Globalization.CultureInfo.InvariantCulture);
             string requestUrl = Functions.URL;
             var httpClient = new HttpClient();
             var request = new HttpRequestMessage();
@@ -141,7 +141,7 @@ namespace IxteNex.Classes
         /// </summary>
         public static async Task<string> RemoveTime(string barcode, DateTime time, string operatorID)
         {            
-            string timeStr = time.ToString("MM/dd/yyyy hhtt");
+            string timeStr = time.ToString("MM/dd/yyyy hhtt", System.Globalization.CultureInfo.InvariantCulture);
             string requestUrl = Functions.URL;
             var httpClient = new HttpClient();
             var request = new HttpRequestMessage();

@@ -41,10 +41,10 @@ namespace IxteNex.Classes
                                 TimeStamp = location.Timestamp.DateTime
                             };
 
-                            var lat = locationMessage.Latitude.ToString();
-                            var lon = locationMessage.Longitude.ToString();
-                            var speed = locationMessage.Speed.ToString("N4");
-                            var theTime = locationMessage.TimeStamp.ToLocalTime().ToString("MM/dd/yyyy hh:mm:ss tt");
+                            var lat = locationMessage.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                            var lon = locationMessage.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                            var speed = locationMessage.Speed.ToString("N4", System.Globalization.CultureInfo.InvariantCulture);
+                            var theTime = locationMessage.TimeStamp.ToLocalTime().ToString("MM/dd/yyyy hh:mm:ss tt", System.Globalization.CultureInfo.InvariantCulture);
 
                             BackgroundLocation.SendLocation(lat, lon, speed, theTime);
 

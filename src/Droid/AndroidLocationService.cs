@@ -31,8 +31,9 @@ namespace IxteNex.Droid
         // Called from OnStart/OnStartCommand - prepare service to run in the foreground
         public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
         {
-            // A new source is made on every start command, so a repeated start replaces the token
-            // that OnDestroy will cancel.
+            // A new source is made on every start command; a repeated start first cancels the
+            // loop of the one it replaces, so only one loop runs.
+            _cts?.Cancel();
             _cts = new CancellationTokenSource();
 
             var notification = new NotificationHelper().GetServiceStartedNotification();

@@ -9,9 +9,12 @@ public class ClockTests : PhoneTest
     /// <summary>
     /// From the home page through the safety video, its question and the checklist.
     /// </summary>
-    void ReachTheChecklist()
+    void ReachTheChecklist(bool signIn = true)
     {
-        SignIn();
+        if (signIn)
+        {
+            SignIn();
+        }
         Phone.Tap("Request Clock In");
         Video video = State.Videos.Single(v => v.ClockIn);
         WaitForText(video.Question);
@@ -28,9 +31,9 @@ public class ClockTests : PhoneTest
         }
     }
 
-    void ClockIn()
+    void ClockIn(bool signIn = true)
     {
-        ReachTheChecklist();
+        ReachTheChecklist(signIn);
         Phone.Tap("Send Clock In Request");
         Phone.Answer("Yes");
         Assert.Equal("Success", Phone.Alert().Message);
@@ -38,10 +41,29 @@ public class ClockTests : PhoneTest
         WaitForPage<PreferredEquipmentPage>();
     }
 
+    static void ClockOutFromTheOffice(string operatorID)
+    {
+        var clockOut = new HttpRequestMessage(HttpMethod.Post, Backend.Url);
+        clockOut.Headers.Add("Type", "RequestClockOut");
+        clockOut.Headers.Add("Key", Backend.Key);
+        clockOut.Headers.Add("ID", operatorID);
+        Assert.StartsWith("1~", new HttpClient().Send(clockOut).Content.ReadAsStringAsync().Result);
+    }
+
     [Fact]
     public void ClocksInAfterTheVideoItsQuestionAndTheChecklist()
     {
-        ClockIn();
+        ReachTheChecklist();
+        Offline("RequestClockIn");
+        Phone.Tap("Send Clock In Request");
+        Phone.Answer("Yes");
+        Assert.Equal("Server Error. Clock in request not sent, please check connection and try again", Phone.Alert().Message);
+        Phone.Answer("OK");
+        Online();
+        Phone.Tap("Send Clock In Request");
+        Phone.Answer("Yes");
+        Assert.Equal("Success", Phone.Alert().Message);
+        Phone.Answer("Ok");
 
         Assert.True(Op("1001").ClockedIn);
         WaitForText("Currently Clocked In ✅");
@@ -49,6 +71,13 @@ public class ClockTests : PhoneTest
         Phone.Back();
         Phone.Back();
         WaitForText("<⏰ Request Clock Out>");
+
+        // The office clocks the operator out, the phone restarts, and the next clock-in starts
+        // the location service again.
+        ClockOutFromTheOffice("1001");
+        StartPhone();
+        ClockIn(signIn: false);
+        Assert.Equal(2, Printed.Split('\n').Count(line => line == "[android] service AndroidLocationService created"));
     }
 
     [Fact]
@@ -65,11 +94,13 @@ public class ClockTests : PhoneTest
     [Fact]
     public void WhileClockedInThePhoneSendsItsPositionEveryMinute()
     {
+        Environment.SetEnvironmentVariable("IXTENEX_CULTURE", "de-DE");
         ClockIn();
 
         Phone.WaitFor(() => Backend.RecordsOf("Location").Any(r => r.OperatorID == "1001"), 75000, "a stored position");
         var position = Backend.RecordsOf("Location").First();
         Assert.Equal("42.2162", position.Values["Latitude"]);
+        Assert.True(DateTime.TryParseExact(position.Values["Time"], "MM/dd/yyyy hh:mm:ss tt", System.Globalization.CultureInfo.GetCultureInfo("en-US"), System.Globalization.DateTimeStyles.None, out _));
 
         Phone.Back();
         Phone.Back();
@@ -78,6 +109,7 @@ public class ClockTests : PhoneTest
         Phone.Answer("Yes");
         Phone.Answer("Ok");
         Assert.Contains("[android] service AndroidLocationService destroyed", Printed);
+        Assert.Equal("42.2162,-83.3554", Backend.RecordsOf("ClockOutLocation").Single().Values["Location"]);
     }
 
     [Fact]
@@ -85,10 +117,21 @@ public class ClockTests : PhoneTest
     {
         SignIn("5550101003");
         Phone.Tap("Request Clock Out");
+        Offline("GetClockOutColor");
+        Phone.Tap("Check Clock Out Status");
+        Phone.Settle();
+        Phone.Back();
+        Online();
         Phone.Tap("Check Clock Out Status");
         WaitForText("You Are Clocked In!");
         Phone.Back();
 
+        Offline("RequestClockOut");
+        Phone.Tap("Send Clock Out Request");
+        Phone.Answer("Yes");
+        Assert.Equal("Server Error. Clock out request not sent, please check connection and try again", Phone.Alert().Message);
+        Phone.Answer("OK");
+        Online();
         Phone.Tap("Send Clock Out Request");
         Phone.Answer("Yes");
         Assert.StartsWith("You were clocked out at", Phone.Alert().Message);
@@ -103,11 +146,7 @@ public class ClockTests : PhoneTest
     {
         SignIn("5550101003");
         Phone.Tap("Request Clock Out");
-        var clockOut = new HttpRequestMessage(HttpMethod.Post, Backend.Url);
-        clockOut.Headers.Add("Type", "RequestClockOut");
-        clockOut.Headers.Add("Key", Backend.Key);
-        clockOut.Headers.Add("ID", "1003");
-        Assert.StartsWith("1~", new HttpClient().Send(clockOut).Content.ReadAsStringAsync().Result);
+        ClockOutFromTheOffice("1003");
 
         Phone.Tap("Check Clock Out Status");
 
@@ -120,6 +159,11 @@ public class ClockTests : PhoneTest
     public void YourEquipmentShowsTheUnitCrewAndBusAndKeepsTheHeart()
     {
         SignIn();
+        Offline("IsClockedIn", "GetCrew");
+        Phone.Tap("Your Equipment");
+        WaitForText("B-101 Oshkosh HT Broom");
+        Online();
+        Phone.Back();
         Phone.Tap("Your Equipment");
         WaitForText("B-101 Oshkosh HT Broom");
         Assert.Contains("North Ramp", Phone.Text);
