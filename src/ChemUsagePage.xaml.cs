@@ -6,8 +6,7 @@ namespace IxteNex;
 public partial class ChemUsagePage : ContentPage
 {
     /// <summary>
-    /// Keyed by pay-rate amount with the chem name as value, so two chems sharing one pay rate make
-    /// Add throw; the price is found again by searching values for the picked name.
+    /// Keyed by chem name with the pay-rate amount as value; the price is found by the picked name.
     /// </summary>
     private Dictionary<string, string> solidChemNameAmountKey = new();
     public string solidChemPriceAmount = "";
@@ -51,6 +50,7 @@ public partial class ChemUsagePage : ContentPage
         {
             await DisplayAlert("Error!", crewIdResult.Split(Convert.ToChar("~"))[1], "Ok");
             await Navigation.PopToRootAsync();
+            return;
         }
         else
         {
@@ -75,14 +75,13 @@ public partial class ChemUsagePage : ContentPage
             {
                 foreach (ChemClass chemClassItem in chemTypes)
                 {
-                    // Dictionary.Add throws on a repeated key, so every PayRateAmount returned for
-                    // this crew and form must be distinct.
-                    liquidChemNameAmountKey.Add(chemClassItem.PayRateAmount, chemClassItem.ChemType);
+                    // Keyed by name, so chems that share a pay rate each keep their row.
+                    liquidChemNameAmountKey.Add(chemClassItem.ChemType, chemClassItem.PayRateAmount);
                 }
 
-                // Picker rows follow dictionary value order after the placeholder, and the click
+                // Picker rows follow dictionary key order after the placeholder, and the click
                 // handler maps a row back to its price by name, not by index.
-                foreach (string chemType in liquidChemNameAmountKey.Values)
+                foreach (string chemType in liquidChemNameAmountKey.Keys)
                 {
                     LiquidChemTypePicker.Items.Add(chemType);
                 }
@@ -104,6 +103,7 @@ public partial class ChemUsagePage : ContentPage
         {
             await DisplayAlert("Error!", crewIdResult.Split(Convert.ToChar("~"))[1], "Ok");
             await Navigation.PopToRootAsync();
+            return;
         }
         else
         {
@@ -123,10 +123,10 @@ public partial class ChemUsagePage : ContentPage
             {
                 foreach (ChemClass chemClassItem in chemTypes)
                 {
-                    solidChemNameAmountKey.Add(chemClassItem.PayRateAmount, chemClassItem.ChemType);
+                    solidChemNameAmountKey.Add(chemClassItem.ChemType, chemClassItem.PayRateAmount);
                 }
 
-                foreach (string chemType in solidChemNameAmountKey.Values)
+                foreach (string chemType in solidChemNameAmountKey.Keys)
                 {
                     SolidChemTypePicker.Items.Add(chemType);
                 }
@@ -158,9 +158,7 @@ public partial class ChemUsagePage : ContentPage
             else if (SolidChemTypePicker.SelectedIndex != 0)
             {
                 string selectedItem = SolidChemTypePicker.Items[SolidChemTypePicker.SelectedIndex];
-                // First returns the pay rate of the first entry whose name matches, so duplicate
-                // names resolve to whichever was added first.
-                solidChemPriceAmount = solidChemNameAmountKey.First(X => X.Value == selectedItem).Key;
+                solidChemPriceAmount = solidChemNameAmountKey[selectedItem];
                 string addChemResult = await ChemClass.AddChemEntry(SolidChemAmountEntry.Text, crewID, SolidAreaAppliedEntry.Text, App.OperatorUnique, solidChemPriceAmount);
                 // Only "Ok" before the "~" counts as success; any other status shows the message
                 // after the "~" and keeps the page open for retry.
@@ -197,10 +195,14 @@ public partial class ChemUsagePage : ContentPage
             {
                 await DisplayAlert("Error!", "Enter Applied Area!", "Ok");
             }
+            else if (!double.TryParse(LiquidChemAmountStartEntry.Text, out _) || !double.TryParse(LiquidChemAmountEndEntry.Text, out _))
+            {
+                await DisplayAlert("Error!", "Enter the amounts as numbers!", "Ok");
+            }
             else if (LiquidChemTypePicker.SelectedIndex != 0)
             {
                 string selectedItem = LiquidChemTypePicker.Items[LiquidChemTypePicker.SelectedIndex];
-                liquidChemPriceAmount = liquidChemNameAmountKey.First(X => X.Value == selectedItem).Key;
+                liquidChemPriceAmount = liquidChemNameAmountKey[selectedItem];
                 double totalAmount = Convert.ToDouble(LiquidChemAmountEndEntry.Text) - Convert.ToDouble(LiquidChemAmountStartEntry.Text);
                 // A negative difference means the readings were swapped or mistyped; a zero
                 // difference is still accepted.

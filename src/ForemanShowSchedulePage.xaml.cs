@@ -304,7 +304,7 @@ public partial class ForemanShowSchedulePage : ContentPage
     /// <summary>
     /// Asks the service for hour=1 with current=1, filtered by the signed-in supervisor's id.
     /// </summary>
-    public async void GetCurrentScheduleHour1()
+    public async Task GetCurrentScheduleHour1()
     {
 
         uri = MauiProgram.mauiProgramUrlBase;
@@ -314,7 +314,7 @@ public partial class ForemanShowSchedulePage : ContentPage
         var response = new List<CurrentScheduleHour1ListView>();
         var resp = await http.GetAsync(uri);
         // A non-success status throws here. The column then keeps whatever it showed before, and
-        // the error surfaces through async void.
+        // the error stays in the returned task, which no caller awaits.
         resp.EnsureSuccessStatusCode();
 
         if (resp.IsSuccessStatusCode)
@@ -338,7 +338,7 @@ public partial class ForemanShowSchedulePage : ContentPage
     /// <summary>
     /// Same pattern as the current-hour fetch, with current=0 and the short row type.
     /// </summary>
-    public async void GetNextScheduleHour1()
+    public async Task GetNextScheduleHour1()
     {
 
         uri = MauiProgram.mauiProgramUrlBase;
@@ -400,7 +400,7 @@ public partial class ForemanShowSchedulePage : ContentPage
     /// Hours 2 through 7 repeat the hour-1 pair. Only the hour number in the query and the target
     /// ListView change.
     /// </summary>
-    public async void GetCurrentScheduleHour2()
+    public async Task GetCurrentScheduleHour2()
     {
 
         uri = MauiProgram.mauiProgramUrlBase;
@@ -424,7 +424,7 @@ public partial class ForemanShowSchedulePage : ContentPage
 
         CurrentHourListView.ItemsSource = response;
     }
-    public async void GetNextScheduleHour2()
+    public async Task GetNextScheduleHour2()
     {
 
         uri = MauiProgram.mauiProgramUrlBase;
@@ -481,7 +481,7 @@ public partial class ForemanShowSchedulePage : ContentPage
         public string workerId { get => _workerId; set { _workerId = value; OnPropertyChanged(); } }
         public string crewNumber { get => _crewNumber; set { _crewNumber = value; OnPropertyChanged(); } }
     }
-    public async void GetCurrentScheduleHour3()
+    public async Task GetCurrentScheduleHour3()
     {
 
         uri = MauiProgram.mauiProgramUrlBase;
@@ -505,7 +505,7 @@ public partial class ForemanShowSchedulePage : ContentPage
         CurrentHourListView.ItemsSource = response;
 
     }
-    public async void GetNextScheduleHour3()
+    public async Task GetNextScheduleHour3()
     {
 
         uri = MauiProgram.mauiProgramUrlBase;
@@ -561,7 +561,7 @@ public partial class ForemanShowSchedulePage : ContentPage
         public string workerId { get => _workerId; set { _workerId = value; OnPropertyChanged(); } }
         public string crewNumber { get => _crewNumber; set { _crewNumber = value; OnPropertyChanged(); } }
     }
-    public async void GetCurrentScheduleHour4()
+    public async Task GetCurrentScheduleHour4()
     {
 
         uri = MauiProgram.mauiProgramUrlBase;
@@ -585,7 +585,7 @@ public partial class ForemanShowSchedulePage : ContentPage
         CurrentHourListView.ItemsSource = response;
 
     }
-    public async void GetNextScheduleHour4()
+    public async Task GetNextScheduleHour4()
     {
 
         uri = MauiProgram.mauiProgramUrlBase;
@@ -641,7 +641,7 @@ public partial class ForemanShowSchedulePage : ContentPage
         public string workerId { get => _workerId; set { _workerId = value; OnPropertyChanged(); } }
         public string crewNumber { get => _crewNumber; set { _crewNumber = value; OnPropertyChanged(); } }
     }
-    public async void GetCurrentScheduleHour5()
+    public async Task GetCurrentScheduleHour5()
     {
 
         uri = MauiProgram.mauiProgramUrlBase;
@@ -665,7 +665,7 @@ public partial class ForemanShowSchedulePage : ContentPage
         CurrentHourListView.ItemsSource = response;
 
     }
-    public async void GetNextScheduleHour5()
+    public async Task GetNextScheduleHour5()
     {
 
         uri = MauiProgram.mauiProgramUrlBase;
@@ -721,7 +721,7 @@ public partial class ForemanShowSchedulePage : ContentPage
         public string workerId { get => _workerId; set { _workerId = value; OnPropertyChanged(); } }
         public string crewNumber { get => _crewNumber; set { _crewNumber = value; OnPropertyChanged(); } }
     }
-    public async void GetCurrentScheduleHour6()
+    public async Task GetCurrentScheduleHour6()
     {
 
         uri = MauiProgram.mauiProgramUrlBase;
@@ -745,7 +745,7 @@ public partial class ForemanShowSchedulePage : ContentPage
         CurrentHourListView.ItemsSource = response;
 
     }
-    public async void GetNextScheduleHour6()
+    public async Task GetNextScheduleHour6()
     {
 
         uri = MauiProgram.mauiProgramUrlBase;
@@ -802,7 +802,7 @@ public partial class ForemanShowSchedulePage : ContentPage
         public string workerId { get => _workerId; set { _workerId = value; OnPropertyChanged(); } }
         public string crewNumber { get => _crewNumber; set { _crewNumber = value; OnPropertyChanged(); } }
     }
-    public async void GetCurrentScheduleHour7()
+    public async Task GetCurrentScheduleHour7()
     {
 
         uri = MauiProgram.mauiProgramUrlBase;
@@ -826,7 +826,7 @@ public partial class ForemanShowSchedulePage : ContentPage
         CurrentHourListView.ItemsSource = response;
 
     }
-    public async void GetNextScheduleHour7()
+    public async Task GetNextScheduleHour7()
     {
 
         uri = MauiProgram.mauiProgramUrlBase;

@@ -96,11 +96,20 @@ public partial class ReportIncidentPage : ContentPage
 
         HttpClient httpClient = new HttpClient();
 
-        var httpResponse = await httpClient.SendAsync(httpRequest);
+        string result;
+        try
+        {
+            var httpResponse = await httpClient.SendAsync(httpRequest);
 
-        var requestResult = httpResponse.Content;
-        var resultSync = httpResponse.Content.ReadAsStringAsync().Result;
-        var result = await requestResult.ReadAsStringAsync();
+            var requestResult = httpResponse.Content;
+            var resultSync = httpResponse.Content.ReadAsStringAsync().Result;
+            result = await requestResult.ReadAsStringAsync();
+        }
+        catch (Exception)
+        {
+            // Shown whole as the error below.
+            result = "Server Error. Incident not sent, please check connection and try again";
+        }
 
         // The reply is "Ok~message" on success; any other first part shows the whole reply as an
         // error.

@@ -89,11 +89,11 @@ public partial class SummerTimeMaintenancePage : ContentPage
     /// <summary>
     /// Handles every checklist box. The box's StyleId is sent as the field name, so each CheckBox's
     /// StyleId must match a server-side field. Ticks raised while bindingInProgress is set come
-    /// from loading, not the user, and are not saved.
+    /// from loading, not the user, and are not saved; nor are ticks while no equipment is picked.
     /// </summary>
     private async void MaintenanceCheckBox_CheckedChanged(object sender, CheckedChangedEventArgs e)
     {
-        if(!bindingInProgress)
+        if(!bindingInProgress && BarcodePicker.SelectedIndex > 0)
         {
             string barcode = BarcodePicker.SelectedItem.ToString().Split(':')[0];
             bool isChecked = e.Value;

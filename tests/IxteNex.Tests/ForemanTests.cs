@@ -61,6 +61,9 @@ public class ForemanTests : PhoneTest
         WaitForText("Now\n[2] list of 2 rows:\n    1. 1001\n    2. 1003");
         Assert.Contains(Hour(2).ToString("htt") + "\n[4] list of 3 rows:\n    1. 1001\n    2. 1002\n    3. 1003", Phone.Text);
         Assert.DoesNotContain("ListView", Phone.Text);
+        Answers("/QueryScheduleTable.php", "Server error", 500);
+        Phone.Pick("1", "North Ramp");
+        Phone.Settle();
     }
 
     [Fact]
@@ -106,6 +109,11 @@ public class ForemanTests : PhoneTest
         Phone.Type("LocationEntry", "Gate B4");
         Phone.Type("EquipmentEntry", "B-101");
         Phone.Type("RequestEntry", "Clipped a cone, no damage.");
+        Offline("InsertIncident");
+        Phone.Tap("Submit Report");
+        Assert.Equal("Server Error. Incident not sent, please check connection and try again", Phone.Alert().Message);
+        Phone.Answer("Ok");
+        Online();
         Phone.Tap("Submit Report");
 
         Assert.Equal("Incident Submitted", Phone.Alert().Title);
@@ -117,19 +125,26 @@ public class ForemanTests : PhoneTest
     [Fact]
     public void ChemicalUsageIsAddedForTheCrew()
     {
+        State.Chems.Add(new Chem { CrewPK = "20", MatterType = "Liquid", ChemType = "Glycol Blend", PayRateAmount = "1.30" });
         OpenForemanAccess();
         Phone.Tap("Chem Usage");
         Phone.Tap("Liquid");
         WaitForText("Potassium Acetate");
+        Assert.Contains("Glycol Blend", Phone.Text);
         Phone.Tap("LiquidAddChemButton");
         Phone.Answer("Ok");
         Assert.Equal("Enter a Start Amount!", Phone.Alert().Message);
         Phone.Answer("Ok");
 
         Phone.Type("LiquidChemAmountStartEntry", "120");
-        Phone.Type("LiquidChemAmountEndEntry", "155.5");
+        Phone.Type("LiquidChemAmountEndEntry", "155,5 gal");
         Phone.Type("LiquidAreaAppliedEntry", "Taxiway K");
         Phone.Pick("LiquidChemTypePicker", "Potassium Acetate");
+        Phone.Tap("LiquidAddChemButton");
+        Phone.Answer("Ok");
+        Assert.Equal("Enter the amounts as numbers!", Phone.Alert().Message);
+        Phone.Answer("Ok");
+        Phone.Type("LiquidChemAmountEndEntry", "155.5");
         Phone.Tap("LiquidAddChemButton");
         Phone.Answer("Ok");
 
@@ -144,6 +159,11 @@ public class ForemanTests : PhoneTest
     {
         OpenForemanAccess();
         Phone.Tap("Summertime Maintenance");
+        WaitForText("Select Equipment Here");
+        Phone.Tap("GarbageRemoval");
+        Phone.Settle();
+        Assert.Null(Phone.OpenDialog);
+        Phone.Tap("GarbageRemoval");
         Phone.Pick("BarcodePicker", "B-101");
         Phone.Tap("GarbageRemoval");
         Assert.Equal("Completed", Phone.Alert().Title);
