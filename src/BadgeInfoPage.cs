@@ -27,10 +27,10 @@ public partial class BadgeInfoPage : ContentPage
             string output = await PickUpAppRequest();
 
             // The reply must be "status~message". Only the status "Call" offers to dial the
-            // office, and a reply without '~' throws at split[1].
+            // office, and a reply without '~' is shown whole.
             string[] split = output.Split("~");
 
-            await DisplayAlert("Status", split[1], "Ok");
+            await DisplayAlert("Status", split.Last(), "Ok");
 
             // IsSupported is checked so devices without a dialer skip the call without an
             // exception.
@@ -58,7 +58,7 @@ public partial class BadgeInfoPage : ContentPage
             // dialer.
             string[] split = output.Split("~");
 
-            await DisplayAlert("Status", split[1], "Ok");
+            await DisplayAlert("Status", split.Last(), "Ok");
 
             if (split[0] == "Call" && PhoneDialer.Default.IsSupported)
             {
@@ -112,10 +112,9 @@ public partial class BadgeInfoPage : ContentPage
                 UploadBadgeCameraButton.IsEnabled = false;
 
                 string sendResult = await SendBadgePicture(App.OperatorUnique, photo);
-                // Expects the reply as "prefix~message". A reply with no '~' makes index 1 throw,
-                // and the spinner and disabled button are then never reset.
+                // Expects the reply as "prefix~message"; a reply with no '~' is shown whole.
                 string prefix = sendResult.Split('~')[0];
-                string message = sendResult.Split('~')[1];
+                string message = sendResult.Split('~').Last();
 
                 if (prefix == "Ok")
                 {

@@ -60,7 +60,7 @@ public partial class DirectDepositPage : ContentPage
         {
             response = await client.SendAsync(request);
         }
-        catch (HttpRequestException)
+        catch (Exception)
         {
             response = null;
         }

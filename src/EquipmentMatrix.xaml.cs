@@ -14,16 +14,26 @@ public partial class EquipmentMatrix : ContentPage
 
     private async void SetupInfo()
     {
-        // All four loads run one after another and must finish before any label is set; an
-        // exception in any of them is unhandled because this is async void and has no try.
-        Classes.ProfileClass profile = await Classes.ProfileClass.GetProfile();
-        string statusRes = await Classes.OperatorClass.GetOperatorStatus(App.OperatorUnique);
-        string hoursRes = await Classes.OperatorClass.GetHours(App.OperatorUnique);
-        string eventLabels = await GetEquipMatrixLabels(App.OperatorUnique);
+        // All four loads run one after another and must finish before any label is set; if one
+        // cannot be sent, the labels stay as they are and the switches are not loaded.
+        Classes.ProfileClass profile;
+        string statusRes, hoursRes, eventLabels;
+        try
+        {
+            profile = await Classes.ProfileClass.GetProfile();
+            statusRes = await Classes.OperatorClass.GetOperatorStatus(App.OperatorUnique);
+            hoursRes = await Classes.OperatorClass.GetHours(App.OperatorUnique);
+            eventLabels = await GetEquipMatrixLabels(App.OperatorUnique);
+        }
+        catch (Exception)
+        {
+            await DisplayAlert("Error!", "Error getting profile check connection.", "Ok");
+            return;
+        }
         // Not awaited, so the switches may be filled before or after the labels below.
         SetExpInfo();
-        OperatorTitleLabel.Text = profile.Name;
-        OperatorIdLabel.Text = profile.AirportID;
+        OperatorTitleLabel.Text = profile?.Name;
+        OperatorIdLabel.Text = profile?.AirportID;
         // Status reply is "~"-delimited and the status text is the second field; a reply with no
         // "~" throws IndexOutOfRange.
         CurrentStatusLabel.Text = "Current Status: " + statusRes.Split("~")[1];

@@ -207,7 +207,7 @@ public partial class ExperiencePage : ContentPage
         }
         catch (Exception)
         {
-
+            await DisplayAlert("Error", "Server Error. Update not sent, please check connection and try again", "OK");
         }
     }
     /// <summary>
@@ -265,7 +265,7 @@ public partial class ExperiencePage : ContentPage
         }
         catch (Exception)
         {
-
+            await DisplayAlert("Error", "Server Error. Update not sent, please check connection and try again", "OK");
         }
     }
     private void LoaderPlowSwitch_Toggled(object sender, ToggledEventArgs e)
@@ -318,7 +318,7 @@ public partial class ExperiencePage : ContentPage
         }
         catch (Exception)
         {
-
+            await DisplayAlert("Error", "Server Error. Update not sent, please check connection and try again", "OK");
         }
     }
     private void LoadingLoaderSwitch_Toggled(object sender, ToggledEventArgs e)
@@ -371,7 +371,7 @@ public partial class ExperiencePage : ContentPage
         }
         catch (Exception)
         {
-
+            await DisplayAlert("Error", "Server Error. Update not sent, please check connection and try again", "OK");
         }
     }
     private void SnowblowerSwitch_Toggled(object sender, ToggledEventArgs e)
@@ -422,7 +422,7 @@ public partial class ExperiencePage : ContentPage
         }
         catch (Exception)
         {
-
+            await DisplayAlert("Error", "Server Error. Update not sent, please check connection and try again", "OK");
         }
     }
     private void DozerSwitch_Toggled(object sender, ToggledEventArgs e)
@@ -473,7 +473,7 @@ public partial class ExperiencePage : ContentPage
         }
         catch (Exception)
         {
-
+            await DisplayAlert("Error", "Server Error. Update not sent, please check connection and try again", "OK");
         }
     }
     private void ChemTruckSwitch_Toggled(object sender, ToggledEventArgs e)
@@ -524,7 +524,7 @@ public partial class ExperiencePage : ContentPage
         }
         catch (Exception)
         {
-
+            await DisplayAlert("Error", "Server Error. Update not sent, please check connection and try again", "OK");
         }
     }
 }

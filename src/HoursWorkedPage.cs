@@ -57,11 +57,21 @@ public partial class HoursWorkedPage : ContentPage
 
         var httpClient = new HttpClient();
 
-        HttpResponseMessage response = await httpClient.SendAsync(httpRequestMessage);
-        var objects = response.Content;
+        List<ClockInOutClass> clockInOutLog;
+        try
+        {
+            HttpResponseMessage response = await httpClient.SendAsync(httpRequestMessage);
+            var objects = response.Content;
 
-        var foo = await objects.ReadAsStringAsync();
-        List<ClockInOutClass> clockInOutLog = JsonConvert.DeserializeObject<List<ClockInOutClass>>(foo);
+            var foo = await objects.ReadAsStringAsync();
+            clockInOutLog = JsonConvert.DeserializeObject<List<ClockInOutClass>>(foo);
+        }
+        catch (Exception)
+        {
+            // The page is still built, with no clock-ins listed.
+            clockInOutLog = new List<ClockInOutClass>();
+            await DisplayAlert("Error", "Server Error. Clock ins not loaded, please check connection and try again", "OK");
+        }
 
         foreach (ClockInOutClass cl in clockInOutLog)
         {

@@ -35,12 +35,15 @@ public partial class ProfilePage : ContentPage
 			else
 			{
 				await DisplayAlert("Error!", "Server could not get your profile.", "Ok");
+				// The CDL switch is left as it is, so the stored answer is not overwritten.
+				return;
 			}
 		}
 		catch (Exception ex)
 		{
             string s = ex.ToString();
 			await DisplayAlert("Error!", "Error getting profile check connection.", "Ok");
+			return;
 		}
 		if (haveCDL)
 		{
@@ -61,7 +64,7 @@ public partial class ProfilePage : ContentPage
 		request.Headers.Add("Type", "AllowDD");
 		request.Headers.Add("Key", Functions.Key);
 		HttpClient client = new HttpClient();
-		HttpResponseMessage response = await client.SendAsync(request);
+		HttpResponseMessage response = await Send(client, request);
 		string content = response.Content.ReadAsStringAsync().Result;
 		string first = content.Split('~')[0];
 		if (first == "Ok")
@@ -98,7 +101,7 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("Phone", App.UserPhone);
 			request.Headers.Add("Name", result);
 			HttpClient client = new HttpClient();
-			HttpResponseMessage response = await client.SendAsync(request);
+			HttpResponseMessage response = await Send(client, request);
 			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
@@ -124,7 +127,7 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("Phone", App.UserPhone);
 			request.Headers.Add("Address", result);
 			HttpClient client = new HttpClient();
-			HttpResponseMessage response = await client.SendAsync(request);
+			HttpResponseMessage response = await Send(client, request);
 			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
@@ -150,7 +153,7 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("Phone", App.UserPhone);
 			request.Headers.Add("City", result);
 			HttpClient client = new HttpClient();
-			HttpResponseMessage response = await client.SendAsync(request);
+			HttpResponseMessage response = await Send(client, request);
 			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
@@ -176,7 +179,7 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("Phone", App.UserPhone);
 			request.Headers.Add("State", result);
 			HttpClient client = new HttpClient();
-			HttpResponseMessage response = await client.SendAsync(request);
+			HttpResponseMessage response = await Send(client, request);
 			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
@@ -202,7 +205,7 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("Phone", App.UserPhone);
 			request.Headers.Add("Zip", result);
 			HttpClient client = new HttpClient();
-			HttpResponseMessage response = await client.SendAsync(request);
+			HttpResponseMessage response = await Send(client, request);
 			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
@@ -232,7 +235,7 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("Phone", App.UserPhone);
 			request.Headers.Add("AirportID", result);
 			HttpClient client = new HttpClient();
-			HttpResponseMessage response = await client.SendAsync(request);
+			HttpResponseMessage response = await Send(client, request);
 			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
@@ -258,7 +261,7 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("Phone", App.UserPhone);
 			request.Headers.Add("DriversID", result);
 			HttpClient client = new HttpClient();
-			HttpResponseMessage response = await client.SendAsync(request);
+			HttpResponseMessage response = await Send(client, request);
 			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
@@ -288,7 +291,7 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("PrimaryPhone", result);
 			request.Headers.Add("ID", App.OperatorUnique);
 			HttpClient client = new HttpClient();
-			HttpResponseMessage response = await client.SendAsync(request);
+			HttpResponseMessage response = await Send(client, request);
 			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
@@ -366,7 +369,7 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("userID", App.OperatorUnique);
 			request.Headers.Add("SS", result);
 			HttpClient client = new HttpClient();
-			HttpResponseMessage response = await client.SendAsync(request);
+			HttpResponseMessage response = await Send(client, request);
 			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
@@ -392,7 +395,7 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("Phone", App.UserPhone);
 			request.Headers.Add("EmgContact", result);
 			HttpClient client = new HttpClient();
-			HttpResponseMessage response = await client.SendAsync(request);
+			HttpResponseMessage response = await Send(client, request);
 			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
@@ -418,7 +421,7 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("Phone", App.UserPhone);
 			request.Headers.Add("EmgContactPhone", result);
 			HttpClient client = new HttpClient();
-			HttpResponseMessage response = await client.SendAsync(request);
+			HttpResponseMessage response = await Send(client, request);
 			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
@@ -444,7 +447,7 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("Phone", App.UserPhone);
 			request.Headers.Add("EmailAddr", result);
 			HttpClient client = new HttpClient();
-			HttpResponseMessage response = await client.SendAsync(request);
+			HttpResponseMessage response = await Send(client, request);
 			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
@@ -527,4 +530,19 @@ public partial class ProfilePage : ContentPage
 		}
 	}
 	#endregion
+
+	/// <summary>
+	/// A request that cannot be sent comes back as a failed status, so each edit shows its error.
+	/// </summary>
+	static async Task<HttpResponseMessage> Send(HttpClient client, HttpRequestMessage request)
+	{
+		try
+		{
+			return await client.SendAsync(request);
+		}
+		catch (Exception)
+		{
+			return new HttpResponseMessage(System.Net.HttpStatusCode.ServiceUnavailable) { Content = new StringContent("") };
+		}
+	}
 }

@@ -35,24 +35,31 @@ public partial class RequestTrainingPage : ContentPage
             request.Headers.Add("desc", desc);
 
             HttpClient HttpClient = new HttpClient();
-            HttpResponseMessage response = await HttpClient.SendAsync(request);
+            string responseContent;
+            try
+            {
+                HttpResponseMessage response = await HttpClient.SendAsync(request);
 
-            string responseContent = await response.Content.ReadAsStringAsync();
+                responseContent = await response.Content.ReadAsStringAsync();
+            }
+            catch (Exception)
+            {
+                responseContent = "Failed~Training request not sent, please check connection and try again";
+            }
 
-            // The reply is "status~message"; with no '~' present, Results[1] throws
-            // IndexOutOfRangeException.
+            // The reply is "status~message"; with no '~' present, the whole reply is shown.
             string[] Results = responseContent.Split('~');
 
             if (Results[0] == "Ok")
             {
-                await DisplayAlert("Training Request Sent", Results[1], "Ok");
+                await DisplayAlert("Training Request Sent", Results.Last(), "Ok");
                 // The page closes only on "Ok"; any other status leaves the entry in place for a
                 // retry.
                 await Navigation.PopAsync();
             }
             else
             {
-                await DisplayAlert("Failed", Results[1], "Ok");
+                await DisplayAlert("Failed", Results.Last(), "Ok");
             }
 
         }

@@ -115,8 +115,16 @@ public partial class TruckSwapPage : ContentPage
         request.Headers.Add("ReturnID", App.OperatorUnique);
 
         HttpClient client = new HttpClient();
-        var swapCode = await client.SendAsync(request);
-        return await swapCode.Content.ReadAsStringAsync();
+        try
+        {
+            var swapCode = await client.SendAsync(request);
+            return await swapCode.Content.ReadAsStringAsync();
+        }
+        catch (Exception)
+        {
+            // Unsent: the failure reply, so the caller asks to check the connection.
+            return "0";
+        }
     }
 
     async Task<string> SendSwapTruck(string swapCode)
@@ -130,8 +138,16 @@ public partial class TruckSwapPage : ContentPage
         request.Headers.Add("SwapCode", swapCode);
 
         HttpClient client = new HttpClient();
-        var returnMsg = await client.SendAsync(request);
-        return await returnMsg.Content.ReadAsStringAsync();
+        try
+        {
+            var returnMsg = await client.SendAsync(request);
+            return await returnMsg.Content.ReadAsStringAsync();
+        }
+        catch (Exception)
+        {
+            // Unsent: any text but "Ok" takes the caller's error branch.
+            return "";
+        }
 
     }
 }

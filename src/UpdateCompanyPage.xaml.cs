@@ -31,8 +31,8 @@ public partial class UpdateCompanyPage : ContentPage
 
     async void UpdateCompanyButtonClicked(object sender, EventArgs e) 
     {
-        // Index 0 is the prompt entry and must not be sent as a company.
-        if (CompanyPicker.SelectedIndex != 0)
+        // Index 0 is the prompt entry and -1 means the list has not loaded; neither is sent.
+        if (CompanyPicker.SelectedIndex > 0)
         {
             HttpRequestMessage request = new HttpRequestMessage();
             request.RequestUri = new Uri(Classes.Functions.URL);

@@ -95,6 +95,11 @@ public partial class UpdateInfoPage : ContentPage
             // Index 0 is the "Select a Company" placeholder added by GetCompanies, so a value of 0
             // means no company was chosen.
             int CompanyInt = CompanyPicker.SelectedIndex;
+            if (CompanyInt <= 0)
+            {
+                await DisplayAlert("Error", "Please select a company", "Ok");
+                return;
+            }
 
             ToggleActivityIndicator();
 

@@ -73,14 +73,22 @@ public partial class UploadDocumentsPage : ContentPage
         httpRequestMessage.Headers.Add("Key", Classes.Functions.Key);
         httpRequestMessage.Headers.Add("operatorID", App.OperatorUnique);
         HttpClient httpClient = new HttpClient();
-        var response = await httpClient.SendAsync(httpRequestMessage);
-        string result = response.Content.ReadAsStringAsync().Result;
+        string result;
+        try
+        {
+            var response = await httpClient.SendAsync(httpRequestMessage);
+            result = response.Content.ReadAsStringAsync().Result;
+        }
+        catch (Exception)
+        {
+            result = "Error~Server Error. Documents not sent, please check connection and try again";
+        }
 
         // Reply format is "status~message", e.g. "Ok~Saved" shows "Saved"; a reply with no "~"
-        // throws on index 1.
+        // is shown whole.
         if (result.Split("~")[0] == "Ok")
         {
-            await DisplayAlert("Success!", result.Split("~")[1], "Ok");
+            await DisplayAlert("Success!", result.Split("~").Last(), "Ok");
             FilePhoto.Source = null;
             // After a successful send the page leaves, so the indicator toggle below runs on a
             // page no longer shown.
@@ -88,7 +96,7 @@ public partial class UploadDocumentsPage : ContentPage
         }
         else
         {
-            await DisplayAlert("Error", result.Split("~")[1], "OK");
+            await DisplayAlert("Error", result.Split("~").Last(), "OK");
         }
         ToggleActivityIndicator();
     }

@@ -63,6 +63,12 @@ namespace IxteNex
             HttpResponseMessage response = await client.SendAsync(request);
             string result = await response.Content.ReadAsStringAsync();
 
+            // Any reply other than "id~spot~code", such as "Nothing", is shown as it came.
+            if (result.Split('~').Length < 3)
+            {
+                await DisplayAlert("Return Vehicle", result, "Ok");
+                return;
+            }
             var id = result.Split('~')[0];
             var loc = result.Split('~')[1];
             var code = result.Split('~')[2];

@@ -34,8 +34,13 @@ namespace IxteNex.Classes
             HttpResponseMessage response = await client.SendAsync(request);
             HttpContent content = response.Content;
             string json = response.Content.ReadAsStringAsync().Result;
+            // No profile (null) when the server fails or finds none for the number.
+            if (!response.IsSuccessStatusCode)
+            {
+                return null;
+            }
             var profileData = Newtonsoft.Json.JsonConvert.DeserializeObject<List<ProfileClass>>(await content.ReadAsStringAsync());
-            return profileData[0];
+            return profileData?.FirstOrDefault();
         }
     }
 }

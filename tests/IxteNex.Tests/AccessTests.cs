@@ -24,6 +24,21 @@ public class AccessTests : PhoneTest
 
         Assert.Equal("Upload Complete", Phone.Alert().Title);
         Phone.Answer("Ok");
+        Answers("PickUpAppRequest", "Server error");
+        Phone.Tap("Pick Up Signed App");
+        Phone.Answer("Ok");
+        Assert.Equal("Server error", Phone.Alert().Message);
+        Phone.Answer("Ok");
+        Answers("CheckBadgeRequest", "Server error");
+        Phone.Tap("Check Badge Status");
+        Phone.Answer("Ok");
+        Assert.Equal("Server error", Phone.Alert().Message);
+        Phone.Answer("Ok");
+        Answers("SendBadgePicture", "Server error");
+        Phone.Tap("Send Badge Picture");
+        Assert.Equal("Server error", Phone.Alert().Message);
+        Phone.Answer("Ok");
+        Assert.DoesNotContain("Send Badge Picture> (disabled)", Phone.Text);
         Assert.Equal("PickUpRequested", State.Operators.Single(o => o.OperatorID == "1001").BadgeStatus);
         Assert.Single(Backend.RecordsOf("BadgePicture"));
         Assert.Contains("[launcher] open https://badges.example/apply", Printed);
@@ -89,6 +104,12 @@ public class AccessTests : PhoneTest
         Phone.Answer("Ok");
 
         Assert.Null(State.Vehicles[0].HolderID);
+        Answers("CheckIfHasVehicle", "False");
+        Answers("ReturnVehicle", "Nothing");
+        Phone.Tap("Access");
+        Phone.Tap("Vehicle Access");
+        Phone.Tap("Return Vehicle");
+        Assert.Equal("Nothing", Phone.Alert().Message);
     }
 
     [Fact]
@@ -97,6 +118,12 @@ public class AccessTests : PhoneTest
         SignIn("5550101003");
         Phone.Tap("Access");
         Phone.Tap("Truck Swap");
+        Offline("GetSwapCode");
+        Phone.Pick("SwapPicker", "I am Clocking Out");
+        Assert.Equal("Swap Code Error", Phone.Alert().Title);
+        Phone.Answer("Ok");
+        Online();
+        Phone.Pick("SwapPicker", "I am Clocking In");
         Phone.Pick("SwapPicker", "I am Clocking Out");
         WaitForText("Give this code to the other driver:");
         string code = Phone.Text.Split('\n').SkipWhile(l => l != "Give this code to the other driver:").ElementAt(1);

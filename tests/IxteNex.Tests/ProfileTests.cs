@@ -26,6 +26,12 @@ public class ProfileTests : PhoneTest
     public void EachFieldsEditIsStoredAndShownWhenTheProfileOpensAgain()
     {
         OpenProfile();
+        Offline("UpdateAddress");
+        TapEdit("Address:");
+        Phone.Answer("99 Snow Rd");
+        Assert.Equal("Server Error. Update not sent, please check connection and try again", Phone.Alert().Message);
+        Phone.Answer("OK");
+        Online();
         var edits = new (string Label, string Value, Func<Operator, string> Stored)[]
         {
             ("Address:", "99 Snow Rd", o => o.Address),
@@ -50,6 +56,14 @@ public class ProfileTests : PhoneTest
             Assert.Equal(edit.Value, edit.Stored(Alex));
             Assert.True(edit.Label == "Social Security:" || Phone.Text.Contains(edit.Value));
         }
+
+        Answers("GetProfileInfo", "[]");
+        Phone.Back();
+        Phone.Tap("My Info");
+        Assert.Equal("Server could not get your profile.", Phone.Alert().Message);
+        Phone.Answer("Ok");
+        Phone.Settle();
+        Assert.True(Alex.HaveCDL);
     }
 
     [Fact]
@@ -102,6 +116,11 @@ public class ProfileTests : PhoneTest
         OpenProfile();
         TapEdit("Birthdate:");
         Phone.SetDate("BirthdatePicker", "7/8/1989");
+        Offline("UpdateBirthdate");
+        Phone.Tap("Update Birthdate");
+        Assert.Equal("Server Error. Update not sent, please check connection and try again", Phone.Alert().Message);
+        Phone.Answer("OK");
+        Online();
         Phone.Tap("Update Birthdate");
         Phone.Answer("Ok");
         Phone.Tap("My Info");
@@ -130,6 +149,11 @@ public class ProfileTests : PhoneTest
         Assert.Equal("Please take a clear picture", Phone.Alert().Message);
         Phone.Answer("Ok");
         Phone.Tap("Take Photo");
+        Offline("UpdateDriversPhoto");
+        Phone.Tap("Submit Profile Picture");
+        Assert.Equal("Server Error. Photo not sent, please check connection and try again", Phone.Alert().Message);
+        Phone.Answer("OK");
+        Online();
         Phone.Tap("Submit Profile Picture");
         Phone.Answer("Ok");
         string camera = Convert.ToBase64String(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "camera.png")));
@@ -138,6 +162,15 @@ public class ProfileTests : PhoneTest
         Phone.Tap("My Info");
         Phone.Tap("Requested Documents");
         Phone.Tap("Take Picture");
+        Answers("UpdateDocuments", "Server error");
+        Phone.Tap("Send");
+        Assert.Equal("Server error", Phone.Alert().Message);
+        Phone.Answer("OK");
+        Offline("UpdateDocuments");
+        Phone.Tap("Send");
+        Assert.Equal("Server Error. Documents not sent, please check connection and try again", Phone.Alert().Message);
+        Phone.Answer("OK");
+        Online();
         Phone.Tap("Send");
         Assert.Equal("Your document was received.", Phone.Alert().Message);
         Phone.Answer("Ok");
@@ -160,6 +193,12 @@ public class ProfileTests : PhoneTest
     public void TheEquipmentMatrixShowsTheOperatorAndStoresItsSwitches()
     {
         OpenProfile();
+        Offline("GetOperatorStatus");
+        Phone.Tap("Equipment Matrix");
+        Assert.Equal("Error getting profile check connection.", Phone.Alert().Message);
+        Phone.Answer("Ok");
+        Online();
+        Phone.Back();
         Phone.Tap("Equipment Matrix");
         WaitForText("Current Status: Preferred Operator");
         Assert.Contains("A-7781", Phone.Text);
@@ -183,6 +222,11 @@ public class ProfileTests : PhoneTest
         WaitForText("Loader With Plow");
         Phone.Toggle("DozerSwitch");
         Phone.WaitFor(() => Alex.Experience.GetValueOrDefault("Dozer"), what: "the stored switch");
+        Offline("UpdateBroom");
+        Phone.Toggle("BroomSwitch");
+        Assert.Equal("Server Error. Update not sent, please check connection and try again", Phone.Alert().Message);
+        Phone.Answer("OK");
+        Online();
 
         Phone.Toggle("TruckingSwitch");
 
@@ -197,6 +241,12 @@ public class ProfileTests : PhoneTest
         var clockIn = Alex.ClockIns[0];
         (clockIn.In, clockIn.Out) = (DateTime.Today.AddHours(-28), DateTime.Today.AddHours(-18));
         OpenProfile();
+        Offline("GetClockInOutInfo");
+        Phone.Tap("Past Hours");
+        Assert.Equal("Server Error. Clock ins not loaded, please check connection and try again", Phone.Alert().Message);
+        Phone.Answer("OK");
+        Online();
+        Phone.Back();
         Phone.Tap("Past Hours");
         WaitForText("B-101 Oshkosh HT Broom");
         Assert.Contains("Level 2", Phone.Text);
@@ -234,8 +284,8 @@ public class ProfileTests : PhoneTest
         }
         Phone.SetDate("BirthdatePicker", "4/12/1988");
         Phone.Tap("Update Profile");
-        Assert.Equal("Server Error. Update not sent, please check connection and try again", Phone.Alert().Message);
-        Phone.Answer("OK");
+        Assert.Equal("Please select a company", Phone.Alert().Message);
+        Phone.Answer("Ok");
 
         Phone.Pick("CompanyPicker", "Brisbury");
         Phone.Tap("Update Profile");

@@ -16,6 +16,17 @@ public class TrainingTests : PhoneTest
         Phone.Answer("Ok");
 
         Phone.Type("DescEntry", "Loader training, weekday mornings");
+        Offline("RequestTraining");
+        Phone.Tap("Submit Request");
+        Phone.Answer("Yes");
+        Assert.Equal("Failed", Phone.Alert().Title);
+        Phone.Answer("Ok");
+        Answers("RequestTraining", "Server error");
+        Phone.Tap("Submit Request");
+        Phone.Answer("Yes");
+        Assert.Equal("Server error", Phone.Alert().Message);
+        Phone.Answer("Ok");
+        Online();
         Phone.Tap("Submit Request");
         Phone.Answer("Yes");
 
