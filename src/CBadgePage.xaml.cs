@@ -98,9 +98,9 @@ public partial class CBadgePage : ContentPage
         HttpClient client = new HttpClient();
         var response = await client.SendAsync(request);
         string output = await response.Content.ReadAsStringAsync();
-        // The reply is inverted: "False" from CheckIfHasBadge means the worker holds a badge, so
-        // this returns true and AssetCheck shows the return button.
-        if (output == "False")
+        // "True" from CheckIfHasBadge means the worker holds a badge, so this returns true and
+        // AssetCheck shows the return button.
+        if (output == "True")
         {
             return true;
         }

@@ -107,7 +107,7 @@ namespace IxteNex
             HttpResponseMessage response = await client.SendAsync(request);
             string result = await response.Content.ReadAsStringAsync();
 
-            if (result == "False") { return true; }
+            if (result == "True") { return true; }
 
             return false;
         }

@@ -28,10 +28,10 @@ public partial class Server
         types["CheckBadgeRequest"] = r => Op(r["id"])?.BadgeStatus == "BadgeReady" ? "Ok~Your badge is ready to be picked up. Please schedule an appointment." : "Call~Your badge is not ready yet. Please call the office with any questions.";
         types["GetBadgeRenewalMonth"] = r => (Op(r["ID"])?.BadgeRenewalMonth ?? 0).ToString();
         types["SendBadgePicture"] = r => KeepPicture(r, "BadgePicture", "Your badge picture was received.");
-        types["CheckIfHasBadge"] = r => State.CBadges.Any(b => b.HolderID == r["ID"]) ? "False" : "True";
+        types["CheckIfHasBadge"] = r => State.CBadges.Any(b => b.HolderID == r["ID"]) ? "True" : "False";
         types["GetCBadge"] = r => Borrow(State.CBadges, r["ID"]);
         types["ReturnBadge"] = r => GiveBack(State.CBadges, r["ID"]);
-        types["CheckIfHasVehicle"] = r => State.Vehicles.Any(v => v.HolderID == r["ID"]) ? "False" : "True";
+        types["CheckIfHasVehicle"] = r => State.Vehicles.Any(v => v.HolderID == r["ID"]) ? "True" : "False";
         types["GetVehicleRequest"] = r => Borrow(State.Vehicles, r["userID"]);
         types["ReturnVehicle"] = r => GiveBack(State.Vehicles, r["userID"]);
         types["GetSwapCode"] = r =>

@@ -104,7 +104,7 @@ public class AccessTests : PhoneTest
         Phone.Answer("Ok");
 
         Assert.Null(State.Vehicles[0].HolderID);
-        Answers("CheckIfHasVehicle", "False");
+        Answers("CheckIfHasVehicle", "True");
         Answers("ReturnVehicle", "Nothing");
         Phone.Tap("Access");
         Phone.Tap("Vehicle Access");
