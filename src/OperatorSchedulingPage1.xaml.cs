@@ -135,8 +135,8 @@ public partial class OperatorSchedulingPage1 : ContentPage
 
             }
 
-            // The number is the longest run of back-to-back hourly slots, so two separate 9-hour
-            // shifts count as 9.
+            // The number counts one run of back-to-back hourly slots at a time (held once a run
+            // passes 16), so two separate 9-hour shifts do not add up.
             if (days > 16 && DateTime.Now.ToLocalTime() <= last)
             {
                 StatusLabel.TextColor = Colors.Red;
