@@ -189,6 +189,7 @@ public class SchedulingTests : PhoneTest
     [Fact]
     public void HoursAreBookedOnTheTableAndAppliedFromFour()
     {
+        Environment.SetEnvironmentVariable("IXTENEX_CULTURE", "de-DE");
         OpenScheduling("5550101002");
         Phone.Tap("Create Schedule");
         Phone.Tap("Brooms");
