@@ -23,16 +23,7 @@ public partial class EditBirthdatePage : ContentPage
 		request.Headers.Add("Birthdate", BirthdatePicker.Date.Value.ToShortDateString());
 
 		HttpClient client = new HttpClient();
-		HttpResponseMessage response;
-		try
-		{
-			response = await client.SendAsync(request);
-		}
-		catch (Exception)
-		{
-			// Unsent: the error below is shown.
-			response = new HttpResponseMessage(System.Net.HttpStatusCode.ServiceUnavailable) { Content = new StringContent("") };
-		}
+		HttpResponseMessage response = await Classes.Functions.Send(client, request);
         var content = response.Content.ReadAsStringAsync().Result;
 
 		if (response.IsSuccessStatusCode == true)

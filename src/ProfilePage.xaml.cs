@@ -64,7 +64,7 @@ public partial class ProfilePage : ContentPage
 		request.Headers.Add("Type", "AllowDD");
 		request.Headers.Add("Key", Functions.Key);
 		HttpClient client = new HttpClient();
-		HttpResponseMessage response = await Send(client, request);
+		HttpResponseMessage response = await Functions.Send(client, request);
 		string content = response.Content.ReadAsStringAsync().Result;
 		string first = content.Split('~')[0];
 		if (first == "Ok")
@@ -101,7 +101,7 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("Phone", App.UserPhone);
 			request.Headers.Add("Name", result);
 			HttpClient client = new HttpClient();
-			HttpResponseMessage response = await Send(client, request);
+			HttpResponseMessage response = await Functions.Send(client, request);
 			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
@@ -127,7 +127,7 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("Phone", App.UserPhone);
 			request.Headers.Add("Address", result);
 			HttpClient client = new HttpClient();
-			HttpResponseMessage response = await Send(client, request);
+			HttpResponseMessage response = await Functions.Send(client, request);
 			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
@@ -153,7 +153,7 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("Phone", App.UserPhone);
 			request.Headers.Add("City", result);
 			HttpClient client = new HttpClient();
-			HttpResponseMessage response = await Send(client, request);
+			HttpResponseMessage response = await Functions.Send(client, request);
 			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
@@ -179,7 +179,7 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("Phone", App.UserPhone);
 			request.Headers.Add("State", result);
 			HttpClient client = new HttpClient();
-			HttpResponseMessage response = await Send(client, request);
+			HttpResponseMessage response = await Functions.Send(client, request);
 			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
@@ -205,7 +205,7 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("Phone", App.UserPhone);
 			request.Headers.Add("Zip", result);
 			HttpClient client = new HttpClient();
-			HttpResponseMessage response = await Send(client, request);
+			HttpResponseMessage response = await Functions.Send(client, request);
 			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
@@ -235,7 +235,7 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("Phone", App.UserPhone);
 			request.Headers.Add("AirportID", result);
 			HttpClient client = new HttpClient();
-			HttpResponseMessage response = await Send(client, request);
+			HttpResponseMessage response = await Functions.Send(client, request);
 			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
@@ -261,7 +261,7 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("Phone", App.UserPhone);
 			request.Headers.Add("DriversID", result);
 			HttpClient client = new HttpClient();
-			HttpResponseMessage response = await Send(client, request);
+			HttpResponseMessage response = await Functions.Send(client, request);
 			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
@@ -291,7 +291,7 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("PrimaryPhone", result);
 			request.Headers.Add("ID", App.OperatorUnique);
 			HttpClient client = new HttpClient();
-			HttpResponseMessage response = await Send(client, request);
+			HttpResponseMessage response = await Functions.Send(client, request);
 			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
@@ -369,7 +369,7 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("userID", App.OperatorUnique);
 			request.Headers.Add("SS", result);
 			HttpClient client = new HttpClient();
-			HttpResponseMessage response = await Send(client, request);
+			HttpResponseMessage response = await Functions.Send(client, request);
 			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
@@ -395,7 +395,7 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("Phone", App.UserPhone);
 			request.Headers.Add("EmgContact", result);
 			HttpClient client = new HttpClient();
-			HttpResponseMessage response = await Send(client, request);
+			HttpResponseMessage response = await Functions.Send(client, request);
 			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
@@ -421,7 +421,7 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("Phone", App.UserPhone);
 			request.Headers.Add("EmgContactPhone", result);
 			HttpClient client = new HttpClient();
-			HttpResponseMessage response = await Send(client, request);
+			HttpResponseMessage response = await Functions.Send(client, request);
 			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
@@ -447,7 +447,7 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("Phone", App.UserPhone);
 			request.Headers.Add("EmailAddr", result);
 			HttpClient client = new HttpClient();
-			HttpResponseMessage response = await Send(client, request);
+			HttpResponseMessage response = await Functions.Send(client, request);
 			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
@@ -530,19 +530,4 @@ public partial class ProfilePage : ContentPage
 		}
 	}
 	#endregion
-
-	/// <summary>
-	/// A request that cannot be sent comes back as a failed status, so each edit shows its error.
-	/// </summary>
-	static async Task<HttpResponseMessage> Send(HttpClient client, HttpRequestMessage request)
-	{
-		try
-		{
-			return await client.SendAsync(request);
-		}
-		catch (Exception)
-		{
-			return new HttpResponseMessage(System.Net.HttpStatusCode.ServiceUnavailable) { Content = new StringContent("") };
-		}
-	}
 }

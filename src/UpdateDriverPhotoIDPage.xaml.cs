@@ -82,16 +82,7 @@ public partial class UpdateDriverPhotoIDPage : ContentPage
 
         HttpClient client = new HttpClient();
 
-        HttpResponseMessage response;
-        try
-        {
-            response = await client.SendAsync(message);
-        }
-        catch (Exception)
-        {
-            // Unsent: the error below is shown and the button freed again.
-            response = new HttpResponseMessage(System.Net.HttpStatusCode.ServiceUnavailable) { Content = new StringContent("") };
-        }
+        HttpResponseMessage response = await Functions.Send(client, message);
         string result = response.Content.ReadAsStringAsync().Result;
 
         if (response.IsSuccessStatusCode)

@@ -8,5 +8,21 @@ namespace IxteNex.Classes
     {
         public static readonly string URL = Environment.GetEnvironmentVariable("IXTENEX_BACKEND_URL") ?? "https://snowops.example/appdata.aspx?ijnytv12=YOUR_ACCESS_TOKEN";
         public static readonly string Key = Environment.GetEnvironmentVariable("IXTENEX_BACKEND_KEY") ?? "YOUR_API_KEY";
+
+        /// <summary>
+        /// A request that cannot be sent comes back as a failed status with an empty body, so the
+        /// caller shows its own server error.
+        /// </summary>
+        public static async Task<HttpResponseMessage> Send(HttpClient client, HttpRequestMessage request)
+        {
+            try
+            {
+                return await client.SendAsync(request);
+            }
+            catch (Exception)
+            {
+                return new HttpResponseMessage(System.Net.HttpStatusCode.ServiceUnavailable) { Content = new StringContent("") };
+            }
+        }
     }
 }
