@@ -22,10 +22,10 @@ public partial class LoginPage : ContentPage
     }
     private async void SetupAppName()
     {
-        string AppLabel = App.AppName;
+        string appName = App.AppName;
         // App.AppName needs at least two space-separated words, with the snowflake placed between
         // the first two. For example, "Snow Team" becomes "Snow🌨Team".
-        TitleLabel.Text = AppLabel.Split(' ')[0] + "🌨" + AppLabel.Split(' ')[1];
+        TitleLabel.Text = appName.Split(' ')[0] + "🌨" + appName.Split(' ')[1];
         Title = App.AppName;
     }
     private async void SendPasswordClicked(object sender, EventArgs e)
@@ -136,9 +136,8 @@ public partial class LoginPage : ContentPage
                 SendPasscode(phoneNum);
             }
         }
-        catch (Exception Ex)
+        catch (Exception)
         {
-            string errMsg = Ex.ToString();
             DisplayAlert("Error!", "Error sending password check connection.", "Ok");
         }
     }
@@ -160,7 +159,6 @@ public partial class LoginPage : ContentPage
             HttpClient sharedClient = new();
             HttpResponseMessage response = await sharedClient.SendAsync(newRequest);
             HttpContent resContent = response.Content;
-            string content = response.Content.ReadAsStringAsync().Result;
 
             if (response.IsSuccessStatusCode)
             {
@@ -200,7 +198,6 @@ public partial class LoginPage : ContentPage
             HttpClient sharedClient = new();
             HttpResponseMessage response = await sharedClient.SendAsync(newRequest);
             HttpContent resContent = response.Content;
-            string content = response.Content.ReadAsStringAsync().Result;
             string receivedData = await resContent.ReadAsStringAsync();
 
             if (response.IsSuccessStatusCode)
@@ -212,9 +209,8 @@ public partial class LoginPage : ContentPage
 
 
         }
-        catch (Exception Ex)
+        catch (Exception)
         {
-            var test = Ex;
             await DisplayAlert("Error!", "Error getting OperatorID check connection.", "Ok");
         }
         // This is the sentinel for every failure path after the alert has been shown.
@@ -239,7 +235,6 @@ public partial class LoginPage : ContentPage
             HttpClient sharedClient = new();
             HttpResponseMessage response = await sharedClient.SendAsync(newRequest);
             HttpContent resContent = response.Content;
-            string content = response.Content.ReadAsStringAsync().Result;
             string receivedData = await resContent.ReadAsStringAsync();
             if (response.IsSuccessStatusCode)
             {
@@ -250,9 +245,8 @@ public partial class LoginPage : ContentPage
 
 
         }
-        catch (Exception Ex)
+        catch (Exception)
         {
-            var test = Ex;
             await DisplayAlert("Error!", "Error Authorizing check connection.", "Ok");
         }
         // This is the sentinel for every failure path after the alert has been shown.
@@ -277,7 +271,6 @@ public partial class LoginPage : ContentPage
             HttpClient sharedClient = new();
             HttpResponseMessage response = await sharedClient.SendAsync(newRequest);
             HttpContent resContent = response.Content;
-            string content = response.Content.ReadAsStringAsync().Result;
             string receivedData = await resContent.ReadAsStringAsync();
             if (response.IsSuccessStatusCode)
             {
@@ -292,9 +285,8 @@ public partial class LoginPage : ContentPage
 
 
         }
-        catch (Exception Ex)
+        catch (Exception)
         {
-            var test = Ex;
             await DisplayAlert("Error!", "Error getting Drivers check connection.", "Ok");
         }
         return false;

@@ -50,11 +50,9 @@ public partial class RegProcessPage : ContentPage
             To = { "coordinator@northfieldpaving.example" }
         };
 
-        var email = message;
-
         if (Email.Default.IsComposeSupported)
         {
-            Email.Default.ComposeAsync(email);
+            Email.Default.ComposeAsync(message);
         }
 
     }

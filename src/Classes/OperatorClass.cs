@@ -20,7 +20,6 @@ namespace IxteNex.Classes
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
             HttpContent content = response.Content;
-            string json = response.Content.ReadAsStringAsync().Result;
             return await content.ReadAsStringAsync();
         }
 
@@ -35,7 +34,6 @@ namespace IxteNex.Classes
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
             HttpContent content = response.Content;
-            string json = response.Content.ReadAsStringAsync().Result;
             return await content.ReadAsStringAsync();
         }
 
@@ -50,7 +48,6 @@ namespace IxteNex.Classes
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
             HttpContent content = response.Content;
-            string json = response.Content.ReadAsStringAsync().Result;
             return await content.ReadAsStringAsync();
         }
 
@@ -65,7 +62,6 @@ namespace IxteNex.Classes
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
             HttpContent content = response.Content;
-            string json = response.Content.ReadAsStringAsync().Result;
             return await content.ReadAsStringAsync();
         }
 
@@ -80,7 +76,6 @@ namespace IxteNex.Classes
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
             HttpContent content = response.Content;
-            string json = response.Content.ReadAsStringAsync().Result;
             return await content.ReadAsStringAsync();
         }
 
@@ -95,7 +90,6 @@ namespace IxteNex.Classes
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
             HttpContent content = response.Content;
-            string json = response.Content.ReadAsStringAsync().Result;
             return await content.ReadAsStringAsync();
         }
 
@@ -110,7 +104,6 @@ namespace IxteNex.Classes
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
             HttpContent content = response.Content;
-            string json = response.Content.ReadAsStringAsync().Result;
             return await content.ReadAsStringAsync();
         }
 
@@ -125,7 +118,6 @@ namespace IxteNex.Classes
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
             HttpContent content = response.Content;
-            string json = response.Content.ReadAsStringAsync().Result;
             return await content.ReadAsStringAsync();
         }
 
@@ -154,7 +146,6 @@ namespace IxteNex.Classes
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
             HttpContent content = response.Content;
-            string json = response.Content.ReadAsStringAsync().Result;
             return await content.ReadAsStringAsync();
         }
 
@@ -205,7 +196,6 @@ namespace IxteNex.Classes
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
             HttpContent content = response.Content;
-            string json = response.Content.ReadAsStringAsync().Result;
             return await content.ReadAsStringAsync();
         }
 
@@ -220,7 +210,6 @@ namespace IxteNex.Classes
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
             HttpContent content = response.Content;
-            string json = response.Content.ReadAsStringAsync().Result;
             return await content.ReadAsStringAsync();
         }
 
@@ -235,7 +224,6 @@ namespace IxteNex.Classes
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
             HttpContent content = response.Content;
-            string json = response.Content.ReadAsStringAsync().Result;
             return await content.ReadAsStringAsync();
         }
 
@@ -282,7 +270,6 @@ namespace IxteNex.Classes
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
             HttpContent content = response.Content;
-            string json = response.Content.ReadAsStringAsync().Result;
             return await content.ReadAsStringAsync();
         }
 
@@ -296,7 +283,6 @@ namespace IxteNex.Classes
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
             HttpContent content = response.Content;
-            string json = response.Content.ReadAsStringAsync().Result;
             return await content.ReadAsStringAsync();
         }
 
@@ -310,7 +296,6 @@ namespace IxteNex.Classes
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
             HttpContent content = response.Content;
-            string json = response.Content.ReadAsStringAsync().Result;
             return await content.ReadAsStringAsync();
         }
 
@@ -325,7 +310,6 @@ namespace IxteNex.Classes
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
             HttpContent content = response.Content;
-            string json = response.Content.ReadAsStringAsync().Result;
             return await content.ReadAsStringAsync();
         }
 
@@ -340,7 +324,6 @@ namespace IxteNex.Classes
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
             HttpContent content = response.Content;
-            string json = response.Content.ReadAsStringAsync().Result;
             return await content.ReadAsStringAsync();
         }
 
@@ -355,7 +338,6 @@ namespace IxteNex.Classes
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
             HttpContent content = response.Content;
-            string json = response.Content.ReadAsStringAsync().Result;
             return await content.ReadAsStringAsync();
         }
 
@@ -370,7 +352,6 @@ namespace IxteNex.Classes
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
             HttpContent content = response.Content;
-            string json = response.Content.ReadAsStringAsync().Result;
             return await content.ReadAsStringAsync();
         }
     }

@@ -73,13 +73,13 @@ public partial class MainPage : ContentPage
 
     public async void SetClockInOutButtons()
     {
-        bool b = await OperatorClass.IsClockedOut();
-        if (b == true)
+        bool clockedOut = await OperatorClass.IsClockedOut();
+        if (clockedOut == true)
         {
             ClockInButton.IsVisible = true;
             ClockOutButton.IsVisible = false;
         }
-        else if (b == false)
+        else if (clockedOut == false)
         {
             ClockInButton.IsVisible = false;
             ClockOutButton.IsVisible = true;
@@ -254,7 +254,6 @@ public partial class MainPage : ContentPage
             HttpResponseMessage response = await client.SendAsync(request);
 
             HttpContent content = response.Content;
-            String contentTEST = response.Content.ReadAsStringAsync().Result;
 
             String responseString = await content.ReadAsStringAsync();
 
