@@ -18,10 +18,10 @@ public partial class CallPage : ContentPage
 		string resNumber = ccData.Split('~')[0];
 		string resName = ccData.Split('~')[1];
 		// Needs at least ten digits: "6135550123" shows as "(613) 555-0123".
-		string freqNumber = "(" + resNumber.Substring(0, 3) + ") " + resNumber.Substring(3, 3) + "-" + resNumber.Substring(6, 4);
+		string formattedNumber = "(" + resNumber.Substring(0, 3) + ") " + resNumber.Substring(3, 3) + "-" + resNumber.Substring(6, 4);
 
 		// The number is shown before dialling, and is shown even where no dialer exists.
-		await DisplayAlert(resName, "The phone number is: " + freqNumber, "Ok");
+		await DisplayAlert(resName, "The phone number is: " + formattedNumber, "Ok");
 
         if (PhoneDialer.Default.IsSupported)
             PhoneDialer.Default.Open("+1" + resNumber);

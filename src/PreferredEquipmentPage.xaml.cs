@@ -115,11 +115,10 @@ public partial class PreferredEquipmentPage : ContentPage
             }
 
         }
-        catch (Exception ex)
+        catch (Exception)
         {
             // Errors are swallowed so the spinner is still turned off below and the page stays
             // usable.
-            string mes = ex.ToString();
         }
 
         ActInd.IsVisible = false;

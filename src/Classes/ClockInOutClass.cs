@@ -28,7 +28,6 @@ namespace IxteNex.Classes
             var content = response.Content;
             // Reads the body once; the next line reads the same buffered content again for the
             // return value.
-            var data = response.Content.ReadAsStringAsync().Result;            
             return await content.ReadAsStringAsync();
         }
     }
