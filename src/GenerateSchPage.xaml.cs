@@ -186,16 +186,16 @@ public partial class GenerateSchPage : ContentPage
                             // Each entry is '~'-separated as barcode~type~id~start~end. Only the
                             // first entry fills the labels, and a shorter entry would throw
                             // IndexOutOfRangeException here.
-                            string bar = x.Split('~')[0];
-                            string ty = x.Split('~')[1];
+                            string barcode = x.Split('~')[0];
+                            string type = x.Split('~')[1];
                             string id = x.Split('~')[2];
 
                             startTimeOpenLabel.Text = x.Split('~')[3];
                             endTimeOpenLabel.Text = x.Split('~')[4];
 
-                            machineOpenLabel.Text = bar + " " + ty + " " + id;
+                            machineOpenLabel.Text = barcode + " " + type + " " + id;
 
-                            lastBarcode = bar;
+                            lastBarcode = barcode;
                         }
 
                         // Every entry, the first included, is kept in pkList and sent whole when

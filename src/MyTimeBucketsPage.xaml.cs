@@ -21,16 +21,16 @@ public partial class MyTimeBucketsPage : ContentPage
 	/// </summary>
 	private void AssignTestData()
 	{
-        TimeBucketsClass TimeBucketsClassBucket1 = new TimeBucketsClass();
-        TimeBucketsClass TimeBucketsClassBucket2 = new TimeBucketsClass();
-        TimeBucketsClass TimeBucketsClassBucket3 = new TimeBucketsClass();
+        TimeBucketsClass bucket1 = new TimeBucketsClass();
+        TimeBucketsClass bucket2 = new TimeBucketsClass();
+        TimeBucketsClass bucket3 = new TimeBucketsClass();
 
         List<TimeBucketsClass> buckets = new List<TimeBucketsClass>();
-        TimeBucketsClassBucket1.PK = "1";
+        bucket1.PK = "1";
 
-        buckets.Add(TimeBucketsClassBucket1);
-        buckets.Add(TimeBucketsClassBucket2);
-        buckets.Add(TimeBucketsClassBucket3);
+        buckets.Add(bucket1);
+        buckets.Add(bucket2);
+        buckets.Add(bucket3);
 
         BindingContext = buckets;
 
@@ -49,8 +49,8 @@ public partial class MyTimeBucketsPage : ContentPage
         List<TimeBucketsClass> AssignedBuckets;
         try
         {
-            var respsonse = await httpClient.SendAsync(sendRequest);
-            var content = await respsonse.Content.ReadAsStringAsync();
+            var response = await httpClient.SendAsync(sendRequest);
+            var content = await response.Content.ReadAsStringAsync();
             AssignedBuckets = JsonConvert.DeserializeObject<List<TimeBucketsClass>>(content);
         }
         catch (Exception)
@@ -85,7 +85,6 @@ public partial class MyTimeBucketsPage : ContentPage
             HttpClient httpClient = new();
             var response = await httpClient.SendAsync(sendRequest);
             var content = response.Content;
-            var Content = response.Content.ReadAsStringAsync().Result;
             var rawResult = await content.ReadAsStringAsync();
             if (response.IsSuccessStatusCode)
             {

@@ -26,23 +26,23 @@ public partial class TimeBucketsPage : ContentPage
 
     private void AssignTestData()
     {
-        TimeBucketsClass J1 = new TimeBucketsClass();
-        J1.PK = "1";
+        TimeBucketsClass bucket1 = new TimeBucketsClass();
+        bucket1.PK = "1";
 
-        TimeBucketsClass J2 = new TimeBucketsClass();
-        J2.PK = "2";
+        TimeBucketsClass bucket2 = new TimeBucketsClass();
+        bucket2.PK = "2";
 
-        TimeBucketsClass J3 = new TimeBucketsClass();
-        J3.PK = "3";
+        TimeBucketsClass bucket3 = new TimeBucketsClass();
+        bucket3.PK = "3";
 
-        List<TimeBucketsClass> ideas = new List<TimeBucketsClass>();
+        List<TimeBucketsClass> buckets = new List<TimeBucketsClass>();
 
 
-        ideas.Add(J1);
-        ideas.Add(J2);
-        ideas.Add(J3);
+        buckets.Add(bucket1);
+        buckets.Add(bucket2);
+        buckets.Add(bucket3);
         // Assigning ListView its itemssource.
-        BindingContext = ideas;
+        BindingContext = buckets;
 
     }
 
@@ -59,33 +59,32 @@ public partial class TimeBucketsPage : ContentPage
         request.Headers.Add("Key", Functions.Key);
         HttpClient httpClient = new HttpClient();
 
-        List<TimeBucketsClass> ideas = new List<TimeBucketsClass>();
+        List<TimeBucketsClass> buckets = new List<TimeBucketsClass>();
         try
         {
             var response = await httpClient.SendAsync(request);
-            var answer2 = await response.Content.ReadAsStringAsync();
-            ideas = JsonConvert.DeserializeObject<List<TimeBucketsClass>>(answer2);
-            foreach (var idea in ideas)
+            var json = await response.Content.ReadAsStringAsync();
+            buckets = JsonConvert.DeserializeObject<List<TimeBucketsClass>>(json);
+            foreach (var bucket in buckets)
             {
                // Max arrives as a string in the JSON, so Convert.ToInt32 throws if it is not a whole
                // number.
-               int Mycalc = Convert.ToInt32(idea.Max);
-                int Calc;
+               int max = Convert.ToInt32(bucket.Max);
+                int open;
                 // If the count request fails, the reply is "?", and the open spots show "?" too.
-                var answer3 = await GetBucketCount(idea.PK);
+                var usedSpots = await GetBucketCount(bucket.PK);
                 // The server reply is taken as the number of spots in use. For example, Max "10" and a
                 // reply of "3" give Open "7".
-                if (int.TryParse(answer3, out int used))
+                if (int.TryParse(usedSpots, out int used))
                 {
-                    Calc = Mycalc - used;
-                    idea.Open = Calc.ToString();
+                    open = max - used;
+                    bucket.Open = open.ToString();
                 }
                 else
                 {
-                    idea.Open = "?";
+                    bucket.Open = "?";
                 }
             }
-            var stringResult = response.Content.ReadAsStringAsync().Result;
         }
         catch (Exception)
         {
@@ -95,10 +94,10 @@ public partial class TimeBucketsPage : ContentPage
 
         // The ListView binds its ItemsSource to the BindingContext itself, so the context must be
         // the list before the XAML loads.
-        BindingContext = ideas;
+        BindingContext = buckets;
         InitializeComponent();
 
-        return ideas;
+        return buckets;
 
     }
 
@@ -125,7 +124,6 @@ public partial class TimeBucketsPage : ContentPage
             return "?";
         }
         var answer = await response.Content.ReadAsStringAsync();
-        var stringResult = response.Content.ReadAsStringAsync().Result;
 
         if (response.IsSuccessStatusCode)
         {
@@ -151,7 +149,6 @@ public partial class TimeBucketsPage : ContentPage
         HttpClient httpClient = new HttpClient();
 
         var response = await httpClient.SendAsync(request);
-        var stringResult = response.Content.ReadAsStringAsync().Result;
 
         if (response.IsSuccessStatusCode)
         {
@@ -181,10 +178,10 @@ public partial class TimeBucketsPage : ContentPage
         TimeBucketsClass BucketSelected = (TimeBucketsClass)BucketsListView.SelectedItem;
         if (await DisplayAlert("Bucket Selected", "Start Time: " + BucketSelected.Starttime + " ...... Are you sure you want to be assigned this time bucket?", "Yes", "No"))
         {
-            var BucketOpenSpots = await GetBucketCount(BucketSelected.PK);
+            var usedSpots = await GetBucketCount(BucketSelected.PK);
            
             // The reply is the number of spots in use; the bucket is full once that reaches Max.
-            if (!int.TryParse(BucketOpenSpots, out int used))
+            if (!int.TryParse(usedSpots, out int used))
             {
                 await DisplayAlert("Error", "You have not been assigned to a bucket. Please try again.", "OK");
             }
