@@ -46,9 +46,9 @@ public partial class ChemUsagePage : ContentPage
         string crewIdResult = await OperatorClass.GetCurrentCrewID(App.OperatorUnique);
         // Results are "status~message" strings; index 1 assumes a "~" is present whenever the
         // status is "Fail".
-        if (crewIdResult.Split(Convert.ToChar("~"))[0] == "Fail")
+        if (crewIdResult.Split('~')[0] == "Fail")
         {
-            await DisplayAlert("Error!", crewIdResult.Split(Convert.ToChar("~"))[1], "Ok");
+            await DisplayAlert("Error!", crewIdResult.Split('~')[1], "Ok");
             await Navigation.PopToRootAsync();
             return;
         }
@@ -66,9 +66,9 @@ public partial class ChemUsagePage : ContentPage
         {
             // A failure arrives as a single item whose ChemType carries "Fail~message", so only
             // the first item is checked.
-            if (chemTypes[0].ChemType.Split(Convert.ToChar("~"))[0] == "Fail")
+            if (chemTypes[0].ChemType.Split('~')[0] == "Fail")
             {
-                await DisplayAlert("Error!", chemTypes[0].ChemType.Split(Convert.ToChar("~"))[1], "Ok");
+                await DisplayAlert("Error!", chemTypes[0].ChemType.Split('~')[1], "Ok");
                 await Navigation.PopToRootAsync();
             }
             else
@@ -99,9 +99,9 @@ public partial class ChemUsagePage : ContentPage
     private async void FillSolidPicker()
     {
         string crewIdResult = await OperatorClass.GetCurrentCrewID(App.OperatorUnique);
-        if (crewIdResult.Split(Convert.ToChar("~"))[0] == "Fail")
+        if (crewIdResult.Split('~')[0] == "Fail")
         {
-            await DisplayAlert("Error!", crewIdResult.Split(Convert.ToChar("~"))[1], "Ok");
+            await DisplayAlert("Error!", crewIdResult.Split('~')[1], "Ok");
             await Navigation.PopToRootAsync();
             return;
         }
@@ -114,9 +114,9 @@ public partial class ChemUsagePage : ContentPage
         List<ChemClass> chemTypes = await ChemClass.GetChemTypes(App.OperatorUnique, "Solid", crewID);
         if (chemTypes.Count > 0)
         {
-            if (chemTypes[0].ChemType.Split(Convert.ToChar("~"))[0] == "Fail")
+            if (chemTypes[0].ChemType.Split('~')[0] == "Fail")
             {
-                await DisplayAlert("Error!", chemTypes[0].ChemType.Split(Convert.ToChar("~"))[1], "Ok");
+                await DisplayAlert("Error!", chemTypes[0].ChemType.Split('~')[1], "Ok");
                 await Navigation.PopToRootAsync();
             }
             else
@@ -162,15 +162,15 @@ public partial class ChemUsagePage : ContentPage
                 string addChemResult = await ChemClass.AddChemEntry(SolidChemAmountEntry.Text, crewID, SolidAreaAppliedEntry.Text, App.OperatorUnique, solidChemPriceAmount);
                 // Only "Ok" before the "~" counts as success; any other status shows the message
                 // after the "~" and keeps the page open for retry.
-                if (addChemResult.Split(Convert.ToChar("~"))[0] == "Ok")
+                if (addChemResult.Split('~')[0] == "Ok")
                 {
-                    await DisplayAlert("Success!", addChemResult.Split(Convert.ToChar("~"))[1], "Ok");
+                    await DisplayAlert("Success!", addChemResult.Split('~')[1], "Ok");
                     // On success the page returns to root rather than to the previous page.
                     await Navigation.PopToRootAsync();
                 }
                 else
                 {
-                    await DisplayAlert("Failed!", addChemResult.Split(Convert.ToChar("~"))[1], "Ok");
+                    await DisplayAlert("Failed!", addChemResult.Split('~')[1], "Ok");
                 }
             }
             else
@@ -214,14 +214,14 @@ public partial class ChemUsagePage : ContentPage
                 {
                     // The computed difference is sent as the amount, not either raw meter reading.
                     string addChemResult = await ChemClass.AddChemEntry(totalAmount.ToString(), crewID, LiquidAreaAppliedEntry.Text, App.OperatorUnique, liquidChemPriceAmount);
-                    if (addChemResult.Split(Convert.ToChar("~"))[0] == "Ok")
+                    if (addChemResult.Split('~')[0] == "Ok")
                     {
-                        await DisplayAlert("Success!", addChemResult.Split(Convert.ToChar("~"))[1], "Ok");
+                        await DisplayAlert("Success!", addChemResult.Split('~')[1], "Ok");
                         await Navigation.PopToRootAsync();
                     }
                     else
                     {
-                        await DisplayAlert("Failed!", addChemResult.Split(Convert.ToChar("~"))[1], "Ok");
+                        await DisplayAlert("Failed!", addChemResult.Split('~')[1], "Ok");
                     }
                 }
             }

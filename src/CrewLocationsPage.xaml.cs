@@ -18,10 +18,10 @@ public partial class CrewLocationsPage : ContentPage
         CrewPicker.Items.Add("Select A Crew Here");
         List<CrewClass> list = await EquipmentClass.GetLocationNamesList();
         
-        foreach (CrewClass id in list)
+        foreach (CrewClass crew in list)
         {
             // Dictionary.Add throws if two crews share a LocationAreaPK.
-            locationIDNameKey.Add(id.LocationAreaPK, id.CrewName);
+            locationIDNameKey.Add(crew.LocationAreaPK, crew.CrewName);
         }
 
         foreach (string s in locationIDNameKey.Values)

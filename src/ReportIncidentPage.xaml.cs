@@ -102,7 +102,6 @@ public partial class ReportIncidentPage : ContentPage
             var httpResponse = await httpClient.SendAsync(httpRequest);
 
             var requestResult = httpResponse.Content;
-            var resultSync = httpResponse.Content.ReadAsStringAsync().Result;
             result = await requestResult.ReadAsStringAsync();
         }
         catch (Exception)

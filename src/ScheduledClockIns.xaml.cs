@@ -261,12 +261,12 @@ public partial class ScheduledClockIns : ContentPage
         }
     }
 
-    internal class kl : ClockInRowTemplate { }
-    internal class km : ClockInRowTemplate { }
-    internal class kn : ClockInRowTemplate { }
-    internal class ko : ClockInRowTemplate { }
-    internal class kp : ClockInRowTemplate { }
-    internal class kq : ClockInRowTemplate { }
-    internal class kr : ClockInRowTemplate { }
-    internal class ks : ClockInRowTemplate { }
+    internal class CurrentHourRowTemplate : ClockInRowTemplate { }
+    internal class NextHour1RowTemplate : ClockInRowTemplate { }
+    internal class NextHour2RowTemplate : ClockInRowTemplate { }
+    internal class NextHour3RowTemplate : ClockInRowTemplate { }
+    internal class NextHour4RowTemplate : ClockInRowTemplate { }
+    internal class NextHour5RowTemplate : ClockInRowTemplate { }
+    internal class NextHour6RowTemplate : ClockInRowTemplate { }
+    internal class NextHour7RowTemplate : ClockInRowTemplate { }
 }

@@ -239,7 +239,7 @@ private void InitializeComponent()
 
 	var __DataTemplate_1 = _DataTemplate_1;
 
-	var __mapper_1 = new global::IxteNex.ScheduledClockIns.kl();
+	var __mapper_1 = new global::IxteNex.ScheduledClockIns.CurrentHourRowTemplate();
 	__mapper_1._scope0 = __namescope;
 	__mapper_1._scope1 = __namescope;
 	__mapper_1._scope2 = __namescope;
@@ -423,7 +423,7 @@ private void InitializeComponent()
 
 	var __DataTemplate_2 = _DataTemplate_2;
 
-	var __mapper_2 = new global::IxteNex.ScheduledClockIns.km();
+	var __mapper_2 = new global::IxteNex.ScheduledClockIns.NextHour1RowTemplate();
 	__mapper_2._scope0 = __namescope;
 	__mapper_2._scope1 = __namescope;
 	__mapper_2._scope2 = __namescope;
@@ -607,7 +607,7 @@ private void InitializeComponent()
 
 	var __DataTemplate_3 = _DataTemplate_3;
 
-	var __mapper_3 = new global::IxteNex.ScheduledClockIns.kn();
+	var __mapper_3 = new global::IxteNex.ScheduledClockIns.NextHour2RowTemplate();
 	__mapper_3._scope0 = __namescope;
 	__mapper_3._scope1 = __namescope;
 	__mapper_3._scope2 = __namescope;
@@ -791,7 +791,7 @@ private void InitializeComponent()
 
 	var __DataTemplate_4 = _DataTemplate_4;
 
-	var __mapper_4 = new global::IxteNex.ScheduledClockIns.ko();
+	var __mapper_4 = new global::IxteNex.ScheduledClockIns.NextHour3RowTemplate();
 	__mapper_4._scope0 = __namescope;
 	__mapper_4._scope1 = __namescope;
 	__mapper_4._scope2 = __namescope;
@@ -975,7 +975,7 @@ private void InitializeComponent()
 
 	var __DataTemplate_5 = _DataTemplate_5;
 
-	var __mapper_5 = new global::IxteNex.ScheduledClockIns.kp();
+	var __mapper_5 = new global::IxteNex.ScheduledClockIns.NextHour4RowTemplate();
 	__mapper_5._scope0 = __namescope;
 	__mapper_5._scope1 = __namescope;
 	__mapper_5._scope2 = __namescope;
@@ -1159,7 +1159,7 @@ private void InitializeComponent()
 
 	var __DataTemplate_6 = _DataTemplate_6;
 
-	var __mapper_6 = new global::IxteNex.ScheduledClockIns.kq();
+	var __mapper_6 = new global::IxteNex.ScheduledClockIns.NextHour5RowTemplate();
 	__mapper_6._scope0 = __namescope;
 	__mapper_6._scope1 = __namescope;
 	__mapper_6._scope2 = __namescope;
@@ -1343,7 +1343,7 @@ private void InitializeComponent()
 
 	var __DataTemplate_7 = _DataTemplate_7;
 
-	var __mapper_7 = new global::IxteNex.ScheduledClockIns.kr();
+	var __mapper_7 = new global::IxteNex.ScheduledClockIns.NextHour6RowTemplate();
 	__mapper_7._scope0 = __namescope;
 	__mapper_7._scope1 = __namescope;
 	__mapper_7._scope2 = __namescope;
@@ -1527,7 +1527,7 @@ private void InitializeComponent()
 
 	var __DataTemplate_8 = _DataTemplate_8;
 
-	var __mapper_8 = new global::IxteNex.ScheduledClockIns.ks();
+	var __mapper_8 = new global::IxteNex.ScheduledClockIns.NextHour7RowTemplate();
 	__mapper_8._scope0 = __namescope;
 	__mapper_8._scope1 = __namescope;
 	__mapper_8._scope2 = __namescope;

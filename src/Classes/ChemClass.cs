@@ -52,8 +52,8 @@ namespace IxteNex.Classes
             catch { }
             // Any reply that is not "Fail" must be a JSON array of ChemClass, or deserialization
             // throws.
-            List<ChemClass> jobSites = JsonConvert.DeserializeObject<List<ChemClass>>(data);
-            return jobSites;
+            List<ChemClass> chemTypes = JsonConvert.DeserializeObject<List<ChemClass>>(data);
+            return chemTypes;
 
         }
         /// <summary>
