@@ -24,7 +24,6 @@ public partial class EditBirthdatePage : ContentPage
 
 		HttpClient client = new HttpClient();
 		HttpResponseMessage response = await Classes.Functions.Send(client, request);
-        var content = response.Content.ReadAsStringAsync().Result;
 
 		if (response.IsSuccessStatusCode == true)
 		{

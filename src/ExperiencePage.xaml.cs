@@ -39,17 +39,16 @@ public partial class ExperiencePage : ContentPage
             var response = await client.SendAsync(request);
             var content = response.Content;
 
-            string responseString = response.Content.ReadAsStringAsync().Result;
 
             // The body is parsed before the status check, so an error body that is not a JSON list
             // throws and ends in the connection alert rather than the server alert.
-            var Exp = new List<ExpClass> { JsonConvert.DeserializeObject<ExpClass>(await content.ReadAsStringAsync()) };
+            var experience = new List<ExpClass> { JsonConvert.DeserializeObject<ExpClass>(await content.ReadAsStringAsync()) };
             if (response.IsSuccessStatusCode)
             {
                 // Each item overwrites the switches, so with several items only the last one
                 // decides; with an empty list no switch changes, but the labels below are still
                 // set from their current state.
-                foreach (var item in Exp)
+                foreach (var item in experience)
                 {
                     // Setting IsToggled here raises the matching Toggled handler, so loading saved
                     // values also sends each value back to the server, and a true Trucking value
@@ -255,7 +254,6 @@ public partial class ExperiencePage : ContentPage
             var client = new HttpClient();
             var response = await client.SendAsync(request);
 
-            var responseString = response.Content.ReadAsStringAsync().Result;
 
             // Only the status code is checked here; the body is read but not used.
             if (!response.IsSuccessStatusCode)
@@ -309,7 +307,6 @@ public partial class ExperiencePage : ContentPage
             var client = new HttpClient();
             var response = await client.SendAsync(request);
 
-            var responseString = response.Content.ReadAsStringAsync().Result;
 
             if (!response.IsSuccessStatusCode)
             {
@@ -362,7 +359,6 @@ public partial class ExperiencePage : ContentPage
             var client = new HttpClient();
             var response = await client.SendAsync(request);
 
-            var responseString = response.Content.ReadAsStringAsync().Result;
 
             if (!response.IsSuccessStatusCode)
             {
@@ -413,7 +409,6 @@ public partial class ExperiencePage : ContentPage
             var client = new HttpClient();
             var response = await client.SendAsync(request);
 
-            var responseString = response.Content.ReadAsStringAsync().Result;
 
             if (!response.IsSuccessStatusCode)
             {
@@ -464,7 +459,6 @@ public partial class ExperiencePage : ContentPage
             var client = new HttpClient();
             var response = await client.SendAsync(request);
 
-            var responseString = response.Content.ReadAsStringAsync().Result;
 
             if (!response.IsSuccessStatusCode)
             {
@@ -515,7 +509,6 @@ public partial class ExperiencePage : ContentPage
             var client = new HttpClient();
             var response = await client.SendAsync(request);
 
-            var responseString = response.Content.ReadAsStringAsync().Result;
 
             if (!response.IsSuccessStatusCode)
             {

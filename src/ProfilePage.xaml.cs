@@ -39,9 +39,8 @@ public partial class ProfilePage : ContentPage
 				return;
 			}
 		}
-		catch (Exception ex)
+		catch (Exception)
 		{
-            string s = ex.ToString();
 			await DisplayAlert("Error!", "Error getting profile check connection.", "Ok");
 			return;
 		}
@@ -102,7 +101,6 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("Name", result);
 			HttpClient client = new HttpClient();
 			HttpResponseMessage response = await Functions.Send(client, request);
-			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
 				await DisplayAlert("Success!", "Your information has been updated.", "Ok");
@@ -128,7 +126,6 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("Address", result);
 			HttpClient client = new HttpClient();
 			HttpResponseMessage response = await Functions.Send(client, request);
-			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
 				await DisplayAlert("Success!", "Your information has been updated.", "Ok");
@@ -154,7 +151,6 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("City", result);
 			HttpClient client = new HttpClient();
 			HttpResponseMessage response = await Functions.Send(client, request);
-			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
 				await DisplayAlert("Success!", "Your information has been updated.", "Ok");
@@ -180,7 +176,6 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("State", result);
 			HttpClient client = new HttpClient();
 			HttpResponseMessage response = await Functions.Send(client, request);
-			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
 				await DisplayAlert("Success!", "Your information has been updated.", "Ok");
@@ -206,7 +201,6 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("Zip", result);
 			HttpClient client = new HttpClient();
 			HttpResponseMessage response = await Functions.Send(client, request);
-			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
 				await DisplayAlert("Success!", "Your information has been updated.", "Ok");
@@ -236,7 +230,6 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("AirportID", result);
 			HttpClient client = new HttpClient();
 			HttpResponseMessage response = await Functions.Send(client, request);
-			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
 				await DisplayAlert("Success!", "Your information has been updated.", "Ok");
@@ -262,7 +255,6 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("DriversID", result);
 			HttpClient client = new HttpClient();
 			HttpResponseMessage response = await Functions.Send(client, request);
-			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
 				await DisplayAlert("Success!", "Your information has been updated.", "Ok");
@@ -292,7 +284,6 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("ID", App.OperatorUnique);
 			HttpClient client = new HttpClient();
 			HttpResponseMessage response = await Functions.Send(client, request);
-			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
 				await DisplayAlert("Success!", "Your information has been updated, you will now be logged out.", "Ok");
@@ -346,7 +337,6 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("HaveCDL", haveCDL.ToString());
 			HttpClient client = new HttpClient();
 			HttpResponseMessage response = await client.SendAsync(request);
-			string content = response.Content.ReadAsStringAsync().Result;
 			if (!response.IsSuccessStatusCode)
 			{
 				await DisplayAlert("Error", "Server Error. Update not sent, please check connection and try again", "OK");
@@ -370,7 +360,6 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("SS", result);
 			HttpClient client = new HttpClient();
 			HttpResponseMessage response = await Functions.Send(client, request);
-			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
 				await DisplayAlert("Success!", "Your information has been updated.", "Ok");
@@ -396,7 +385,6 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("EmgContact", result);
 			HttpClient client = new HttpClient();
 			HttpResponseMessage response = await Functions.Send(client, request);
-			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
 				await DisplayAlert("Success!", "Your information has been updated.", "Ok");
@@ -422,7 +410,6 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("EmgContactPhone", result);
 			HttpClient client = new HttpClient();
 			HttpResponseMessage response = await Functions.Send(client, request);
-			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
 				await DisplayAlert("Success!", "Your information has been updated.", "Ok");
@@ -448,7 +435,6 @@ public partial class ProfilePage : ContentPage
 			request.Headers.Add("EmailAddr", result);
 			HttpClient client = new HttpClient();
 			HttpResponseMessage response = await Functions.Send(client, request);
-			string content = response.Content.ReadAsStringAsync().Result;
 			if (response.IsSuccessStatusCode)
 			{
 				await DisplayAlert("Success!", "Your information has been updated.", "Ok");
@@ -488,8 +474,8 @@ public partial class ProfilePage : ContentPage
 	}
 	private async void LocationResetClicked(object sender, EventArgs e)
 	{
-		bool l = await DisplayAlert("Location Reset", "Do you want to reset your location?", "Ok", "No");
-		if (l)
+		bool reset = await DisplayAlert("Location Reset", "Do you want to reset your location?", "Ok", "No");
+		if (reset)
 		{
 			await OperatorClass.IsOperatorClockedIn();
 			await DisplayAlert("Location Reset", "Location has been reset", "Ok");

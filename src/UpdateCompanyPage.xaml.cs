@@ -43,7 +43,6 @@ public partial class UpdateCompanyPage : ContentPage
             request.Headers.Add("Company", CompanyPicker.SelectedItem.ToString());
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
-            var response1 = response.Content.ReadAsStringAsync().Result;
 
             // Success here depends only on the HTTP status code; the body text is read but not
             // checked.

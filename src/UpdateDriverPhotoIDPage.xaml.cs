@@ -83,7 +83,6 @@ public partial class UpdateDriverPhotoIDPage : ContentPage
         HttpClient client = new HttpClient();
 
         HttpResponseMessage response = await Functions.Send(client, message);
-        string result = response.Content.ReadAsStringAsync().Result;
 
         if (response.IsSuccessStatusCode)
         {

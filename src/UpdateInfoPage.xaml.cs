@@ -126,8 +126,6 @@ public partial class UpdateInfoPage : ContentPage
 
             // The birthdate goes out in the device's short date format, so the text depends on the
             // culture set on the device.
-            var bdate = info.Birthdate;
-
             var json = JsonConvert.SerializeObject(info);
 
             request.Content = new StringContent(json);
@@ -137,7 +135,6 @@ public partial class UpdateInfoPage : ContentPage
 
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
-            var responseContent = response.Content.ReadAsStringAsync().Result;
 
             if (response.IsSuccessStatusCode)
             {

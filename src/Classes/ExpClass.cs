@@ -35,10 +35,8 @@ namespace IxteNex.Classes
             request.Headers.Add("Type", "GetExperience");
             request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("userID", App.OperatorUnique);
-            var thePhone = App.UserPhone;
             HttpResponseMessage response = await httpClient.SendAsync(request);
             var content = response.Content;
-            var data = response.Content.ReadAsStringAsync().Result;            
             string contentString = await content.ReadAsStringAsync();
             var expMatrix = JsonConvert.DeserializeObject<ExpClass>(contentString);
             return expMatrix;
@@ -63,7 +61,6 @@ namespace IxteNex.Classes
                 request.Headers.Add("isCert", isCert.ToString());
                 request.Headers.Add("expType", expType);
                 HttpResponseMessage response = await httpClient.SendAsync(request);
-                string result = response.Content.ReadAsStringAsync().Result;
             }
             catch (Exception e)
             {

@@ -29,11 +29,9 @@ namespace IxteNex.Classes
             request.Headers.Add("Type", "GetProfileInfo");
             request.Headers.Add("Key", Functions.Key);
             request.Headers.Add("Phone", App.UserPhone);
-            string userphone = App.UserPhone;
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
             HttpContent content = response.Content;
-            string json = response.Content.ReadAsStringAsync().Result;
             // No profile (null) when the server fails or finds none for the number.
             if (!response.IsSuccessStatusCode)
             {

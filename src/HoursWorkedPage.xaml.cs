@@ -61,10 +61,10 @@ public partial class HoursWorkedPage : ContentPage
         try
         {
             HttpResponseMessage response = await httpClient.SendAsync(httpRequestMessage);
-            var objects = response.Content;
+            var content = response.Content;
 
-            var foo = await objects.ReadAsStringAsync();
-            clockInOutLog = JsonConvert.DeserializeObject<List<ClockInOutClass>>(foo);
+            var json = await content.ReadAsStringAsync();
+            clockInOutLog = JsonConvert.DeserializeObject<List<ClockInOutClass>>(json);
         }
         catch (Exception)
         {
@@ -151,19 +151,19 @@ public partial class HoursWorkedPage : ContentPage
 
 
             // Both counts are requested again here, so each reaches the service twice per call.
-            string GetConfCalls = await GetConfirmedCalls();
-            string GetCanCal = await GetCancelledCalls();
+            string confirmedReply = await GetConfirmedCalls();
+            string cancelledReply = await GetCancelledCalls();
 
-            double ConCall = Convert.ToDouble(GetConfCalls);
-            double CanCall = Convert.ToDouble(GetCanCal);
+            double confirmed = Convert.ToDouble(confirmedReply);
+            double cancelled = Convert.ToDouble(cancelledReply);
 
             // Share of confirmed calls not cancelled, for example 20 confirmed and 5 cancelled
             // gives 75.
-            double PercentCall = (ConCall - CanCall) / ConCall;
-            PercentCall = PercentCall * 100;
+            double percent = (confirmed - cancelled) / confirmed;
+            percent = percent * 100;
 
             // The "#.##" format drops trailing zeros, so 75 shows as "75 % ".
-            ConfirmedCallLabel.Text = PercentCall.ToString("#.##") + " % ";
+            ConfirmedCallLabel.Text = percent.ToString("#.##") + " % ";
 
 
         }
