@@ -16,8 +16,8 @@ public partial class CBadgePage : ContentPage
     /// </summary>
     public async void AssetCheck()
     {
-        bool Output = await CheckIfHasBadge();
-        if (Output)
+        bool hasBadge = await CheckIfHasBadge();
+        if (hasBadge)
         {
             RequestBadgeBtn.IsEnabled = false;
             RequestBadgeBtn.IsVisible = false;

@@ -34,11 +34,11 @@ public partial class RequestTrainingPage : ContentPage
             request.Headers.Add("id", App.OperatorUnique);
             request.Headers.Add("desc", desc);
 
-            HttpClient HttpClient = new HttpClient();
+            HttpClient client = new HttpClient();
             string responseContent;
             try
             {
-                HttpResponseMessage response = await HttpClient.SendAsync(request);
+                HttpResponseMessage response = await client.SendAsync(request);
 
                 responseContent = await response.Content.ReadAsStringAsync();
             }

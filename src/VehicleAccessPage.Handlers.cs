@@ -30,17 +30,17 @@ namespace IxteNex
 
         private async void VehicleRequest_Clicked(object sender, EventArgs e)
         {
-            var ret = await GetVehicleRequest();
+            var reply = await GetVehicleRequest();
 
-            if (ret == "Nothing")
+            if (reply == "Nothing")
             {
                 await DisplayAlert("Vehicle Request", "There are currently no vehciles available.", "Ok");
                 return;
             }
 
-            var id = ret.Split('~')[0];
-            var loc = ret.Split('~')[1];
-            var code = ret.Split('~')[2];
+            var id = reply.Split('~')[0];
+            var loc = reply.Split('~')[1];
+            var code = reply.Split('~')[2];
 
             await DisplayAlert("Vehicle Request", "Your AssetID is: " + id + ". The location in the key box is spot: " + loc + ". The code to get into the keybox is: " + code,"Ok");
 

@@ -35,17 +35,17 @@ public partial class VerifyTrainingPage
                 var client = new HttpClient();
 
                 HttpResponseMessage response = await client.SendAsync(request);
-                String r = await response.Content.ReadAsStringAsync();
+                String reply = await response.Content.ReadAsStringAsync();
 
-                if(r.Split('~')[0] == "Ok")
+                if(reply.Split('~')[0] == "Ok")
                 {
-                    await DisplayAlert("Training Verified", r.Split('~')[1], "Ok");
+                    await DisplayAlert("Training Verified", reply.Split('~')[1], "Ok");
                     await Navigation.PopAsync();
                     return;
                 }
                 else
                 {
-                    await DisplayAlert("Failed", r.Split('~')[1], "Ok");
+                    await DisplayAlert("Failed", reply.Split('~')[1], "Ok");
                     return;
                 }
             }
