@@ -63,11 +63,11 @@ public partial class MainPage : ContentPage
     {
         if (titleType == 0)
         {
-            this.Title = "SnowHub CALLELOR";
+            this.Title = App.AppName;
         }
         else if (titleType == 1)
         {
-            this.Title = "SnowHub CALLELOR - Scheduling";
+            this.Title = App.AppName + " - Scheduling";
         }
     }
 
@@ -137,7 +137,7 @@ public partial class MainPage : ContentPage
     }
     private async void RefreshPage()
     {
-        await Navigation.PushAsync(new MainPage() { Title = "SnowHub CALLELOR" });
+        await Navigation.PushAsync(new MainPage() { Title = App.AppName });
         Navigation.RemovePage(Navigation.NavigationStack[Navigation.NavigationStack.Count - 2]);
     }
 

@@ -54,7 +54,7 @@ public partial class MainPage : ContentPage {
     }
     async void SetupAppName()
     {
-        String appName = "SnowHub CALLELOR";
+        String appName = App.AppName;
         // The name must contain a space. The title shows the first two words joined by a
         // snowflake.
         TitleLabel.Text = appName.Split(' ')[0] + "🌨" + appName.Split(' ')[1];
