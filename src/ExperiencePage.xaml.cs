@@ -39,7 +39,6 @@ public partial class ExperiencePage : ContentPage
             var response = await client.SendAsync(request);
             var content = response.Content;
 
-
             // The body is parsed before the status check, so an error body that is not a JSON list
             // throws and ends in the connection alert rather than the server alert.
             var experience = new List<ExpClass> { JsonConvert.DeserializeObject<ExpClass>(await content.ReadAsStringAsync()) };
@@ -254,8 +253,7 @@ public partial class ExperiencePage : ContentPage
             var client = new HttpClient();
             var response = await client.SendAsync(request);
 
-
-            // Only the status code is checked here; the body is read but not used.
+            // Only the status code is checked here; the body is not used.
             if (!response.IsSuccessStatusCode)
             {
                 await DisplayAlert("Error", "Server Error. Update not sent, please check connection and try again", "OK");
@@ -306,7 +304,6 @@ public partial class ExperiencePage : ContentPage
 
             var client = new HttpClient();
             var response = await client.SendAsync(request);
-
 
             if (!response.IsSuccessStatusCode)
             {
@@ -359,7 +356,6 @@ public partial class ExperiencePage : ContentPage
             var client = new HttpClient();
             var response = await client.SendAsync(request);
 
-
             if (!response.IsSuccessStatusCode)
             {
                 await DisplayAlert("Error", "Server Error. Update not sent, please check connection and try again", "OK");
@@ -408,7 +404,6 @@ public partial class ExperiencePage : ContentPage
 
             var client = new HttpClient();
             var response = await client.SendAsync(request);
-
 
             if (!response.IsSuccessStatusCode)
             {
@@ -459,7 +454,6 @@ public partial class ExperiencePage : ContentPage
             var client = new HttpClient();
             var response = await client.SendAsync(request);
 
-
             if (!response.IsSuccessStatusCode)
             {
                 await DisplayAlert("Error", "Server Error. Update not sent, please check connection and try again", "OK");
@@ -508,7 +502,6 @@ public partial class ExperiencePage : ContentPage
 
             var client = new HttpClient();
             var response = await client.SendAsync(request);
-
 
             if (!response.IsSuccessStatusCode)
             {

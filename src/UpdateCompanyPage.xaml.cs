@@ -44,8 +44,7 @@ public partial class UpdateCompanyPage : ContentPage
             HttpClient client = new HttpClient();
             HttpResponseMessage response = await client.SendAsync(request);
 
-            // Success here depends only on the HTTP status code; the body text is read but not
-            // checked.
+            // Success here depends only on the HTTP status code; the body text is not checked.
             if (response.IsSuccessStatusCode)
             {
                 await DisplayAlert("Success!", "Your information has been updated.", "Ok");

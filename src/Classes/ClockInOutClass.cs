@@ -26,8 +26,6 @@ namespace IxteNex.Classes
             request.Headers.Add("userLatLong", userLatLong);
             HttpResponseMessage response = await httpClient.SendAsync(request);
             var content = response.Content;
-            // Reads the body once; the next line reads the same buffered content again for the
-            // return value.
             return await content.ReadAsStringAsync();
         }
     }
