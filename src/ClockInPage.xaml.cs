@@ -374,17 +374,8 @@ public partial class ClockInPage : ContentPage
 		request.Headers.Add("Location", latlong);
 
 		HttpClient client = new HttpClient();
-		HttpResponseMessage response;
-
-		try
-		{
-			response = await client.SendAsync(request);
-		}
-		catch (Exception)
-		{
-			// Unsent requests take the error path below, which frees the button again.
-			response = new HttpResponseMessage(System.Net.HttpStatusCode.ServiceUnavailable) { Content = new StringContent("Server Error. Clock in request not sent, please check connection and try again") };
-		}
+		// Unsent requests take the error path below, which frees the button again.
+		HttpResponseMessage response = await Functions.Send(client, request, "Server Error. Clock in request not sent, please check connection and try again");
 		string result = response.Content.ReadAsStringAsync().Result;
 
 		if (response.IsSuccessStatusCode)

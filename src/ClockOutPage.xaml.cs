@@ -38,17 +38,9 @@ public partial class ClockOutPage : ContentPage
         msg.Headers.Add("Location", latlong);
 
         HttpClient client = new HttpClient();
-        string responseBody;
-        try
-        {
-            var response = await client.SendAsync(msg);
-            responseBody = response.Content.ReadAsStringAsync().Result;
-        }
-        catch (Exception)
-        {
-            // Shown whole as an error below, which frees the button again.
-            responseBody = "Server Error. Clock out request not sent, please check connection and try again";
-        }
+        // Unsent, the text is shown whole as an error below, which frees the button again.
+        var response = await Classes.Functions.Send(client, msg, "Server Error. Clock out request not sent, please check connection and try again");
+        string responseBody = response.Content.ReadAsStringAsync().Result;
         // Replies are split on "~" and "1" in the first field means accepted, e.g. "1~Request
         // received" shows "Request received" and closes the page. Any other reply is shown whole
         // as an error.

@@ -55,16 +55,8 @@ public partial class DirectDepositPage : ContentPage
         request.Headers.Add("AccountNumber", AccountNumberEntry.Text);
         request.Headers.Add("AcctType", AccountTypePicker.SelectedItem.ToString());
         HttpClient client = new HttpClient();
-        HttpResponseMessage response;
-        try
-        {
-            response = await client.SendAsync(request);
-        }
-        catch (Exception)
-        {
-            response = null;
-        }
-        if(response != null && response.Content.ReadAsStringAsync().Result == "Ok")
+        HttpResponseMessage response = await Classes.Functions.Send(client, request);
+        if(response.Content.ReadAsStringAsync().Result == "Ok")
         {
             await DisplayAlert("Success", "Direct Deposit Updated", "OK");
             await Navigation.PopToRootAsync(true);

@@ -287,18 +287,10 @@ public partial class MainPage : ContentPage
         request.Headers.Add("ID", App.OperatorUnique);
 
         HttpClient client = new HttpClient();
-        String responseString;
-        try
-        {
-            HttpResponseMessage response = await client.SendAsync(request);
+        // Unreachable: the empty reply gives no reminder this time.
+        HttpResponseMessage response = await Functions.Send(client, request);
 
-            responseString = await response.Content.ReadAsStringAsync();
-        }
-        catch (Exception)
-        {
-            // Unreachable: no reminder this time.
-            return;
-        }
+        String responseString = await response.Content.ReadAsStringAsync();
 
         if (responseString == DateTime.Now.Month.ToString())
         {
@@ -448,16 +440,8 @@ public partial class MainPage : ContentPage
                 tempReason = this.cannotMakeItReason;
             }
 
-            String s;
-            try
-            {
-                s = await SendSchedulingReason(tempReason, App.OperatorUnique);
-            }
-            catch (Exception)
-            {
-                // Unsent: handled as any reply other than Ok.
-                s = "";
-            }
+            // Unsent, the empty reply is handled as any reply other than Ok.
+            String s = await SendSchedulingReason(tempReason, App.OperatorUnique);
 
             String[] split = s.Split('~');
 
@@ -489,7 +473,7 @@ public partial class MainPage : ContentPage
         request.Headers.Add("reason", reason);
 
         HttpClient client = new HttpClient();
-        HttpResponseMessage response = await client.SendAsync(request);
+        HttpResponseMessage response = await Functions.Send(client, request);
 
         String responseString = await response.Content.ReadAsStringAsync();
 

@@ -137,17 +137,9 @@ public partial class MySchedulePage : ContentPage
         request.Headers.Add("endTime", endDate + " " + TimePickerEnd.Time.ToString());
 
         HttpClient client = new HttpClient();
-        string resultStr;
-        try
-        {
-            HttpResponseMessage message = await client.SendAsync(request);
-            resultStr = message.Content.ReadAsStringAsync().Result;
-        }
-        catch (Exception)
-        {
-            // Unsent: shown as the connection error below.
-            resultStr = "";
-        }
+        // Unsent: an empty reply, shown as the connection error below.
+        HttpResponseMessage message = await Classes.Functions.Send(client, request);
+        string resultStr = message.Content.ReadAsStringAsync().Result;
 
         // Success depends only on the response body being exactly "Ok". The HTTP status code is
         // never checked.

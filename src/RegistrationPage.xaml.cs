@@ -200,17 +200,9 @@ public partial class RegistrationPage : ContentPage
         HttpClient httpClient = new HttpClient(); 
         
         //Send JSON and get back response
-        string resultString;
-        try
-        {
-            var result = await httpClient.SendAsync(httpMessage);
-            resultString = result.Content.ReadAsStringAsync().Result;
-        }
-        catch (Exception)
-        {
-            // Shown as the error below, so the screen is enabled again.
-            resultString = "Server Error. Registration not sent, please check connection and try again";
-        }
+        // Unsent, the text is shown as the error below, so the screen is enabled again.
+        var result = await Functions.Send(httpClient, httpMessage, "Server Error. Registration not sent, please check connection and try again");
+        var resultString = result.Content.ReadAsStringAsync().Result;
 
         // Only this exact response text counts as success; any other body, including an empty one,
         // is shown to the user as the error message.

@@ -96,19 +96,11 @@ public partial class ReportIncidentPage : ContentPage
 
         HttpClient httpClient = new HttpClient();
 
-        string result;
-        try
-        {
-            var httpResponse = await httpClient.SendAsync(httpRequest);
+        // Unsent, the text is shown whole as the error below.
+        var httpResponse = await Functions.Send(httpClient, httpRequest, "Server Error. Incident not sent, please check connection and try again");
 
-            var requestResult = httpResponse.Content;
-            result = await requestResult.ReadAsStringAsync();
-        }
-        catch (Exception)
-        {
-            // Shown whole as the error below.
-            result = "Server Error. Incident not sent, please check connection and try again";
-        }
+        var requestResult = httpResponse.Content;
+        var result = await requestResult.ReadAsStringAsync();
 
         // The reply is "Ok~message" on success; any other first part shows the whole reply as an
         // error.

@@ -35,17 +35,9 @@ public partial class RequestTrainingPage : ContentPage
             request.Headers.Add("desc", desc);
 
             HttpClient client = new HttpClient();
-            string responseContent;
-            try
-            {
-                HttpResponseMessage response = await client.SendAsync(request);
+            HttpResponseMessage response = await Functions.Send(client, request, "Failed~Training request not sent, please check connection and try again");
 
-                responseContent = await response.Content.ReadAsStringAsync();
-            }
-            catch (Exception)
-            {
-                responseContent = "Failed~Training request not sent, please check connection and try again";
-            }
+            string responseContent = await response.Content.ReadAsStringAsync();
 
             // The reply is "status~message"; with no '~' present, the whole reply is shown.
             string[] Results = responseContent.Split('~');

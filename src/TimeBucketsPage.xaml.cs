@@ -114,15 +114,7 @@ public partial class TimeBucketsPage : ContentPage
         request.Headers.Add("BucketPK", BucketPK);
         HttpClient httpClient = new HttpClient();
 
-        HttpResponseMessage response;
-        try
-        {
-            response = await httpClient.SendAsync(request);
-        }
-        catch (Exception)
-        {
-            return "?";
-        }
+        var response = await Functions.Send(httpClient, request);
         var answer = await response.Content.ReadAsStringAsync();
 
         if (response.IsSuccessStatusCode)

@@ -115,16 +115,9 @@ public partial class TruckSwapPage : ContentPage
         request.Headers.Add("ReturnID", App.OperatorUnique);
 
         HttpClient client = new HttpClient();
-        try
-        {
-            var swapCode = await client.SendAsync(request);
-            return await swapCode.Content.ReadAsStringAsync();
-        }
-        catch (Exception)
-        {
-            // Unsent: the failure reply, so the caller asks to check the connection.
-            return "0";
-        }
+        // Unsent: the failure reply, so the caller asks to check the connection.
+        var swapCode = await Classes.Functions.Send(client, request, "0");
+        return await swapCode.Content.ReadAsStringAsync();
     }
 
     async Task<string> SendSwapTruck(string swapCode)
@@ -138,16 +131,9 @@ public partial class TruckSwapPage : ContentPage
         request.Headers.Add("SwapCode", swapCode);
 
         HttpClient client = new HttpClient();
-        try
-        {
-            var returnMsg = await client.SendAsync(request);
-            return await returnMsg.Content.ReadAsStringAsync();
-        }
-        catch (Exception)
-        {
-            // Unsent: any text but "Ok" takes the caller's error branch.
-            return "";
-        }
+        // Unsent: an empty reply, which like any text but "Ok" takes the caller's error branch.
+        var returnMsg = await Classes.Functions.Send(client, request);
+        return await returnMsg.Content.ReadAsStringAsync();
 
     }
 }

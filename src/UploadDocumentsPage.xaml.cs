@@ -73,16 +73,8 @@ public partial class UploadDocumentsPage : ContentPage
         httpRequestMessage.Headers.Add("Key", Classes.Functions.Key);
         httpRequestMessage.Headers.Add("operatorID", App.OperatorUnique);
         HttpClient httpClient = new HttpClient();
-        string result;
-        try
-        {
-            var response = await httpClient.SendAsync(httpRequestMessage);
-            result = response.Content.ReadAsStringAsync().Result;
-        }
-        catch (Exception)
-        {
-            result = "Error~Server Error. Documents not sent, please check connection and try again";
-        }
+        var response = await Classes.Functions.Send(httpClient, httpRequestMessage, "Error~Server Error. Documents not sent, please check connection and try again");
+        string result = response.Content.ReadAsStringAsync().Result;
 
         // Reply format is "status~message", e.g. "Ok~Saved" shows "Saved"; a reply with no "~"
         // is shown whole.

@@ -10,10 +10,10 @@ namespace IxteNex.Classes
         public static readonly string Key = Environment.GetEnvironmentVariable("IXTENEX_BACKEND_KEY") ?? "YOUR_API_KEY";
 
         /// <summary>
-        /// A request that cannot be sent comes back as a failed status with an empty body, so the
-        /// caller shows its own server error.
+        /// A request that cannot be sent comes back as a failed status whose body is the given
+        /// failure text (empty unless given), so the caller takes its own error path.
         /// </summary>
-        public static async Task<HttpResponseMessage> Send(HttpClient client, HttpRequestMessage request)
+        public static async Task<HttpResponseMessage> Send(HttpClient client, HttpRequestMessage request, string failure = "")
         {
             try
             {
@@ -21,7 +21,7 @@ namespace IxteNex.Classes
             }
             catch (Exception)
             {
-                return new HttpResponseMessage(System.Net.HttpStatusCode.ServiceUnavailable) { Content = new StringContent("") };
+                return new HttpResponseMessage(System.Net.HttpStatusCode.ServiceUnavailable) { Content = new StringContent(failure) };
             }
         }
     }
